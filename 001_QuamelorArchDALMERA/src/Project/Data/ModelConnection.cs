@@ -1,0 +1,14 @@
+using Quamelor.BaseDALMERA.Data;
+using Quamelor.BaseDALMERA.Explorer.Data;
+using Quamelor.BaseDALMERA.JSON;
+using UnityEngine;
+
+namespace Quamelor.ArchDALMERA.Project.Data
+{
+	/// <summary>
+	/// Model connection with no members beyond the base connection.
+	/// </summary>
+	public class ModelConnection : BaseConnection
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using Quamelor.MilaLin;
+using Quamelor.BaseDALMERA.CoroutineUtil;
+using Quamelor.BaseDALMERA.Input;
+using Quamelor.BaseDALMERA.JSON;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component with no state or behaviour.
+/// </summary>
+public class PopupWindow : MonoBehaviour 
+{
+}
