@@ -9,6 +9,7 @@ namespace Quamelor.ArchStructureDALMERA
         DEMO,
         ACTIVE,
         EXPIRED,
-        INACTIVE
+        INACTIVE,
+        FREE
     }
 }

@@ -255,7 +255,7 @@ namespace Prirevo
         public static string UploadFileToProject(string pathInProject, string projectId, byte[] fileData, SetString callback = null)
         {
             Debug.LogWarning("UploadFileToProject.");
-            return UploadFile(ProjectPath.GetProject(projectId, ProjectVersionType.Master) + pathInProject, fileData, callback);
+            return UploadFile(ProjectPath.GetProject(projectId, ProjectVersionType.Update) + pathInProject, fileData, callback);
         }
 
         public static string UploadFileToResources(string pathInResources, byte[] fileData, SetString callback = null)

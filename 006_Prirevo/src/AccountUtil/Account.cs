@@ -4,7 +4,6 @@ using UnityEngine.Networking;
 using UnityEngine;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.JSON;
-using Quamelor.BaseDALMERA.Common;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Data;
 using Prirevo.GroupUtil;

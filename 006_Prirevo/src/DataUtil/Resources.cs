@@ -2,9 +2,7 @@ using System.Collections;
 using System.IO;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
-using Quamelor.BaseDALMERA.SerializableTypes;
 using Prirevo.AdminUtil;
-using Prirevo.StorageUtil;
 using UnityEngine;
 
 namespace Prirevo.DataUtil
@@ -65,16 +63,16 @@ namespace Prirevo.DataUtil
 				string PathIndexFile = pathLocalRoot + ResourcePath.GetFeatureIndex();
 				// The old version has to be read before the index download below overwrites the
 				// local file.
-				int OldVersion = StorageUtil.Core.StartUpdateCheck(PathIndexFile, onlyNewer);
+				int OldVersion = Core.StartUpdateCheck(PathIndexFile, onlyNewer);
 
 				//	Download index file
 				yield return Core.StartCoroutine(Data.DownloadFile(ResourcePath.GetFeatureIndex(), PathIndexFile, false, callback));
 
 				//	Check whether to download FeatureBundle file
-				if (StorageUtil.Core.CheckForUpdate(PathIndexFile, OldVersion))
+				if (Core.CheckForUpdate(PathIndexFile, OldVersion))
 				{
 					//	Download bundle
-					yield return Core.StartCoroutine(Data.DownloadFile(ResourcePath.GetFeatureBundle(), pathLocalRoot + ResourcePath.GetFeatureBundle()));
+					yield return Core.StartCoroutine(Data.DownloadFile(ResourcePath.GetFeatureBundle(), pathLocalRoot + ResourcePath.GetFeatureBundle(), false));
 				}
 			}
 			else

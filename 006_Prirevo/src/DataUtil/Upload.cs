@@ -60,7 +60,7 @@ namespace Prirevo.DataUtil
 		public static IEnumerator UploadModels(string projectId, string pathLocalRoot, Delegates.SetString callback = null, Delegates.SetString progressCallback = null)
 		{
 			//	delete archive directory first
-			string PathUploadArchive = ProjectPath.GetUploadArchive_Model(projectId, ProjectVersionType.backup);
+			string PathUploadArchive = ProjectPath.GetUploadArchive_Model(projectId, ProjectVersionType.Update);
 			// Clearing first keeps files from an earlier upload out of the new archive.
 			yield return Core.StartCoroutine(Data.DeleteFile(PathUploadArchive));
 			// The upload only starts after the delete has finished because each step is yielded in

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.Remoting;
-using System.Runtime.Remoting.Services;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.JSON;

@@ -3,8 +3,6 @@ using Prirevo.AccountUtil;
 using Prirevo.AdminUtil;
 using Prirevo.DataUtil;
 using Prirevo.GroupUtil;
-using Prirevo.ModelUtil;
-using Prirevo.PhotoUtil;
 using UnityEngine;
 
 namespace Prirevo.ProjectUtil

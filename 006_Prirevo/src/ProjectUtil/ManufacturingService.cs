@@ -134,10 +134,9 @@ namespace Prirevo.ProjectUtil
 
             yield return StartCoroutine(Project.UploadDirectory(
                 projectId: projectData.GetId().ToString(),
-                relDirPath: ProjectPath.GetManufacturingService(),
-                absPathPrefix: PathsLocal.GetCACHE(),
-                replaceExistingFiles: true,
-                lockFiles: true,
+                pathInProject: ProjectPath.GetManufacturingService(),
+                pathLocalRoot: PathsLocal.GetCACHE(),
+                replace: true,
                 callback: result.Callback
             ));
 
@@ -177,22 +176,20 @@ namespace Prirevo.ProjectUtil
             BaseLoadingScreen.Instance.AddPhase("files");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF0ED");
 
-            // We say clearCache = false because there are no other cache files anyway...
             string basePath     = PathsLocal.GetCACHE ();
             // Emptying the local task folder first keeps files removed on the server from
             // surviving in the cache.
             FileHelper.EmptyDirectory(basePath + ProjectPath.GetManufacturingService(projectData));
 
             yield return StartCoroutine(Project.DownloadDirectory(
-                absLocalPath   : basePath,
+                pathLocalRoot  : basePath,
                 projectId      : projectData.GetId().ToString(),
-                pathSrvDir     : ProjectPath.GetManufacturingService(),
-                versionType    : ProjectVersionType.Planning,
-                clearCache      : false,
-                cacheBuster     : null,
-                ignoreHidden    : false, // <- include meta data
+                pathInProject  : ProjectPath.GetManufacturingService(),
+                version        : ProjectVersionType.Update,
+                saveAsync       : false,
+                downloadMinimum : false, // <- include meta data
                 callback: BaseLoadingScreen.Instance.AddPhase,
-                callbackPlanner: BaseLoadingScreen.Instance.SetProgress
+                progressFloatCallback: BaseLoadingScreen.Instance.SetProgress
             ));
 
             // Refreshes the file index so GetHasUploadedFiles matches the freshly downloaded
@@ -221,13 +218,11 @@ namespace Prirevo.ProjectUtil
         {
             CallbackValueJSON CallbackData = new CallbackValueJSON();
 
-            // skipMetaDataUpdate because then metadata could not be downloaded without uploading
             yield return StartCoroutine (Project.FindFiles (
                 callback: CallbackData.Callback,
-                versionType: ProjectVersionType.Planning,
-                pathRelSrvDir: ProjectPath.GetManufacturingService(),
-                projectId: projectData.GetId().ToString(),
-                skipMetaDataUpdate: true
+                version: ProjectVersionType.Update,
+                pathInProject: ProjectPath.GetManufacturingService(),
+                projectId: projectData.GetId().ToString()
             ));
 
             JSONNode result = CallbackData.GetData();

@@ -64,7 +64,7 @@ namespace Prirevo.ProjectUtil
         public void AddFile(ProjectInstanceMetadata projectData, string path, bool lockFile = false)
         {
             UploadFile.ReplaceFile(
-                dirPath: PathsLocal.GetCACHE() + ProjectPath.GetUploadArchive_Model(projectData.GetId().ToString(), ProjectVersionType.Planning),
+                dirPath: PathsLocal.GetCACHE() + ProjectPath.GetUploadArchive_Model(projectData.GetId().ToString(), ProjectVersionType.Update),
                 pathFrom: path,
                 lockFile: lockFile
             );
@@ -75,13 +75,13 @@ namespace Prirevo.ProjectUtil
         /// </summary>
         public IEnumerator UploadModels(ProjectInstanceMetadata projectData)
         {
-            yield return StartCoroutine(Prirevo.DataUtil.Upload.UploadModels(projectId: projectData.GetId().ToString(), absBasePath: PathsLocal.GetCACHE(), stationInfo:null));
+            yield return StartCoroutine(Prirevo.DataUtil.Upload.UploadModels(projectId: projectData.GetId().ToString(), pathLocalRoot: PathsLocal.GetCACHE()));
 
             // Runs only after the models upload has finished, so conversion is requested for the
             // files just sent.
             yield return StartCoroutine(Upload.MarkUploadReadyForConversion(
                 projectId: projectData.GetId().ToString(),
-                updateData: JSONNode.Empty()
+                fileData: JSONNode.Empty()
             ));
         }
 	}

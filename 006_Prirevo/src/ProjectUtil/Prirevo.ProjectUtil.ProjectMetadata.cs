@@ -82,7 +82,7 @@ namespace Prirevo.ProjectUtil
 				{
 					return false;
 				}
-				case ProjectSubscriptionStatus.NONE:
+				case ProjectSubscriptionStatus.None:
 				default:
 				{
 					return false;
@@ -105,7 +105,7 @@ namespace Prirevo.ProjectUtil
 				}
 				
 				case ProjectSubscriptionStatus.INACTIVE:
-				case ProjectSubscriptionStatus.NONE:
+				case ProjectSubscriptionStatus.None:
 				default:
 				{
 					return true;
@@ -123,8 +123,8 @@ namespace Prirevo.ProjectUtil
 
 		public bool GetHasVersion_Approval()
 		{
-			// True only in the two construction phases, e.g. UNDER_CONSTRUCTION or CONSTRUCTED.
-			return GetLifecycleStatus() == ProjectLifecycleStatus.UNDER_CONSTRUCTION || GetLifecycleStatus() == ProjectLifecycleStatus.CONSTRUCTED;
+			// True while in approval and once approved, the same rule as ProjectInstanceMetadata.
+			return GetLifecycleStatus() == ProjectLifecycleStatus.APPROVAL || GetLifecycleStatus() == ProjectLifecycleStatus.APPROVED;
 		}
 		public AccountData GetOwner()
 		{

@@ -129,7 +129,7 @@ namespace Prirevo.ProjectUtil
             long ownerId = -1,
             long[] groupIds = null,
             string name = "",
-            ProjectLifecycleStatus status = ProjectLifecycleStatus.None,
+            ProjectLifecycleStatus status = ProjectLifecycleStatus.Unknown,
             bool paid = true,
             bool unpaid = true)
         {
@@ -155,7 +155,7 @@ namespace Prirevo.ProjectUtil
             // GetProjectFilterEmpty.
             filter["filter"]["name"] = name;
 
-            if (status != ProjectLifecycleStatus.None)
+            if (status != ProjectLifecycleStatus.Unknown)
             {
                 filter["filter"]["status"] = status.ToString();
             }
@@ -208,7 +208,7 @@ namespace Prirevo.ProjectUtil
         {
             if (isPublic)
             {
-                yield return Settings.StartCoroutine(AdminUtil.Data.UploadFile(ProjectPath.GetProject(projectId, ProjectVersionType.Pub) + pathInProject, fileData, callback, progressCallback));
+                yield return Settings.StartCoroutine(AdminUtil.Data.UploadFile(ProjectPath.GetProject(projectId, ProjectVersionType.Update) + pathInProject, fileData, callback, progressCallback));
             }
             else
             {
@@ -221,7 +221,7 @@ namespace Prirevo.ProjectUtil
         /// </summary>
         public static IEnumerator UploadDirectory(string projectId, string pathInProject, string pathLocalRoot, bool recursive = false, bool replace = false, SetString callback = null, SetString progressCallback = null)
         {
-            string directoryPath = ProjectPath.GetProject(projectId, ProjectVersionType.Pub) + pathInProject;
+            string directoryPath = ProjectPath.GetProject(projectId, ProjectVersionType.Update) + pathInProject;
             if (Settings.GetDebuggingEnabled() && !Settings.GetDebugOnlyErrors()) {
                 Debug.LogWarning("Prirevo.ProjectUtil.Project::UploadDirectory: DirectoryPath: " + directoryPath);
             }
@@ -248,7 +248,7 @@ namespace Prirevo.ProjectUtil
         /// </summary>
         public static string SaveProjectConfigLocally(string projectId, string pathLocalRoot, string dataString)
         {
-            string pathConfigFolder = ProjectPath.GetProjectConfig(projectId, ProjectVersionType.Pub);
+            string pathConfigFolder = ProjectPath.GetProjectConfig(projectId, ProjectVersionType.Update);
             string pathConfigFull = pathLocalRoot + pathConfigFolder;
 
             // Unlike DownloadProjectMetadata, the folder is not created here, so it must already
@@ -274,7 +274,7 @@ namespace Prirevo.ProjectUtil
             // The remote target is the project-relative config path, because UploadFile adds the
             // project folder itself. The local read below uses the full path that includes the id.
             string pathConfigFolder = ProjectPath.GetProjectConfig();
-            byte[] fileData = System.IO.File.ReadAllBytes(pathLocalRoot + ProjectPath.GetProjectConfig(projectId, ProjectVersionType.Pub));
+            byte[] fileData = System.IO.File.ReadAllBytes(pathLocalRoot + ProjectPath.GetProjectConfig(projectId, ProjectVersionType.Update));
             yield return Settings.StartCoroutine(UploadFile(projectId, pathConfigFolder, fileData, isPublic, callback, progressCallback));
         }
 

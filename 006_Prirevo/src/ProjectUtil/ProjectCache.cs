@@ -235,7 +235,7 @@ namespace Prirevo.ProjectUtil
 		public IEnumerator SyncProject( Id< ProjectId > projectId, ProjectVersionType version )
 		{
 			// Low-end devices fetch only the reduced content.
-			yield return StartCoroutine( Load( DeviceCapabilities.Instance.GetLowEnd()? ProjectDownloadState.Minimum : ProjectDownloadState.All, projectId, version ) );
+			yield return StartCoroutine( Load( DeviceCapabilities.Instance.GetLowEnd()? ProjectDownloadState.LowEnd : ProjectDownloadState.Default, projectId, version ) );
 		}
 
 		public IEnumerator SyncProjectPreview( Id< ProjectId > projectId, ProjectVersionType version )
@@ -245,7 +245,7 @@ namespace Prirevo.ProjectUtil
 
 		public IEnumerator SyncProjectForEditor( Id< ProjectId > projectId )
 		{
-			yield return StartCoroutine( Load( ProjectDownloadState.Backup, projectId, ProjectVersionType.BACKUP ) );
+			yield return StartCoroutine( Load( ProjectDownloadState.Backup, projectId, ProjectVersionType.Update ) );
 		}
 
 		/// <summary>
@@ -254,16 +254,16 @@ namespace Prirevo.ProjectUtil
 		public IEnumerator BackupProject( Id< ProjectId > projectId )
 		{
 			// backup last live version
-			yield return StartCoroutine( Load( ProjectDownloadState.Backup, projectId, ProjectVersionType.LIVE ) );
+			yield return StartCoroutine( Load( ProjectDownloadState.Backup, projectId, ProjectVersionType.Live ) );
 
 			// backup last edit version
-			yield return StartCoroutine( Load( ProjectDownloadState.Backup, projectId, ProjectVersionType.BACKUP ) );
+			yield return StartCoroutine( Load( ProjectDownloadState.Backup, projectId, ProjectVersionType.Update ) );
 		}
 
 		public bool GetHasLiveVersion( Id< ProjectId > projectId )
 		{
 			// Only checks that the live version folder exists, not what it contains.
-			return System.IO.Directory.Exists( PathCache + ProjectPath.GetProject( projectId.ToString(), ProjectVersionType.LIVE ) );
+			return System.IO.Directory.Exists( PathCache + ProjectPath.GetProject( projectId.ToString(), ProjectVersionType.Live ) );
 		}
 	}
 }

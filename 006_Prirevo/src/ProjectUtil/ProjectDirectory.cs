@@ -6,7 +6,6 @@ using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.Capabilities;
 using Quamelor.BaseDALMERA.Data;
-using Quamelor.BaseDALMERA.Utility;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.ArchStructureDALMERA;
 
@@ -232,7 +231,7 @@ namespace Prirevo.ProjectUtil
         {
             DBug.Log(ProjectId.ToString()+": "+newState.ToString(), "Prirevo.ProjectUtil.ProjectDirectory::LoadToState", VerbosityLevel.DEBUG);
             // None means no local copy, so it deletes instead of downloading.
-            if(newState == ProjectDownloadState.None)
+            if(newState == ProjectDownloadState.Clear)
             {
                 ClearLocalData();
                 yield break;
@@ -242,7 +241,7 @@ namespace Prirevo.ProjectUtil
                 yield return WorldContextObject.StartCoroutine(RefreshMetaData(progressTextCallback,progressFloatCallback));
                 yield break;
             }
-            if(version == ProjectVersionType.Invalid)
+            if(version == ProjectVersionType.None)
             {
                 DBug.Log("ProjectVersion invalid!","Prirevo.ProjectUtil.ProjectDirectory::LoadToState",VerbosityLevel.ERROR);
                 yield break;
@@ -306,12 +305,12 @@ namespace Prirevo.ProjectUtil
 
         /// <summary>
         /// Public entry point. It needs a prior SetUp and an internet connection; without either it
-        /// logs and returns without changing anything. The version defaults to File.
+        /// logs and returns without changing anything. The version defaults to None.
         /// </summary>
         public IEnumerator Load
         (
             ProjectDownloadState newState,
-            ProjectVersionType version = ProjectVersionType.File,
+            ProjectVersionType version = ProjectVersionType.None,
             SetString progressTextCallback  =   null,
             SetFloat progressFloatCallback  =   null
         )

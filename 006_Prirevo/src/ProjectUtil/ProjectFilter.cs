@@ -1,6 +1,4 @@
 using System;
-using Quamelor.BaseDALMERA.Extension;
-using Prirevo.AppDALMERA;
 using Quamelor.BaseDALMERA.JSON;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -247,7 +247,7 @@ namespace Prirevo.ProjectUtil
                         ,accountDetails.GetId()
                         ,null // the project ids
                         ,""   // search query
-                        ,ProjectLifecycleStatus.NULL
+                        ,ProjectLifecycleStatus.Unknown
                         ,true  // show current, without private
                         ,true  // show current, with private - defaults to show members
                     )
@@ -303,7 +303,7 @@ namespace Prirevo.ProjectUtil
                                     ,-1
                                     ,new long[]{ ( long )groupId }
                                     ,""
-                                    ,ProjectLifecycleStatus.NULL
+                                    ,ProjectLifecycleStatus.Unknown
                                     ,true   // current, without private
                                     ,true   // current, with private as member
                                 )
@@ -808,7 +808,7 @@ namespace Prirevo.ProjectUtil
                     ,-1
                     ,null   // the project ids
                     ,""   // search query
-                    ,ProjectLifecycleStatus.NULL
+                    ,ProjectLifecycleStatus.Unknown
                     ,true  // show current, without private
                     ,true  // show current, with private - defaults to show members
                 )

@@ -14,13 +14,13 @@ namespace Prirevo.ProjectUtil
             AccountData account = Account.GetLoggedInAccountDetails();
             bool isOwner = account.GetId() == projectMetadata.GetOwnerId();
             bool isAdmin = account.GetIsAdmin(false);
-            ProjectLink startLink = new ProjectLink(projectMetadata.GetId(), ProjectVersionType.NONE, ProjectLinkType.PROJECT);
+            ProjectLink startLink = new ProjectLink(projectMetadata.GetId(), ProjectVersionType.None, ProjectLinkType.Project, 0L);
             if (linkSelection == ProjectInfoLinkSelection.All)
             {
                 if (ProjectCache.Instance.GetHasLiveVersion(projectMetadata.GetId()))
                 {
                     startLink.LinkTarget = 0L;
-                    startLink.ProjectVersion = ProjectVersionType.LIVE;
+                    startLink.ProjectVersion = ProjectVersionType.Live;
                     LinkData startStateLink = ScriptableObject.CreateInstance<LinkData>();
                     startStateLink.Category = "Projekt";
                     startStateLink.Label = "Betreten";
@@ -31,7 +31,7 @@ namespace Prirevo.ProjectUtil
                 if (ProjectIndex.Instance.GetUserCanAccessProjectUpdate(projectMetadata))
                 {
                     startLink.LinkTarget = 0L;
-                    startLink.ProjectVersion = ProjectVersionType.UPDATE;
+                    startLink.ProjectVersion = ProjectVersionType.Update;
                     LinkData updateStateLink = ScriptableObject.CreateInstance<LinkData>();
                     updateStateLink.Category = "Projekt";
                     updateStateLink.Label = "Update prüfen";
@@ -42,7 +42,7 @@ namespace Prirevo.ProjectUtil
                 if (ProjectIndex.Instance.GetUserCanAccessProjectApproval(projectMetadata))
                 {
                     startLink.LinkTarget = 0L;
-                    startLink.ProjectVersion = ProjectVersionType.APPROVAL;
+                    startLink.ProjectVersion = ProjectVersionType.Approval;
                     LinkData startApprovalLink = ScriptableObject.CreateInstance<LinkData>();
                     startApprovalLink.Category = "Projekt";
                     startApprovalLink.Label = "Bewilligung öffnen";

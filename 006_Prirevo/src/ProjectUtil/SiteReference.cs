@@ -2,11 +2,7 @@ using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.JSON;
 using Prirevo.GroupUtil;
-using Prirevo.ModelUtil;
-using Prirevo.PhotoUtil;
-using Prirevo.StorageUtil;
 using UnityEngine;
-using ProjectMetadata = Prirevo.ModelUtil.Projects.ProjectMetadata;
 
 namespace Prirevo.ProjectUtil
 {

@@ -1,0 +1,62 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace Quamelor.BaseDALMERA.Development
+{
+	/// <summary>
+	/// The project's log. A line is written when its level is at or below Verbosity.
+	/// </summary>
+	public static class DBug
+	{
+		public const VerbosityLevel ERROR = VerbosityLevel.Error;
+		public const VerbosityLevel PACKAGE_WARNING = VerbosityLevel.Warning;
+
+		/// <summary>The most detailed level that is written to the console.</summary>
+		public static VerbosityLevel Verbosity = VerbosityLevel.Warnings;
+
+		public static void Log( object message, string classNameAndMethod = "", VerbosityLevel debugPriority = VerbosityLevel.Default, bool includeStackTrace = false )
+		{
+			string line = "[" + debugPriority + "] " + classNameAndMethod + ": " + message;
+			if( includeStackTrace )
+			{
+				line += "\n" + Environment.StackTrace;
+			}
+			if( debugPriority > Verbosity )
+			{
+				return;
+			}
+			if( debugPriority <= VerbosityLevel.Error )
+			{
+				UnityEngine.Debug.LogError( line );
+			}
+			else if( debugPriority <= VerbosityLevel.Warning )
+			{
+				UnityEngine.Debug.LogWarning( line );
+			}
+			else
+			{
+				UnityEngine.Debug.Log( line );
+			}
+		}
+
+		public static void Log( object message, VerbosityLevel debugPriority )
+		{
+			Log( message, "", debugPriority );
+		}
+
+		public static void LogW( object message, [CallerMemberName] string classNameAndMethod = "" )
+		{
+			Log( message, classNameAndMethod, VerbosityLevel.Warning );
+		}
+
+		public static void LogError( object message, [CallerMemberName] string classNameAndMethod = "" )
+		{
+			Log( message, classNameAndMethod, VerbosityLevel.Error );
+		}
+
+		public static void NOT_YET_IMPLEMENTED( [CallerMemberName] string classNameAndMethod = "" )
+		{
+			Log( "Not yet implemented", classNameAndMethod, VerbosityLevel.Warning );
+		}
+	}
+}

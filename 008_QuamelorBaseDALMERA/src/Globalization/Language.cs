@@ -1,0 +1,8 @@
+namespace Quamelor.BaseDALMERA.Globalization
+{
+	public enum Language
+	{
+		English,
+		DE
+	}
+}

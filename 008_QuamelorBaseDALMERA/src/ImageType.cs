@@ -1,0 +1,8 @@
+namespace Quamelor.BaseDALMERA
+{
+	public enum ImageType
+	{
+		Normal,
+		Panorama
+	}
+}

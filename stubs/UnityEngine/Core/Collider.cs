@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine's Collider (stubs/UnityEngine): no physics.
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public Bounds bounds { get; set; }
+	}
+}

@@ -1,0 +1,102 @@
+// Stand-in for the Unity engine (stubs/UnityEngine): there is no scene file, so before a project
+// component wakes, each of its serialized fields that holds a Unity object and is still null gets
+// the scene's existing component of that type, else a new blank object: a child GameObject for a
+// GameObject, Transform or component, a blank asset for textures, sprites, materials and the like.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class SceneReferences
+	{
+		static readonly Type[] Generic = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject) };
+
+		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(ScriptableObject) && t != typeof(Object); t = t.BaseType)
+			{
+				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (field.IsInitOnly || field.IsNotSerialized || field.Name.Contains("<"))
+					{
+						continue;
+					}
+					if (field.IsPublic || field.IsDefined(typeof(SerializeField), true))
+					{
+						yield return field;
+					}
+				}
+			}
+		}
+
+		internal static void Fill(Component component)
+		{
+			if (component.GetType().Assembly == typeof(Object).Assembly)
+			{
+				return;
+			}
+			foreach (FieldInfo field in SerializedFields(component.GetType()))
+			{
+				Type type = field.FieldType;
+				if (!typeof(Object).IsAssignableFrom(type) || Generic.Contains(type) || (field.GetValue(component) as Object) != null)
+				{
+					continue;
+				}
+				Object value = Make(component, field.Name, type);
+				if (value != null)
+				{
+					field.SetValue(component, value);
+				}
+			}
+		}
+
+		static Object Make(Component owner, string fieldName, Type type)
+		{
+			if (type == typeof(GameObject))
+			{
+				return Child(owner, fieldName).gameObject;
+			}
+			if (type == typeof(Transform))
+			{
+				return Child(owner, fieldName);
+			}
+			if (typeof(Component).IsAssignableFrom(type))
+			{
+				Object existing = SceneRegistry.FindAll(type, true).FirstOrDefault(o => o != owner);
+				if (existing != null || type.IsAbstract)
+				{
+					return existing;
+				}
+				Transform child = Child(owner, fieldName);
+				return child.gameObject.GetComponent(type) ?? child.gameObject.AddComponent(type);
+			}
+			if (type.IsAbstract)
+			{
+				return null;
+			}
+			if (typeof(ScriptableObject).IsAssignableFrom(type))
+			{
+				return ScriptableObject.CreateInstance(type);
+			}
+			try
+			{
+				Object blank = (Object)Activator.CreateInstance(type, true);
+				blank.name = fieldName;
+				return blank;
+			}
+			catch (MissingMethodException)
+			{
+				return null;
+			}
+		}
+
+		static Transform Child(Component owner, string fieldName)
+		{
+			GameObject go = new GameObject(fieldName);
+			go.transform.SetParent(owner.transform, false);
+			return go.transform;
+		}
+	}
+}
