@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 
 namespace Quamelor.BaseDALMERA.Development
 {
@@ -13,13 +14,25 @@ namespace Quamelor.BaseDALMERA.Development
 		public const VerbosityLevel INFO = VerbosityLevel.Info;
 		public const VerbosityLevel EXIT = VerbosityLevel.SYSTEMSTEPS;
 
-		/// <summary>"Namespace.Class::Method" of the caller.</summary>
+		/// <summary>"Class::Method" of the caller; a coroutine counts as the method that wrote it.</summary>
 		public static string FUNC_NAME
 		{
+			[MethodImpl( MethodImplOptions.NoInlining )]
 			get
 			{
-				System.Reflection.MethodBase method = new StackFrame(1).GetMethod();
-				return method == null ? "unknown" : method.DeclaringType?.FullName + "::" + method.Name;
+				System.Reflection.MethodBase method = new StackFrame( 1 ).GetMethod();
+				if( method == null || method.DeclaringType == null )
+				{
+					return "unknown";
+				}
+				System.Type type = method.DeclaringType;
+				string name = method.Name;
+				if( type.Name.StartsWith( "<" ) && type.DeclaringType != null )
+				{
+					name = type.Name.Substring( 1, type.Name.IndexOf( '>' ) - 1 );
+					type = type.DeclaringType;
+				}
+				return type.Name + "::" + name;
 			}
 		}
 	}
