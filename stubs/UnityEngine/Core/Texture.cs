@@ -50,6 +50,10 @@ namespace UnityEngine
 		RGB565 = 7,
 		DXT1 = 10,
 		DXT5 = 12,
-		BGRA32 = 14
+		BGRA32 = 14,
+		DXT1Crunched = 28,
+		PVRTC_RGB2 = 30,
+		PVRTC_RGB4 = 32,
+		ETC_RGB4 = 34
 	}
 }

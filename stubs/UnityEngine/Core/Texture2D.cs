@@ -131,6 +131,11 @@ namespace UnityEngine
 		{
 			return Encoded;
 		}
+
+		/// <summary>Raw bytes in a graphics card's format: there is no card, so they are not kept.</summary>
+		public void LoadRawTextureData(byte[] data)
+		{
+		}
 	}
 
 	internal static class ImageHeader

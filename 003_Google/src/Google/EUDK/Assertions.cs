@@ -33,7 +33,7 @@ namespace Google.EUDK {
               "assertion failed. In a release build, the " +
               "application would quit now.",
               Logging.LogType.INFO);
-          Debug.Break();
+          UnityEngine.Debug.Break();
         } else {
           Application.Quit();
         }
