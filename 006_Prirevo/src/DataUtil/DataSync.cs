@@ -36,9 +36,9 @@ namespace Prirevo.DataUtil
          PathLocalFull = instructions.PathLocalFull;
          PathServerRelative = instructions.PathServerRelative;
          SaveAsync = instructions.SaveAsync;
-         // DeletingFiles and LocalIndex are not copied; the merged instance keeps its own empty
-         // DeletingFiles.
+         // LocalIndex is not copied.
          SyncingFiles = instructions.SyncingFiles;
+         DeletingFiles = instructions.DeletingFiles;
          ResultingIndex = instructions.ResultingIndex;
       }
       
@@ -120,7 +120,7 @@ namespace Prirevo.DataUtil
          }
 
          // Deletion runs before downloads so fresh files are not removed afterwards.
-         Data.DeleteFilesFromLocalDirectory(syncInstructions.DeletingFiles, syncInstructions.PathLocalFull);
+         yield return Core.StartCoroutine(Data.DeleteFilesFromLocalDirectory(syncInstructions.DeletingFiles, syncInstructions.PathLocalFull));
 
          ParallelCoroutine runner = new ParallelCoroutine(Core.GetWorldContextObject());
          Data.DownloadFilesFromDirectory(runner, syncInstructions.SyncingFiles, syncInstructions.PathServerRelative, syncInstructions.PathLocalFull, syncInstructions.SaveAsync, callback, progressTextCallback, progressFloatCallback);

@@ -118,7 +118,7 @@ namespace Prirevo.ProjectUtil
             Id<GroupId> groupId
         )
         {
-            return GroupProjects[(int)groupId];
+            return GroupProjects[groupId];
         }
         public IdList<ProjectId> GetLeaderRequestProjects()
         {
