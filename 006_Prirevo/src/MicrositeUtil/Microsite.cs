@@ -124,9 +124,8 @@ namespace Prirevo.MicrositeUtil
             string pathWeb = ProjectPath.GetProjectMicrositeWeb(projectId, micrositeMetadata.Id, true);
             Quamelor.BaseDALMERA.Delegates.CallbackData<string> callbackUploadString = new Quamelor.BaseDALMERA.Delegates.CallbackData<string>();
 
-            // The upload result is read on the very next line, so an empty result ends the routine
-            // before the callback.
-            Data.UploadFile(pathWeb, System.IO.File.ReadAllBytes(pathLocal), callbackUploadString.SetData);
+            // An empty upload result ends the routine before the callback.
+            yield return Core.StartCoroutine(Data.UploadFile(pathWeb, System.IO.File.ReadAllBytes(pathLocal), callbackUploadString.SetData));
             if (string.IsNullOrEmpty(callbackUploadString.GetData()))
             {
                 yield break;
