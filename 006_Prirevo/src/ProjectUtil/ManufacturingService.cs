@@ -262,8 +262,8 @@ namespace Prirevo.ProjectUtil
             ProjectPath.GetManufacturingServicePaths (projectData, PathsLocal.GetCACHE (),
                 out string inTempDir,
                 out string pathInstructions,
-                out string pathPlansDir,
                 out string pathModelsDir,
+                out string pathPlansDir,
                 out string pathDocsDir
             );
 
@@ -302,8 +302,8 @@ namespace Prirevo.ProjectUtil
                 Quamelor.BaseDALMERA.PathsLocal.GetCACHE(),
                 out string inTempDir,
                 out string pathInstructions,
-                out string pathPlansDir,
                 out string pathModelsDir,
+                out string pathPlansDir,
                 out string pathDocsDir
             );
 
