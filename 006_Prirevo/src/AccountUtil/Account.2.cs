@@ -128,7 +128,7 @@ namespace Prirevo.AccountUtil
                 {
                     break;
                 }
-                Core.StartCoroutine(Account.Login());
+                yield return Core.StartCoroutine(Account.Login());
             }
         }
 
@@ -198,7 +198,7 @@ namespace Prirevo.AccountUtil
                 Cookie = Cookie.Substring(0, Cookie.Length - "; Path=/; HttpOnly".Length);
             }
             yield return Core.StartCoroutine(RefreshAccountDetails());
-            Core.StartCoroutine(UpdateSession(SessionIterator));
+            Core.GetCoroutine(UpdateSession(SessionIterator));
             if (OnAccountSwitchedDelegate != null)
             {
                 OnAccountSwitchedDelegate();
