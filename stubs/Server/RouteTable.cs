@@ -20,8 +20,9 @@ namespace StandIn.Server
 		readonly List<Route> Routes = new List<Route>();
 
 		/// <summary>
-		/// Adds a route. "{name}" stands for one path segment, "{*name}" for the rest of the path
-		/// (empty or starting with "/"). An open route answers without a session.
+		/// Adds a route. The pattern is a plain path in which "{name}" stands for one segment and
+		/// "{*name}" for the rest of the path (empty or starting with "/"). An open route answers
+		/// without a session; every other one wants the cookie that /login gave.
 		/// </summary>
 		public void Add(string method, string pattern, Func<Call, Reply> handle, bool open = false)
 		{

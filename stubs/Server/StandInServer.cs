@@ -76,7 +76,7 @@ namespace StandIn.Server
 			{
 				call.Query[pair.Key] = pair.Value.ToString();
 			}
-			if (request.HasFormContentType)
+			if (request.ContentType != null && request.ContentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
 			{
 				IFormFile file = (await request.ReadFormAsync()).Files.GetFile("file");
 				if (file != null)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Prirevo;
 using Prirevo.AccountUtil;
 using Quamelor.BaseDALMERA.Delegates;
@@ -96,6 +97,13 @@ namespace Quamelor.Tests
 		public static JSONNode Json(UnityWebRequest www)
 		{
 			return JSONNode.Parse(www.downloadHandler.text);
+		}
+
+		/// <summary>The names in a /directory listing.</summary>
+		public static string[] Names(string listing)
+		{
+			JSONNode entries = JSONNode.Parse(listing);
+			return Enumerable.Range(0, entries.Count).Select(i => (string)entries[i]["name"]).ToArray();
 		}
 
 		public static string LogIn(string user = Anna, string password = AnnaPassword)

@@ -32,12 +32,6 @@ namespace Quamelor.Tests
 			return JSONDataAccessor.JSONNodeToArray<GroupData>(JSONNode.Parse(answer)["data"]);
 		}
 
-		static string[] Names(string listing)
-		{
-			JSONNode entries = JSONNode.Parse(listing);
-			return Enumerable.Range(0, entries.Count).Select(i => (string)entries[i]["name"]).ToArray();
-		}
-
 		[Fact]
 		public void ShareRequestsAreListedAnsweredCreatedAndAborted()
 		{
@@ -158,7 +152,7 @@ namespace Quamelor.Tests
 				Directory.CreateDirectory(root + web);
 				File.WriteAllText(root + web + "/index.html", "<html></html>");
 				Backend.Run(Microsite.UploadMicrosite(showroom, seeblick, root));
-				Assert.Equal(new[] { "index.html" }, Names(Backend.Answer(callback => Data.FindFiles(web, false, callback))));
+				Assert.Equal(new[] { "index.html" }, Backend.Names(Backend.Answer(callback => Data.FindFiles(web, false, callback))));
 
 				string zip = Path.Combine(Application.DataRoot, "Grundrisse.zip");
 				using (ZipArchive archive = ZipFile.Open(zip, ZipArchiveMode.Create))
@@ -171,7 +165,7 @@ namespace Quamelor.Tests
 				CallbackData<MicrositeMetadata> zipped = new CallbackData<MicrositeMetadata>();
 				Backend.Run(Microsite.UploadMicrosite_Zip("Grundrisse 2", MicrositeType.floorPlanner, Backend.Anna, seeblick, zip, zipped.SetData));
 				Assert.True(zipped.GetHasData());
-				Assert.Equal(new[] { "index.html" }, Names(Backend.Answer(callback => Data.FindFiles(ProjectPath.GetProjectMicrositeWeb(seeblick, zipped.GetData().Id) + "/plan", false, callback))));
+				Assert.Equal(new[] { "index.html" }, Backend.Names(Backend.Answer(callback => Data.FindFiles(ProjectPath.GetProjectMicrositeWeb(seeblick, zipped.GetData().Id) + "/plan", false, callback))));
 
 				Assert.Equal(2, Backend.Json(Backend.Send(MicrositeRequests.ListRequest(1, MicrositeType.floorPlanner)))["data"].Count);
 				Assert.Equal("Grundrisse 3", (string)Backend.Json(Backend.Send(MicrositeRequests.EditRequest(zipped.GetData().Id, "{\"name\":\"Grundrisse 3\"}")))["data"]["name"]);

@@ -14,12 +14,6 @@ namespace Quamelor.Tests
 {
 	public class ManufacturingTests
 	{
-		static string[] Names(string listing)
-		{
-			JSONNode entries = JSONNode.Parse(listing);
-			return Enumerable.Range(0, entries.Count).Select(i => (string)entries[i]["name"]).ToArray();
-		}
-
 		static void Stage(string folder, string name)
 		{
 			Directory.CreateDirectory(folder);
@@ -46,10 +40,10 @@ namespace Quamelor.Tests
 					instructions.SetLayerDivision("Geschosse");
 					Backend.Run(service.SendTask(seeblick, instructions));
 
-					Assert.Equal(new[] { "Instructions.json", "Models", "Plans", "SitePlans" }, Names(Backend.Answer(callback => Project.FindFiles(callback, ProjectVersionType.Update, "/ManufacturingService", "1"))));
+					Assert.Equal(new[] { "Instructions.json", "Models", "Plans", "SitePlans" }, Backend.Names(Backend.Answer(callback => Project.FindFiles(callback, ProjectVersionType.Update, "/ManufacturingService", "1"))));
 					// The models, and only they, go to the model upload archive, with a conversion request.
-					Assert.Equal(new[] { "Haus.new.fbx" }, Names(Backend.Answer(callback => Project.FindFiles(callback, ProjectVersionType.Update, "/UploadArchive/model", "1"))));
-					Assert.Contains("conversion.ready", Names(Backend.Answer(callback => Upload.FindFiles("1", callback, false))));
+					Assert.Equal(new[] { "Haus.new.fbx" }, Backend.Names(Backend.Answer(callback => Project.FindFiles(callback, ProjectVersionType.Update, "/UploadArchive/model", "1"))));
+					Assert.Contains("conversion.ready", Backend.Names(Backend.Answer(callback => Upload.FindFiles("1", callback, false))));
 					Assert.Contains("Seeblick (1)", File.ReadAllText(Directory.GetFiles(mail).Single()));
 
 					Directory.Delete(PathsLocal.GetCACHE() + ProjectPath.GetManufacturingService(seeblick), true);
