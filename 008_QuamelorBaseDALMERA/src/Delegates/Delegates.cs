@@ -8,4 +8,7 @@ namespace Quamelor.BaseDALMERA.Delegates
 	public delegate void SetString( string value );
 	public delegate void SetFloat( float value );
 	public delegate void SetBool( bool value );
+	public delegate void SetInt( int value );
+	public delegate string GetString();
+	public delegate bool GetBool();
 }

@@ -14,6 +14,12 @@ namespace UnityEngine
 		object CloneForInstantiate();
 	}
 
+	/// <summary>A field value whose Instantiate copy points at the clone's objects (an event's persistent calls).</summary>
+	internal interface IRemapOnInstantiate
+	{
+		object CloneForInstantiate(Func<Object, Object> remap);
+	}
+
 	internal static class Cloner
 	{
 		internal static Object Clone(Object original, Transform parent, bool worldPositionStays)
@@ -110,6 +116,8 @@ namespace UnityEngine
 					return null;
 				case Object o:
 					return map.TryGetValue(o, out Object mapped) ? mapped : o;
+				case IRemapOnInstantiate remapped:
+					return remapped.CloneForInstantiate(o => (Object)Remap(o, map));
 				case ICloneOnInstantiate own:
 					return own.CloneForInstantiate();
 				case Array array when typeof(Object).IsAssignableFrom(array.GetType().GetElementType()):

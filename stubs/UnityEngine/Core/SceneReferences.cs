@@ -2,6 +2,7 @@
 // component wakes, each of its serialized fields that holds a Unity object and is still null gets
 // the scene's existing component of that type, else a new blank object: a child GameObject for a
 // GameObject, Transform or component, a blank asset for textures, sprites, materials and the like.
+// A UI element's field takes the holder's own part; a serialized array or List starts empty.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +41,11 @@ namespace UnityEngine
 			foreach (FieldInfo field in SerializedFields(component.GetType()))
 			{
 				Type type = field.FieldType;
+				if (field.GetValue(component) == null && IsSerializedList(type))
+				{
+					field.SetValue(component, type.IsArray ? Array.CreateInstance(type.GetElementType(), 0) : Activator.CreateInstance(type));
+					continue;
+				}
 				if (!typeof(Object).IsAssignableFrom(type) || Generic.Contains(type) || (field.GetValue(component) as Object) != null)
 				{
 					continue;
@@ -64,7 +70,7 @@ namespace UnityEngine
 			}
 			if (typeof(Component).IsAssignableFrom(type))
 			{
-				Object existing = SceneRegistry.FindAll(type, true).FirstOrDefault(o => o != owner);
+				Object existing = IsOwnPart(type) ? owner.gameObject.GetComponents(type).FirstOrDefault(c => c != owner) : SceneRegistry.FindAll(type, true).FirstOrDefault(o => o != owner);
 				if (existing != null || type.IsAbstract)
 				{
 					return existing;
@@ -90,6 +96,20 @@ namespace UnityEngine
 			{
 				return null;
 			}
+		}
+
+		/// <summary>A UI element (RectTransform or UIBehaviour) is a part of the object that holds the
+		/// field: its own component of that type, else a new child; never another object's.</summary>
+		static bool IsOwnPart(Type type)
+		{
+			return typeof(RectTransform).IsAssignableFrom(type) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(type);
+		}
+
+		/// <summary>A serialized array or List is never null in the engine: it starts empty.</summary>
+		static bool IsSerializedList(Type type)
+		{
+			Type element = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+			return element != null && (typeof(Object).IsAssignableFrom(element) || element.IsPrimitive || element.IsEnum || element == typeof(string) || element.IsDefined(typeof(SerializableAttribute), false));
 		}
 
 		static Transform Child(Component owner, string fieldName)

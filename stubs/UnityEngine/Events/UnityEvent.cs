@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's events (stubs/UnityEngine): listeners added at run time. An
-// Instantiate clone starts with no listeners of its own, as in the engine.
+// Instantiate clone starts with no listeners of its own, as in the engine; the persistent
+// (inspector-wired) calls go along, pointed at the clone's objects.
 using System;
 using System.Collections.Generic;
 
@@ -11,23 +12,45 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	[Serializable]
-	public abstract class UnityEventBase : ICloneOnInstantiate
+	public abstract class UnityEventBase : ICloneOnInstantiate, IRemapOnInstantiate
 	{
 		protected readonly List<Delegate> Listeners = new List<Delegate>();
 
 		public int GetPersistentEventCount()
 		{
-			return 0;
+			return Persistent.Count;
 		}
 
 		public void RemoveAllListeners()
 		{
-			Listeners.Clear();
+			Listeners.RemoveAll(l => !Persistent.Contains(l));
 		}
 
 		object ICloneOnInstantiate.CloneForInstantiate()
 		{
 			return Activator.CreateInstance(GetType());
+		}
+
+		internal readonly List<Delegate> Persistent = new List<Delegate>();
+
+		/// <summary>An inspector-wired call (UnityEditor.Events.UnityEventTools): kept by RemoveAllListeners
+		/// and carried into Instantiate clones.</summary>
+		internal void AddPersistent(Delegate call)
+		{
+			Persistent.Add(call);
+			Listeners.Add(call);
+		}
+
+		object IRemapOnInstantiate.CloneForInstantiate(Func<Object, Object> remap)
+		{
+			UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(GetType());
+			foreach (Delegate call in Persistent)
+			{
+				Object target = call.Target as Object;
+				Object mapped = target is null ? null : remap(target);
+				copy.AddPersistent(mapped is null || ReferenceEquals(mapped, target) ? call : Delegate.CreateDelegate(call.GetType(), mapped, call.Method));
+			}
+			return copy;
 		}
 	}
 

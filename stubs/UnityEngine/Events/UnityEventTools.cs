@@ -1,0 +1,29 @@
+// Stand-in for the Unity editor's UnityEventTools (stubs/UnityEngine): wires a persistent call, as
+// the inspector does when a scene or prefab is built. The call's target must be a Unity object.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEditor.Events
+{
+	public static class UnityEventTools
+	{
+		public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call)
+		{
+			Add(unityEvent, call);
+		}
+
+		public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call)
+		{
+			Add(unityEvent, call);
+		}
+
+		static void Add(UnityEventBase unityEvent, Delegate call)
+		{
+			if (!(call.Target is UnityEngine.Object))
+			{
+				throw new ArgumentException("Could not register callback " + call.Method.Name + ": the target must be a UnityEngine.Object.");
+			}
+			unityEvent.AddPersistent(call);
+		}
+	}
+}
