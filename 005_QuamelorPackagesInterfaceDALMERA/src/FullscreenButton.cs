@@ -8,7 +8,7 @@ namespace Quamelor.Packages.InterfaceDALMERA
     public class FullscreenButton : BaseCanvas
     {
         // Singleton
-        private static PanelUserFeedback _inst;
+        private static FullscreenButton _inst;
 
         [Header("Connections")]
         public SelectableTextStylist WindowIcon;
@@ -19,15 +19,15 @@ namespace Quamelor.Packages.InterfaceDALMERA
         public int DefaultWindowHeight = 900;
         protected int CustomWindowWidth, CustomWindowHeight;
 
-        public static PanelUserFeedback Instance
+        public static FullscreenButton Instance
         {
             get
             {
                 // InstanceGetOrFind()
                 if (!_inst)
-                    _inst = FindObjectOfType<PanelUserFeedback>();
+                    _inst = FindObjectOfType<FullscreenButton>();
                 if (!_inst)
-                    _inst = new GameObject(typeof(PanelUserFeedback).ToString()).AddComponent<PanelUserFeedback>();
+                    _inst = new GameObject(typeof(FullscreenButton).ToString()).AddComponent<FullscreenButton>();
 
                 return _inst;
             }

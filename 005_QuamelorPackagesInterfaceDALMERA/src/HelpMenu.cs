@@ -1,7 +1,6 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering;
 
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.UI;
@@ -142,7 +141,7 @@ namespace Quamelor.Packages.InterfaceDALMERA
 		
 		protected void SendMail_Feedback()
 		{
-			SendBugReport("Feeback");
+			SendBugReport("Feedback");
 			Quamelor.BaseDALMERA.Mail.OpenMailEditor(Application.productName + " Feedback", "Guten Tag\n\nIch habe eine Rückmeldung zu Ihrer App \"" + Application.productName + "\":\n\n\nBesten Dank für Ihre Unterstützung", Quamelor.BaseDALMERA.Support.Instance.GetSupportMail());
 		}
 		

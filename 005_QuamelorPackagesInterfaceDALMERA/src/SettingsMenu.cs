@@ -40,6 +40,18 @@ namespace Quamelor.Packages.InterfaceDALMERA
 
 		protected void ShowScreen_Graphics() {}
 
+		protected virtual void ShowScreen_Main()
+		{
+			PanelUserFeedback.Instance.ClearPanel();
+			PanelUserFeedback.Instance.ShowPanel("Einstellungen", "");
+			PanelUserFeedback.Instance.MarkAsWarning();
+
+			PanelUserFeedback.Instance.GetSpawner().AddButton("\uF108", "Grafik", ShowScreen_Graphics);
+			PanelUserFeedback.Instance.GetSpawner().AddButton(FontAwesome.Reset, "App zurücksetzen", ShowScreen_ConfirmReset);
+
+			PanelUserFeedback.Instance.EndList(DialogNavigationType.Cancel_Close, PanelUserFeedback.Instance.ClearPanel, null, null, true);
+		}
+
 		//--------//
 
 		public virtual void Open()

@@ -38,6 +38,40 @@ namespace Quamelor.BaseDALMERA
 			yield return Send( message );
 		}
 
+		/// <summary>
+		/// Sends a bug report to the given address (support) in the app's name: who sends it (a
+		/// reply goes to them), whether it needs action, their text, the extra information, the
+		/// app and device, and the log file when there is one.
+		/// </summary>
+		public static IEnumerator SendBugReport( string to, string userMail, string firstName, string lastName, bool requiresAction, string content, string additionalInformation )
+		{
+			if( string.IsNullOrEmpty( to ) )
+			{
+				DBug.Log( "No address to send the bug report to", "Quamelor.BaseDALMERA.Mail::SendBugReport", VerbosityLevel.Warning );
+				yield break;
+			}
+			MailMessage message = new MailMessage( new MailAddress( SenderAddress, Application.productName + ": " + firstName + " " + lastName ), new MailAddress( to ) );
+			if( MailAddress.TryCreate( userMail, out MailAddress replyTo ) )
+			{
+				message.ReplyToList.Add( replyTo );
+			}
+			message.Subject = ( requiresAction ? "[Action required] " : "" ) + "Bug report " + Application.productName + ": " + firstName + " " + lastName;
+			message.Body =
+				"From: " + firstName + " " + lastName + " <" + userMail + ">\n" +
+				"Requires action: " + ( requiresAction ? "yes" : "no" ) + "\n\n" +
+				"Message:\n" + ( string.IsNullOrEmpty( content ) ? "-" : content ) + "\n\n" +
+				additionalInformation + "\n\n" +
+				"App: " + Application.productName + " " + Application.version + " (" + Application.platform + ")\n" +
+				"Device: " + SystemInfo.deviceModel + ", " + SystemInfo.operatingSystem + "\n";
+			string log = Application.consoleLogPath;
+			if( !string.IsNullOrEmpty( log ) && System.IO.File.Exists( log ) )
+			{
+				byte[] bytes = System.IO.File.ReadAllBytes( log );
+				message.Attachments.Add( new Attachment( new System.IO.MemoryStream( bytes ), System.IO.Path.GetFileName( log ) ) );
+			}
+			yield return Send( message );
+		}
+
 		static IEnumerator Send( MailMessage message )
 		{
 			SmtpClient client = CreateClient();

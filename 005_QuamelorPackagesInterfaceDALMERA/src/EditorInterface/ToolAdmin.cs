@@ -4,8 +4,6 @@ using System.Collections;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.Delegates;
-using Quamelor.BaseDALMERA.Admin;
-using Quamelor.BaseDALMERA.Editor;
 
 
 namespace Quamelor.Packages.InterfaceDALMERA.EditorInterface

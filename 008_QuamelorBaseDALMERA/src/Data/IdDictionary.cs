@@ -85,5 +85,11 @@ namespace Quamelor.BaseDALMERA.Data
 		{
 			return GetEnumerator();
 		}
+
+		/// <summary>The value under the id, as the indexer gives it.</summary>
+		public V GetId( Id<K> id )
+		{
+			return Entries[ id ];
+		}
 	}
 }

@@ -58,5 +58,12 @@ namespace Quamelor.BaseDALMERA.Development
 		{
 			Log( "Not yet implemented", classNameAndMethod, VerbosityLevel.Warning );
 		}
+
+		/// <summary>Notes that the calling method runs.</summary>
+		public static void Log()
+		{
+			System.Reflection.MethodBase method = new System.Diagnostics.StackFrame( 1 ).GetMethod();
+			Log( "", method == null ? "unknown" : method.DeclaringType?.FullName + "::" + method.Name, VerbosityLevel.Debug );
+		}
 	}
 }

@@ -1,13 +1,14 @@
 using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Development;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Quamelor.BaseDALMERA.UI
 {
 	/// <summary>
 	/// The loading screen. Each StartLoading opens it under a screen name and each StopLoading
 	/// with that name closes one of them; the screen shows while any is open, with the latest
-	/// title, phase, icon and progress.
+	/// title, phase, icon and progress, each in a Text on the screen.
 	/// </summary>
 	public class BaseLoadingScreen : MonoBehaviour
 	{
@@ -38,6 +39,19 @@ namespace Quamelor.BaseDALMERA.UI
 		protected string PhaseIcon = "";
 		protected float Progress;
 
+		protected Text TitleText;
+		protected Text PhaseText;
+		protected Text ProgressText;
+
+		/// <summary>
+		/// The screen shows only while a loading is open.
+		/// </summary>
+		protected void Awake()
+		{
+			ShowState();
+			Screen.SetActive( OpenScreens.Count > 0 );
+		}
+
 		public int GetScreenCount()
 		{
 			return OpenScreens.Count;
@@ -50,6 +64,7 @@ namespace Quamelor.BaseDALMERA.UI
 			Phase = "";
 			PhaseIcon = "";
 			DBug.Log( title, "Quamelor.BaseDALMERA.UI.BaseLoadingScreen::StartLoading " + screenName, VerbosityLevel.Info );
+			ShowState();
 			Screen.SetActive( true );
 		}
 
@@ -68,22 +83,45 @@ namespace Quamelor.BaseDALMERA.UI
 		public void AddPhase( string phase )
 		{
 			Phase = phase;
+			ShowState();
 			DBug.Log( phase, "Quamelor.BaseDALMERA.UI.BaseLoadingScreen::AddPhase", VerbosityLevel.Info );
 		}
 
 		public void SetPhaseIcon( string icon )
 		{
 			PhaseIcon = icon;
+			ShowState();
 		}
 
 		public void SetProgress( float value )
 		{
 			Progress = Mathf.Clamp01( value );
+			ShowState();
 			ApplyProgress();
 		}
 
 		protected virtual void ApplyProgress()
 		{
+		}
+
+		protected void ShowState()
+		{
+			if( TitleText == null )
+			{
+				TitleText = AddText( "Title" );
+				PhaseText = AddText( "Phase" );
+				ProgressText = AddText( "Progress" );
+			}
+			TitleText.text = Title;
+			PhaseText.text = string.IsNullOrEmpty( PhaseIcon ) ? Phase : PhaseIcon + " " + Phase;
+			ProgressText.text = Mathf.RoundToInt( Progress * 100f ) + " %";
+		}
+
+		protected Text AddText( string childName )
+		{
+			GameObject child = new GameObject( childName );
+			child.transform.SetParent( Screen.transform, false );
+			return child.AddComponent<Text>();
 		}
 	}
 }

@@ -47,6 +47,7 @@ namespace UnityEngine
 			});
 			reader.IsBackground = true;
 			reader.Start();
+			EngineLoop.Update();
 			while (!EngineLoop.QuitRequested)
 			{
 				if (lines.TryTake(out string line, 15))
@@ -171,7 +172,8 @@ namespace UnityEngine
 					return "[InputField " + Quote(shown) + (field.IsInteractable() ? "" : ", locked") + "]";
 				case Dropdown dropdown:
 					string options = string.Join("|", dropdown.options.Select(o => o.text));
-					return "[Dropdown " + dropdown.value + " of " + Quote(options) + (dropdown.IsInteractable() ? "" : ", disabled") + "]";
+					string chosen = dropdown.value >= 0 && dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "";
+					return "[Dropdown " + Quote(chosen) + " of " + Quote(options) + (dropdown.IsInteractable() ? "" : ", disabled") + "]";
 				default:
 					return null;
 			}
@@ -265,10 +267,20 @@ namespace UnityEngine
 			return text.ToString();
 		}
 
+		/// <summary>The last parts of the object's path; the first part given may be the end of a dotted
+		/// name (a type's name for "Namespace.Type").</summary>
 		static bool PathMatches(GameObject go, string name)
 		{
-			string path = PathOf(go);
-			return path == name || path.EndsWith("/" + name, StringComparison.Ordinal);
+			string[] parts = name.Split('/');
+			Transform t = go.transform;
+			for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
+			{
+				if (t == null || !(t.name == parts[i] || (i == 0 && t.name.EndsWith("." + parts[i], StringComparison.Ordinal))))
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 
 		static bool LabelMatches(GameObject go, string label)

@@ -1,0 +1,34 @@
+using Quamelor.BaseDALMERA.Data.Info;
+using UnityEngine;
+
+namespace Quamelor.BaseDALMERA.UI
+{
+	/// <summary>
+	/// Shows an info: its name, description, facts and links (a link opens its address). It stays
+	/// closed until an info is shown; its close button closes it.
+	/// </summary>
+	public class InfoPanel : BaseListPanel
+	{
+		public void ShowPanel( InfoData info )
+		{
+			ClearPanel();
+			StartList( info.DisplayName );
+			ListPanelSpawner spawner = GetSpawner( ListPanelAreaType.Body_Default );
+			spawner.AddTitle( info.DisplayName );
+			if( !string.IsNullOrEmpty( info.Description ) )
+			{
+				spawner.AddText( info.Description );
+			}
+			foreach( FactData fact in info.Facts )
+			{
+				spawner.AddText( string.IsNullOrEmpty( fact.Category ) ? fact.Text : fact.Category + ": " + fact.Text );
+			}
+			foreach( LinkData link in info.Links )
+			{
+				string address = link.Address;
+				spawner.AddButton( "\uF0C1", link.Label, delegate { Application.OpenURL( address ); } );
+			}
+			SetCloseCallback( ClosePanel );
+		}
+	}
+}
