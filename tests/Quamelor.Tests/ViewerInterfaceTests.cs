@@ -113,5 +113,30 @@ namespace Quamelor.Tests
 				}
 			}
 		}
+
+		// The window button opens windowed and switches to fullscreen and back to the window's size.
+		[Fact]
+		public void FullscreenButtonTogglesTheWindow()
+		{
+			using (new TestScene())
+			{
+				try
+				{
+					FullscreenButton button = FullscreenButton.Instance;
+					Assert.Equal(1600, Screen.width);
+					InterfaceScene.Console("call FullscreenButton.OnClickMaxiMinimize");
+					Assert.True(Screen.fullScreen);
+					Assert.Equal(1920, Screen.width);
+					Assert.True(button.WindowIcon.IsSelected);
+					FullscreenButton.Instance.OnClickMaxiMinimize();
+					Assert.False(Screen.fullScreen);
+					Assert.Equal(900, Screen.height);
+				}
+				finally
+				{
+					Screen.SetResolution(1920, 1080, false);
+				}
+			}
+		}
 	}
 }
