@@ -8,6 +8,7 @@ namespace Quamelor.ArchStructureDALMERA
         None,
 		Project,
 		Model,
-		Image
+		Image,
+		Layer
 	}	
 }

@@ -2,22 +2,22 @@
 
 using System;
 using System.Collections;
-using Quamelor.MilaLin;
+using System.Collections.Generic;
+using System.IO;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.JSON;
-using Quamelor.BaseDALMERA.Trackables;
 using Prirevo.AccountUtil;
 using Prirevo.DataUtil;
 using Prirevo.ProjectUtil;
-using Prirevo.WebUtil;
 using UnityEngine;
 using UnityEngine.Networking;
 
 #endregion
 
 /// <summary>
-/// Holds at most one loaded AssetBundle, shared through a static property.
+/// Loads AssetBundles and keeps them by name; the last one loaded is also shared through a static
+/// property.
 /// </summary>
 public class BundleLoader : MonoBehaviour
 {
@@ -74,6 +74,45 @@ public class BundleLoader : MonoBehaviour
     {
         // Finishes at once and never sets LoadedBundle.
         yield break;
+    }
+
+    private static Dictionary<string, AssetBundle> Bundles = new Dictionary<string, AssetBundle>();
+
+    /// <summary>
+    /// Loads the bundle file under a name; a bundle loaded before under that name is unloaded
+    /// first (its loaded assets stay). A missing file leaves no bundle under the name.
+    /// </summary>
+    public static IEnumerator LoadBundle(string name, string path, bool async = true)
+    {
+        if (Bundles.TryGetValue(name, out AssetBundle previous))
+        {
+            Bundles.Remove(name);
+            if (previous != null) previous.Unload(false);
+        }
+        if (!File.Exists(path))
+        {
+            Debug.LogWarning("BundleLoader::LoadBundle: No bundle at " + path);
+            yield break;
+        }
+        AssetBundle bundle;
+        if (async)
+        {
+            AssetBundleCreateRequest request = AssetBundle.LoadFromFileAsync(path);
+            yield return request;
+            bundle = request.assetBundle;
+        }
+        else
+        {
+            bundle = AssetBundle.LoadFromFile(path);
+        }
+        if (bundle == null) yield break;
+        Bundles[name] = bundle;
+        LoadedBundle = bundle;
+    }
+
+    public static AssetBundle GetBundle(string name)
+    {
+        return Bundles.TryGetValue(name, out AssetBundle bundle) ? bundle : null;
     }
 
     #endregion

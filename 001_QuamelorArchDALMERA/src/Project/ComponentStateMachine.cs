@@ -84,7 +84,7 @@ namespace Quamelor.ArchDALMERA.Project
             foreach (var controller in ModelControllers)
             {
                 // Starts each model's state pass without waiting for it.
-                controller.Value.OnComponentStateUpdate();
+                Instance.StartCoroutine(controller.Value.OnComponentStateUpdate());
             }
 
             // Layers are updated after models.
@@ -92,7 +92,7 @@ namespace Quamelor.ArchDALMERA.Project
             foreach (var controller in LayerControllers)
             {
                 // Starts each layer's state pass without waiting for it.
-                controller.Value.OnComponentStateUpdate();
+                Instance.StartCoroutine(controller.Value.OnComponentStateUpdate());
             }
         }
         #endregion //State Refresh

@@ -6,13 +6,10 @@ using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Data.Materials;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Paths.Visitor;
 using Quamelor.BaseDALMERA.Painter;
 
 using UnityEngine;
 using Quamelor.ArchStructureDALMERA;
-using Quamelor.BaseDALMERA.Data.Design;
-using Quamelor.BaseDALMERA.Data.Design.DesignEnums;
 
 namespace Quamelor.ArchDALMERA.Project
 {

@@ -1,7 +1,6 @@
 using Quamelor.ArchDALMERA.Project.Data;
 using Quamelor.ArchDALMERA.Resource;
 using Quamelor.ArchDALMERA.Resource.Feature;
-using Quamelor.ArchDALMERA.Resource.VoxelTexture;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Data;
@@ -11,7 +10,6 @@ using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.Painter;
 using System.Collections;
 using System.IO;
-using UnityEngine.UIElements;
 
 namespace Quamelor.ArchDALMERA.Project
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Data.Databasing;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.ArchDALMERA.Setup;
 using Quamelor.ArchDALMERA.Placeable;
 
 namespace Quamelor.ArchDALMERA.Project

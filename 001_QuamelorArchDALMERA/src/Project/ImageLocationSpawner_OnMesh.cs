@@ -1,12 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Quamelor.ArchDALMERA.Ui;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.ArchDALMERA.Resource.Feature;
 using Quamelor.ArchDALMERA.Placeable;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.ArchDALMERA.Input;
 using Quamelor.BaseDALMERA.Delegates;
 
 namespace Quamelor.ArchDALMERA.Project

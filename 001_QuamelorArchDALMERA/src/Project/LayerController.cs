@@ -1,13 +1,9 @@
 using System.Collections;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.ArchDALMERA.Input;
 using Quamelor.ArchDALMERA.Project.Data;
-using Quamelor.ArchDALMERA.Utility;
 using UnityEngine;
 using System.Collections.Generic;
-using Quamelor.ArchDALMERA.Controls;
-using Quamelor.ArchDALMERA.AudioSys;
 namespace Quamelor.ArchDALMERA.Project
 {
     /// <summary>

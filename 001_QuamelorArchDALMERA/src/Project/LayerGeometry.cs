@@ -7,7 +7,6 @@ using Quamelor.BaseDALMERA.Painter;
 using System.Collections;
 
 using UnityEngine;
-using UnityEngine.UIElements;
 
 namespace Quamelor.ArchDALMERA.Project
 {

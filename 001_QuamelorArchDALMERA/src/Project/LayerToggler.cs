@@ -216,7 +216,7 @@ namespace Quamelor.ArchDALMERA.Project
                 foreach (var layerId in activeIds)
                 {
                     // Each layer's group is looked up in LayerConnections by its id.
-                    LayerGroupId groupIdOfLayer = database.LayerConnections.GetId(layerId).GroupId;
+                    Id<LayerGroupId> groupIdOfLayer = database.LayerConnections.GetId(layerId).GroupId;
                     //Each group is stored only once
                     if(groupIdOfLayer == group.Key)
                     {

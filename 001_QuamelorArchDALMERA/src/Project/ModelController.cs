@@ -1,7 +1,5 @@
 using Quamelor.ArchDALMERA.Project.Data;
 using Quamelor.BaseDALMERA.Data;
-using Quamelor.BaseDALMERA.Data.Design;
-using Quamelor.BaseDALMERA.Data.Design.DesignEnums;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
 

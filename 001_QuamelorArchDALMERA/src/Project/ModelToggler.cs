@@ -4,11 +4,7 @@ using UnityEngine;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.ArchDALMERA.Input;
-using Quamelor.ArchDALMERA.Utility;
 using Quamelor.ArchStructureDALMERA;
-using Quamelor.ArchDALMERA.Controls;
-using Quamelor.ArchDALMERA.Ui;
 
 namespace Quamelor.ArchDALMERA.Project
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Data.Databasing;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.IOC.Data;
 using Quamelor.ArchDALMERA.Placeable;
 
 namespace Quamelor.ArchDALMERA.Project

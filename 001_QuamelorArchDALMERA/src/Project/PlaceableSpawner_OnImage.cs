@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.ArchDALMERA.Placeable;
-using Quamelor.ArchDALMERA.Setup;
 
 namespace Quamelor.ArchDALMERA.Project
 {

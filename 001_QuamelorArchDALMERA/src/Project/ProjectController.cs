@@ -8,7 +8,6 @@ using Quamelor.ArchDALMERA.Resource;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA;
 using Quamelor.ArchDALMERA.Project.Data;
-using Quamelor.BaseDALMERA.Configurations;
 
 namespace Quamelor.ArchDALMERA.Project
 {

@@ -1,13 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
-using Quamelor.ArchDALMERA.Json;
 using UnityEngine;
 using UnityEngine.Networking;
 using Quamelor.ArchDALMERA.Resource;
 using Quamelor.ArchDALMERA.Placeable;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Data;
-using Quamelor.ArchDALMERA.Civil;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.Delegates;
 

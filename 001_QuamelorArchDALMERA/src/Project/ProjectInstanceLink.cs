@@ -4,8 +4,6 @@ using Quamelor.ArchDALMERA.Project.Data;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Paths;
-using Quamelor.BaseDALMERA.Paths.Visitor;
 
 using Transform = UnityEngine.Transform;
 

@@ -2,7 +2,6 @@ using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Geometry;
 using UnityEngine;
 
 namespace Quamelor.ArchDALMERA.Project
@@ -51,7 +50,7 @@ namespace Quamelor.ArchDALMERA.Project
             if (controller == null)
                 return false;
 
-            projectInstance.GetProjectController().ModelToggler.EnterModel(controller);
+            StartCoroutine(projectInstance.GetProjectController().ModelToggler.EnterModel(controller));
 
             return true;
         }

@@ -5,8 +5,6 @@ using Quamelor.BaseDALMERA.Development;
 using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Painter;
 using System.Collections;
-using Quamelor.BaseDALMERA.Data.CoreAssets.Features;
-using Quamelor.BaseDALMERA.Data.CoreAssets.Features.Structures;
 using Quamelor.ArchDALMERA.Resource.Feature;
 
 namespace Quamelor.ArchDALMERA.Project

@@ -1,6 +1,5 @@
 using System.Collections;
 using Quamelor.BaseDALMERA.Delegates;
-using Quamelor.ArchDALMERA.Controls;
 using Quamelor.BaseDALMERA.Development;
 using UnityEngine;
 namespace Quamelor.ArchDALMERA.Project
@@ -124,7 +123,7 @@ namespace Quamelor.ArchDALMERA.Project
             if (doLoad)
             {
                 yield return Instance.StartCoroutine(ModuleSpawner.SpawnProject(Instance.GetManagementTransform(), Instance.GetSceneTransform()));
-                Instance.ComponentStateMachine.ApplyStates();
+                yield return Instance.StartCoroutine(Instance.ComponentStateMachine.ApplyStates());
                 LoadState = ProjectDataAccessLevel.Connections;
             }
             else
@@ -151,7 +150,7 @@ namespace Quamelor.ArchDALMERA.Project
                 // ModulesSetUp is set only after all four spawn steps have completed.
                 yield return Instance.StartCoroutine(Instance.ComponentStateMachine.SetState(ProjectStates.ModulesSetUp, true));
 
-                Instance.ComponentStateMachine.ApplyStates();
+                yield return Instance.StartCoroutine(Instance.ComponentStateMachine.ApplyStates());
                 LoadState = ProjectDataAccessLevel.Database;
             }
             else

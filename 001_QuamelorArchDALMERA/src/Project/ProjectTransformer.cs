@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Data.Geometry;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.IOC.Data;
 
 namespace Quamelor.ArchDALMERA.Project
 {
@@ -37,8 +36,8 @@ namespace Quamelor.ArchDALMERA.Project
 
         protected override void OnBuild(BaseController controller) {
             // Both spaces are set up on the controller's scene transform.
-            WorldSpace   .SetUp(TransformSpace.world,    controller.GetSceneTransform());
-            GeometrySpace.SetUp(TransformSpace.geometry, controller.GetSceneTransform());
+            WorldSpace   .SetUp(TransformSpace.World,    controller.GetSceneTransform());
+            GeometrySpace.SetUp(TransformSpace.Geometry, controller.GetSceneTransform());
         }
         protected override void OnRemove() {
         }

@@ -23,5 +23,11 @@ namespace Quamelor.BaseDALMERA.Data
 			JsonUtility.FromJsonOverwrite( value.ToString(), this );
 			Id = Id<T>.FromJSON( value[ "Id" ] );
 		}
+
+		/// <summary>The JSON of the asset, indented for reading.</summary>
+		public string ToString_Pretty()
+		{
+			return ToJSON().ToString( 1 );
+		}
 	}
 }

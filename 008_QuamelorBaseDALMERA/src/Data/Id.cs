@@ -20,9 +20,9 @@ namespace Quamelor.BaseDALMERA.Data
 			get { return new Id<T>( -1 ); }
 		}
 
-		public bool IsValid()
+		public bool IsValid
 		{
-			return Value >= 0;
+			get { return Value >= 0; }
 		}
 
 		public JSONNode ToJSON()

@@ -85,5 +85,21 @@ namespace Quamelor.BaseDALMERA.Data
 		{
 			return GetEnumerator();
 		}
+
+		/// <summary>The value of an id; the default value (null) when the id is not present.</summary>
+		public V GetId( Id<K> id )
+		{
+			return Entries.TryGetValue( id, out V value ) ? value : default( V );
+		}
+
+		public IEnumerable<KeyValuePair<Id<K>, V>> OrderByAscendingKey()
+		{
+			return this.OrderBy( pair => pair.Key ).ToList();
+		}
+
+		public IEnumerable<KeyValuePair<Id<K>, V>> OrderByAscendingValue()
+		{
+			return this.OrderBy( pair => pair.Value ).ToList();
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Quamelor.BaseDALMERA.JSON;
 
 namespace Quamelor.BaseDALMERA.Data
@@ -42,6 +43,30 @@ namespace Quamelor.BaseDALMERA.Data
 				}
 				Add( new Id<K>( long.Parse( key ) ), item );
 			}
+		}
+
+		/// <summary>
+		/// A copy of the dictionary in the order of another one's ids; ids the other one lacks come
+		/// last, in their own order. E.g. entries C, A ordered by A, B, C give A, C.
+		/// </summary>
+		public static R SyncDictionaryOrder<R, O>( R dictionary, IdOrderedDictionary<K, O> order ) where R : IdOrderedDictionary<K, V>, new()
+		{
+			R result = new R();
+			foreach( Id<K> id in order.Keys )
+			{
+				if( dictionary.ContainsKey( id ) )
+				{
+					result.Add( id, dictionary[ id ] );
+				}
+			}
+			foreach( KeyValuePair<Id<K>, V> pair in dictionary )
+			{
+				if( !result.ContainsKey( pair.Key ) )
+				{
+					result.Add( pair.Key, pair.Value );
+				}
+			}
+			return result;
 		}
 	}
 }

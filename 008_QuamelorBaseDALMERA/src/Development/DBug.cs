@@ -58,5 +58,21 @@ namespace Quamelor.BaseDALMERA.Development
 		{
 			Log( "Not yet implemented", classNameAndMethod, VerbosityLevel.Warning );
 		}
+
+		/// <summary>
+		/// Writes a JSON document to Logs/&lt;name&gt;.json below the app's data folder, for looking
+		/// into what the app built.
+		/// </summary>
+		public static void LogToFile( JSON.JSONNode data, string name )
+		{
+			LogToFile( data == null ? "" : data.ToString( 1 ), name + ".json" );
+		}
+
+		public static void LogToFile( string text, string fileName )
+		{
+			string directory = System.IO.Path.Combine( UnityEngine.Application.persistentDataPath, "Logs" );
+			System.IO.Directory.CreateDirectory( directory );
+			System.IO.File.WriteAllText( System.IO.Path.Combine( directory, fileName ), text );
+		}
 	}
 }

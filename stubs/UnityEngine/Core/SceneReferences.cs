@@ -2,6 +2,9 @@
 // component wakes, each of its serialized fields that holds a Unity object and is still null gets
 // the scene's existing component of that type, else a new blank object: a child GameObject for a
 // GameObject, Transform or component, a blank asset for textures, sprites, materials and the like.
+// Objects that the program itself builds at run time are no part of a scene file: a component
+// that the program's own code adds to a child object (an object that already has a parent) is left
+// unwired, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +36,7 @@ namespace UnityEngine
 
 		internal static void Fill(Component component)
 		{
-			if (component.GetType().Assembly == typeof(Object).Assembly)
+			if (component.GetType().Assembly == typeof(Object).Assembly || IsBuiltAtRunTime(component))
 			{
 				return;
 			}
@@ -97,6 +100,42 @@ namespace UnityEngine
 			GameObject go = new GameObject(fieldName);
 			go.transform.SetParent(owner.transform, false);
 			return go.transform;
+		}
+
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Component, object> RunTimeParts = new System.Runtime.CompilerServices.ConditionalWeakTable<Component, object>();
+
+		/// <summary>
+		/// Decided when the component is added: true when AddComponent was called by code of the
+		/// component's own assembly on an object that has a parent.
+		/// </summary>
+		static bool IsBuiltAtRunTime(Component component)
+		{
+			if (RunTimeParts.TryGetValue(component, out object known))
+			{
+				return (bool)known;
+			}
+			bool builtAtRunTime = false;
+			if (component.transform != null && component.transform.parent != null)
+			{
+				System.Diagnostics.StackFrame[] frames = new System.Diagnostics.StackTrace(false).GetFrames();
+				for (int i = 0; i < frames.Length - 1; i++)
+				{
+					MethodBase method = frames[i].GetMethod();
+					if (method == null || method.Name != "AddComponent" || method.DeclaringType != typeof(GameObject))
+					{
+						continue;
+					}
+					int caller = i + 1;
+					while (caller < frames.Length && frames[caller].GetMethod()?.DeclaringType?.Assembly == typeof(Object).Assembly)
+					{
+						caller++;
+					}
+					builtAtRunTime = caller < frames.Length && frames[caller].GetMethod()?.DeclaringType?.Assembly == component.GetType().Assembly;
+					break;
+				}
+			}
+			RunTimeParts.AddOrUpdate(component, builtAtRunTime);
+			return builtAtRunTime;
 		}
 	}
 }

@@ -1,6 +1,4 @@
-using Quamelor.BaseDALMERA.Collections.Autotype;
 using Quamelor.BaseDALMERA.Data;
-using Quamelor.BaseDALMERA.Explorer.Data;
 using Quamelor.BaseDALMERA.JSON;
 using UnityEngine;
 

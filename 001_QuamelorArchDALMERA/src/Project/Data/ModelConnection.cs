@@ -1,5 +1,4 @@
 using Quamelor.BaseDALMERA.Data;
-using Quamelor.BaseDALMERA.Explorer.Data;
 using Quamelor.BaseDALMERA.JSON;
 using UnityEngine;
 

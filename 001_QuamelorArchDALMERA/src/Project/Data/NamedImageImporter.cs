@@ -99,7 +99,7 @@ namespace Quamelor.ArchDALMERA.Project.Data
 			geometry.SetFileName(fileName);
 			switch(imageType)
 			{
-				case ImageType.NodePano		: geometry.FoV = 360; geometry.AspectRatio = 1; break;
+				case ImageType.Panorama		: geometry.FoV = 360; geometry.AspectRatio = 1; break;
 				default						: geometry.FoV = 0; geometry.AspectRatio = 0; break;
 			}
 			return geometryId;
@@ -163,11 +163,11 @@ namespace Quamelor.ArchDALMERA.Project.Data
 
 		// The cache subdirectory is named after the project id and resolved per project version.
 		string relativePathImagesLocalCache			= data.Id.ToString();
-		string absolutePathImagesInfosLocalCache	=	PathsLocal.GetCACHE() + ProjectPath.GetImageDirectory(ImageType.StaticInfo,relativePathImagesLocalCache,data.Version);
-		string absolutePathImagesPanosLocalCache	=	PathsLocal.GetCACHE() + ProjectPath.GetImageDirectory(ImageType.NodePano,relativePathImagesLocalCache,data.Version);
+		string absolutePathImagesInfosLocalCache	=	PathsLocal.GetCACHE() + ProjectPath.GetImageDirectory(ImageType.Normal,relativePathImagesLocalCache,data.Version);
+		string absolutePathImagesPanosLocalCache	=	PathsLocal.GetCACHE() + ProjectPath.GetImageDirectory(ImageType.Panorama,relativePathImagesLocalCache,data.Version);
 		// Info images are imported before panoramas, so info layers and ids come first.
-		LoadImagesIntoDatabase(database,absolutePathImagesInfosLocalCache,ImageType.StaticInfo);
-		LoadImagesIntoDatabase(database,absolutePathImagesPanosLocalCache,ImageType.NodePano);
+		LoadImagesIntoDatabase(database,absolutePathImagesInfosLocalCache,ImageType.Normal);
+		LoadImagesIntoDatabase(database,absolutePathImagesPanosLocalCache,ImageType.Panorama);
 	}
 	}
 }

@@ -1,10 +1,7 @@
 using System;
-using Quamelor.BaseDALMERA.Collections.Autotype;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Data.Geometry;
 using Quamelor.BaseDALMERA.Data.Info;
-using Quamelor.BaseDALMERA.Explorer.Data;
-using Quamelor.BaseDALMERA.Instances;
 using Quamelor.BaseDALMERA.JSON;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.ArchDALMERA.Placeable;

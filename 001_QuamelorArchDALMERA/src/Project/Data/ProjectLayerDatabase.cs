@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Instances;
 
 namespace Quamelor.ArchDALMERA.Project.Data
 {

@@ -15,6 +15,7 @@ namespace Quamelor.BaseDALMERA.Data.Info
 		public List<LinkData> Links = new List<LinkData>();
 		public List<string> Tags = new List<string>();
 		protected ImageSlideshow SlideShow = new ImageSlideshow();
+		public Id<GeometryId> ImageId = Id<GeometryId>.Empty;
 
 		public ImageSlideshow GetSlideShow()
 		{

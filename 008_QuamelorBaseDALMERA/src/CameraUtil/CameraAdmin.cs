@@ -1,0 +1,52 @@
+using UnityEngine;
+
+namespace Quamelor.BaseDALMERA.CameraUtil
+{
+	/// <summary>
+	/// Knows the camera the app looks through, and tells listeners when it is switched.
+	/// </summary>
+	public class CameraAdmin : MonoBehaviour
+	{
+		public delegate void SetCamera( Camera camera );
+
+		private static CameraAdmin _inst;
+
+		public static CameraAdmin Instance
+		{
+			get
+			{
+				if( !_inst )
+				{
+					_inst = FindObjectOfType<CameraAdmin>();
+				}
+				if( !_inst )
+				{
+					_inst = new GameObject( typeof( CameraAdmin ).ToString() ).AddComponent<CameraAdmin>();
+				}
+				return _inst;
+			}
+		}
+
+		public SetCamera OnCameraSwitchDelegate;
+
+		protected Camera MainCamera;
+
+		/// <summary>
+		/// The camera switched to, else the scene's main camera.
+		/// </summary>
+		public Camera GetMainCamera()
+		{
+			if( MainCamera == null )
+			{
+				MainCamera = Camera.main;
+			}
+			return MainCamera;
+		}
+
+		public void SwitchCamera( Camera camera )
+		{
+			MainCamera = camera;
+			OnCameraSwitchDelegate?.Invoke( camera );
+		}
+	}
+}

@@ -1,0 +1,4 @@
+namespace Quamelor.BaseDALMERA.Character.Vista
+{
+	public delegate void SetVistaInstance( IVistaInstance vista );
+}

@@ -1,0 +1,6 @@
+namespace Quamelor.BaseDALMERA.Data
+{
+	public sealed class PlacementLayerId : IIdType
+	{
+	}
+}

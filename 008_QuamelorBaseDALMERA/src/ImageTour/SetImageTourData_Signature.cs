@@ -1,0 +1,4 @@
+namespace Quamelor.BaseDALMERA.ImageTour
+{
+	public delegate void SetImageTourData_Signature( ImageTourData tour );
+}
