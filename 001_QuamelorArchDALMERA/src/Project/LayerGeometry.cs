@@ -91,6 +91,8 @@ namespace Quamelor.ArchDALMERA.Project
         public override IEnumerator OnApplyData()
         {
             DBug.Log("", "Quamelor.ArchDALMERA.Project.LayerGeometry::OnApplyData", VerbosityLevel.MORE_INFORMATION);
+            // Loading clears first, so a layer enabled before this component loaded gets its geometry back.
+            DeSpawn(LayerController.ProjectInstance.GetProjectController().LayerToggler.GetLayerStates().GetId(LayerController.GetConnectionId()));
             yield break;
         }
         protected override void OnSaveData() { }

@@ -78,6 +78,8 @@ namespace Quamelor.ArchDALMERA.Project
         public override IEnumerator OnApplyData()
         {
             DBug.Log("", "Quamelor.ArchDALMERA.Project.ModelGeometry::OnApplyData", VerbosityLevel.MORE_INFORMATION);
+            // Loading clears first, so a model entered before this component loaded gets its geometry back.
+            DeSpawn(ModelController.ProjectInstance.GetProjectController().ModelToggler.GetModelStates<ModelController>().GetId(ModelController.GetConnectionId()));
             yield break;
         }
         protected override void OnSaveData() { }
