@@ -1,5 +1,7 @@
+using System.Collections;
+using System.Linq;
 using Quamelor.ArchDALMERA.Project;
-using Quamelor.BaseDALMERA.Data;
+using Quamelor.BaseDALMERA;
 using UnityEngine;
 using Xunit;
 
@@ -8,14 +10,81 @@ namespace Quamelor.Tests
 	public class ProjectLoadTests
 	{
 		[Fact]
-		public void FullLoadEntersTheFirstModel()
+		public void LoadsUpToEachAccessLevelThenIsRemoved()
 		{
 			using (new TestScene())
 			{
-				Quamelor.BaseDALMERA.Development.DBug.Verbosity = Quamelor.BaseDALMERA.Development.VerbosityLevel.Info; UnityEngine.Debug.LogWritten += (t, m) => System.IO.File.AppendAllText("/tmp/qlog.txt", t + " " + m + "\n");
-				ProjectInstance instance = SampleProject.Load();
+				ProjectInstance instance = SampleProject.Spawn(SampleProject.Stage());
+
+				Assert.True(SampleProject.Run(instance.Load(ProjectDataAccessLevel.Connections)));
+				Assert.Equal(2, instance.GetProjectController().GetProjectDatabase().ModelConnections.Count);
+				Assert.Equal(0, instance.GetModelControllers().Count);
+
+				Assert.True(SampleProject.Run(instance.Load(ProjectDataAccessLevel.Database)));
 				Assert.Equal(2, instance.GetModelControllers().Count);
-				Assert.True(instance.GetModelControllers()[0].ModelGeometry.GetIsSpawned());
+				Assert.Equal(4, instance.GetLayerControllers().Count);
+				Assert.False(instance.GetProjectController().PreviewGeometry.GetIsSpawned());
+
+				Assert.True(SampleProject.Run(instance.Load(ProjectDataAccessLevel.Preview)));
+				Assert.True(instance.GetProjectController().PreviewGeometry.GetIsSpawned());
+				Assert.False(instance.GetModelControllers()[0].ModelGeometry.GetIsSpawned());
+
+				Assert.True(SampleProject.Run(instance.Load(ProjectDataAccessLevel.Full)));
+				Assert.True(EngineLoop.RunUntil(() => instance.GetModelControllers()[0].ModelGeometry.GetIsSpawned(), 5f));
+				Assert.False(instance.GetProjectController().PreviewGeometry.GetIsSpawned());
+
+				// Back down to the preview level the preview is shown again.
+				Assert.True(SampleProject.Run(instance.Load(ProjectDataAccessLevel.Preview)));
+				Assert.True(instance.GetProjectController().PreviewGeometry.GetIsSpawned());
+
+				Assert.Same(instance, ProjectSpawner.FindProject(SampleProject.Metadata().Id, SampleProject.Metadata().Version));
+				Assert.True(SampleProject.Run(ProjectSpawner.RemoveProject(SampleProject.Metadata().Id, SampleProject.Metadata().Version)));
+				EngineLoop.Update();
+				Assert.Null(ProjectSpawner.FindProject(SampleProject.Metadata().Id));
+				Assert.True(instance == null);
+			}
+		}
+
+		[Fact]
+		public void EnteringAModelLeavesTheOtherOne()
+		{
+			using (new TestScene())
+			{
+				ProjectInstance instance = SampleProject.Load();
+				ModelController first = instance.GetModelControllers()[0];
+				ModelController second = instance.GetModelControllers()[1];
+				Assert.Equal("model00", first.ModelGeometry.SpawnedObject.transform.GetChild(0).name);
+
+				Assert.True(SampleProject.Run(instance.GetProjectController().ModelToggler.EnterModel(second)));
+
+				Assert.False(first.ModelGeometry.GetIsSpawned());
+				Assert.Equal("model01", second.ModelGeometry.SpawnedObject.transform.GetChild(0).name);
+				Assert.Equal(new[] { false, true }, instance.GetProjectController().ModelToggler.GetModelStates<ModelController>().Select(m => m.Value));
+				// The geometry stands in its model's geometry space: imported in centimetres, turned by 90 degrees.
+				Assert.Equal(0.01f, second.ModelGeometry.SpawnedObject.transform.lossyScale.x, 5);
+				Assert.Equal(90f, second.ModelGeometry.SpawnedObject.transform.eulerAngles.y, 2);
+			}
+		}
+
+		[Fact]
+		public void ThePreviewModelIsTheTintedObjAndHoverLightsItUp()
+		{
+			using (new TestScene())
+			{
+				ProjectInstance instance = SampleProject.Load(ProjectDataAccessLevel.Preview);
+				PreviewGeometry preview = instance.GetProjectController().PreviewGeometry;
+
+				MeshFilter box = preview.SpawnedObject.GetComponentInChildren<MeshFilter>();
+				Assert.Equal(8, box.sharedMesh.vertexCount);
+				Assert.Equal(36, box.sharedMesh.triangles.Length);
+				Assert.Equal(new Vector3(10f, 6f, 4f), box.sharedMesh.bounds.size);
+				Color tint = ColorHelper.RainbowLerp(0.3f);
+				Assert.Equal(tint, box.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
+
+				preview.OnUnHover(true);
+				Assert.Equal(Color.white, box.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
+				preview.OnUnHover(false);
+				Assert.Equal(tint, box.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
 			}
 		}
 	}
