@@ -51,7 +51,7 @@ namespace Quamelor.Tests
 		/// <summary>Copies the seeded files into the cache; with a model bundle naming the model and layer prefabs.</summary>
 		public static ProjectInstanceMetadata Stage(bool withBundle = true)
 		{
-			CopyFolder(SeedFolder, ProjectFolder);
+			FileHelper.CopyDirectory(SeedFolder, ProjectFolder);
 			if (withBundle)
 			{
 				string bundle = PathsLocal.GetCACHE() + ProjectPath.GetModelBundle(Metadata());
@@ -59,19 +59,6 @@ namespace Quamelor.Tests
 				File.WriteAllLines(bundle, new[] { "UnityFS", "assets/prefabs/model00.prefab", "assets/prefabs/model01.prefab", "assets/prefabs/layer0000.prefab", "assets/prefabs/layer0001.prefab", "assets/prefabs/layer0002.prefab", "assets/prefabs/layer0100.prefab" });
 			}
 			return Metadata();
-		}
-
-		static void CopyFolder(string from, string to)
-		{
-			Directory.CreateDirectory(to);
-			foreach (string file in Directory.GetFiles(from))
-			{
-				File.Copy(file, Path.Combine(to, Path.GetFileName(file)), true);
-			}
-			foreach (string dir in Directory.GetDirectories(from))
-			{
-				CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
-			}
 		}
 
 		public static ProjectInstance Spawn(ProjectInstanceMetadata metadata)

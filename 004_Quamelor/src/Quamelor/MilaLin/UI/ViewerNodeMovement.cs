@@ -221,7 +221,7 @@ namespace Quamelor.MilaLin.UI {
             // The project load and the timed loading screen run side by side. Both must finish
             // before continuing.
             ParallelCoroutine LoadCoroutine = new ParallelCoroutine(this);
-            LoadCoroutine.StartCoroutine(projectInstance.Load(ProjectDataAccessLevel.Everything, false/*isVersionSwitch*/));
+            LoadCoroutine.StartCoroutine(projectInstance.Load(ProjectDataAccessLevel.Full, false/*isVersionSwitch*/));
             LoadCoroutine.StartCoroutine(BaseLoadingScreen.Instance.StartLoadingTimed("lädt projekt", "ViewerNodeMovement::EnterProject"));
             yield return LoadCoroutine.WaitForAllCoroutines();
 

@@ -386,9 +386,9 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF6E3");
             BaseLoadingScreen.Instance.SetProgress(0.4f);
 
-            // The preview loads with the live access level, even when PreviewedVersion is update
+            // The preview loads with the preview access level, even when PreviewedVersion is update
             // or approval.
-            yield return StartCoroutine(ProjectInstances[PreviewedVersion].Load(ProjectDataAccessLevel.live, false));
+            yield return StartCoroutine(ProjectInstances[PreviewedVersion].Load(ProjectDataAccessLevel.Preview, false));
 
             BaseLoadingScreen.Instance.AddPhase("startet projekt (preview)");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF135");
@@ -429,7 +429,7 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF6E3");
             BaseLoadingScreen.Instance.SetProgress(0.6f);
 
-            yield return StartCoroutine(ProjectInstances[ProjectVersionType.live].Load(ProjectDataAccessLevel.update, false));
+            yield return StartCoroutine(ProjectInstances[ProjectVersionType.live].Load(ProjectDataAccessLevel.Full, false));
 
             BaseLoadingScreen.Instance.AddPhase("startet projekt (live)");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF135");
@@ -462,7 +462,7 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF6E3");
             BaseLoadingScreen.Instance.SetProgress(0.6f);
 
-            yield return StartCoroutine(ProjectInstances[ProjectVersionType.update].Load(ProjectDataAccessLevel.update, false));
+            yield return StartCoroutine(ProjectInstances[ProjectVersionType.update].Load(ProjectDataAccessLevel.Full, false));
 
             BaseLoadingScreen.Instance.AddPhase("startet projekt (update)");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF135");
@@ -496,7 +496,7 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF6E3");
             BaseLoadingScreen.Instance.SetProgress(0.6f);
 
-            yield return StartCoroutine(ProjectInstances[ProjectVersionType.approval].Load(ProjectDataAccessLevel.update, false));
+            yield return StartCoroutine(ProjectInstances[ProjectVersionType.approval].Load(ProjectDataAccessLevel.Full, false));
 
             BaseLoadingScreen.Instance.AddPhase("startet projekt (bewilligung)");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF135");
