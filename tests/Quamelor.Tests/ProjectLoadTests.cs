@@ -87,5 +87,24 @@ namespace Quamelor.Tests
 				Assert.Equal(tint, box.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
 			}
 		}
+
+		[Fact]
+		public void ModelsFollowEveryChangeOfTheProjectStates()
+		{
+			using (new TestScene())
+			{
+				ProjectInstance instance = SampleProject.Load(ProjectDataAccessLevel.Database);
+				Transform world = instance.GetModelControllers()[1].Transformer.GetWorldTransform();
+				Assert.Equal(20f, world.localPosition.x, 3);
+
+				Assert.True(SampleProject.Run(instance.ComponentStateMachine.SetState(ProjectStates.ConnectionsLocked, false)));
+				EngineLoop.RunFor(0.1f);
+				Assert.Equal(0f, world.localPosition.x, 3);
+
+				Assert.True(SampleProject.Run(instance.ComponentStateMachine.SetState(ProjectStates.ConnectionsLocked, true)));
+				EngineLoop.RunFor(0.1f);
+				Assert.Equal(20f, world.localPosition.x, 3);
+			}
+		}
 	}
 }
