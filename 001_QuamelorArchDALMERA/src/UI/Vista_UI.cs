@@ -67,9 +67,9 @@ namespace Quamelor.ArchDALMERA.UI
         /// The three handlers below rebuild the list when vistas are entered, left or changed, but
         /// only while the list is on screen.
         /// </summary>
-        public override bool SetUp()
+        public override bool SetUp(IListPanel listPanel)
         {
-            if (!base.SetUp())
+            if (!base.SetUp(listPanel))
                 return false;
 
             {

@@ -3,10 +3,13 @@ using UnityEngine;
 namespace Quamelor.BaseDALMERA.CameraUtil
 {
 	/// <summary>
-	/// The part of the screen the viewer's camera draws into (normalized: 0,0 to 1,1 is all of it).
+	/// Knows the camera the app looks through, and tells listeners when it is switched, and the part
+	/// of the screen it draws into (normalized: 0,0 to 1,1 is all of it).
 	/// </summary>
 	public class CameraAdmin : MonoBehaviour
 	{
+		public delegate void SetCamera( Camera camera );
+
 		private static CameraAdmin _inst;
 
 		public static CameraAdmin Instance
@@ -23,6 +26,28 @@ namespace Quamelor.BaseDALMERA.CameraUtil
 				}
 				return _inst;
 			}
+		}
+
+		public SetCamera OnCameraSwitchDelegate;
+
+		protected Camera MainCamera;
+
+		/// <summary>
+		/// The camera switched to, else the scene's main camera.
+		/// </summary>
+		public Camera GetMainCamera()
+		{
+			if( MainCamera == null )
+			{
+				MainCamera = Camera.main;
+			}
+			return MainCamera;
+		}
+
+		public void SwitchCamera( Camera camera )
+		{
+			MainCamera = camera;
+			OnCameraSwitchDelegate?.Invoke( camera );
 		}
 
 		protected Rect ViewportRect = new Rect( 0f, 0f, 1f, 1f );

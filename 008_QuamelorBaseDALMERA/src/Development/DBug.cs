@@ -65,5 +65,21 @@ namespace Quamelor.BaseDALMERA.Development
 			System.Reflection.MethodBase method = new System.Diagnostics.StackFrame( 1 ).GetMethod();
 			Log( "", method == null ? "unknown" : method.DeclaringType?.FullName + "::" + method.Name, VerbosityLevel.Debug );
 		}
+
+		/// <summary>
+		/// Writes a JSON document to Logs/&lt;name&gt;.json below the app's data folder, for looking
+		/// into what the app built.
+		/// </summary>
+		public static void LogToFile( JSON.JSONNode data, string name )
+		{
+			LogToFile( data == null ? "" : data.ToString( 1 ), name + ".json" );
+		}
+
+		public static void LogToFile( string text, string fileName )
+		{
+			string directory = System.IO.Path.Combine( UnityEngine.Application.persistentDataPath, "Logs" );
+			System.IO.Directory.CreateDirectory( directory );
+			System.IO.File.WriteAllText( System.IO.Path.Combine( directory, fileName ), text );
+		}
 	}
 }

@@ -1,28 +1,14 @@
-// Stand-in for the Unity engine's MeshFilter (stubs/UnityEngine): holds the mesh of its object;
-// `mesh` makes one on first use.
+// Stand-in for the Unity engine's MeshFilter (stubs/UnityEngine): holds the mesh of its object.
 namespace UnityEngine
 {
-	public class MeshFilter : Component
+	public sealed class MeshFilter : Component
 	{
-		Mesh Current;
-
-		public Mesh sharedMesh
-		{
-			get { return Current; }
-			set { Current = value; }
-		}
+		public Mesh sharedMesh { get; set; }
 
 		public Mesh mesh
 		{
-			get
-			{
-				if (Current == null)
-				{
-					Current = new Mesh();
-				}
-				return Current;
-			}
-			set { Current = value; }
+			get { return sharedMesh; }
+			set { sharedMesh = value; }
 		}
 	}
 }

@@ -1,35 +1,61 @@
-// Stand-in for the Unity engine's Renderer (stubs/UnityEngine): holds its materials and its
-// property block; draws nothing. `material` gives the renderer its own copy of the shared one.
+// Stand-in for the Unity engine's Renderer (stubs/UnityEngine): no drawing; a renderer keeps its
+// materials and its property block, and its bounds come from the object's mesh.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		Material Shared;
-		Material Instance;
-		readonly Dictionary<int, object> Properties = new Dictionary<int, object>();
+		Material[] Materials = new Material[0];
+
+		public bool enabled { get; set; } = true;
+
+		public Material[] sharedMaterials
+		{
+			get { return (Material[])Materials.Clone(); }
+			set { Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
+		}
+
+		public Material[] materials
+		{
+			get { return sharedMaterials; }
+			set { sharedMaterials = value; }
+		}
 
 		public Material sharedMaterial
 		{
-			get { return Shared; }
-			set { Shared = value; Instance = null; }
+			get { return Materials.Length == 0 ? null : Materials[0]; }
+			set
+			{
+				if (Materials.Length == 0)
+				{
+					Materials = new Material[1];
+				}
+				Materials[0] = value;
+			}
 		}
 
 		public Material material
 		{
+			get { return sharedMaterial; }
+			set { sharedMaterial = value; }
+		}
+
+		public Bounds bounds
+		{
 			get
 			{
-				if (Instance == null)
+				MeshFilter filter = GetComponent<MeshFilter>();
+				if (filter == null || filter.sharedMesh == null)
 				{
-					Instance = Shared != null ? new Material(Shared) : new Material();
-					Instance.name = (Shared != null ? Shared.name : "Default-Material") + " (Instance)";
-					Shared = Instance;
+					return new Bounds(transform.position, Vector3.zero);
 				}
-				return Instance;
+				Bounds local = filter.sharedMesh.bounds;
+				return new Bounds(transform.TransformPoint(local.center), Vector3.Scale(local.size, transform.lossyScale));
 			}
-			set { Shared = value; Instance = value; }
 		}
+
+		readonly Dictionary<int, object> Properties = new Dictionary<int, object>();
 
 		public void GetPropertyBlock(MaterialPropertyBlock properties)
 		{

@@ -4,14 +4,13 @@ using UnityEngine;
 namespace Quamelor.BaseDALMERA.Character.Vista
 {
 	/// <summary>
-	/// A vista: a place the viewer can stand at, what it looks at, and its info.
+	/// A place to look at a project from: where the camera stands, what it looks at, and the info
+	/// it is shown with.
 	/// </summary>
 	public interface IVistaInstance
 	{
-		InfoData GetInfo();
-
 		Transform GetCameraLocation();
-
 		Transform GetLookTarget();
+		InfoData GetInfo();
 	}
 }

@@ -1,18 +1,18 @@
 using System.Collections.Generic;
+using Quamelor.BaseDALMERA.CameraUtil;
 using Quamelor.BaseDALMERA.Data.Info;
 using Quamelor.BaseDALMERA.Delegates;
+using Quamelor.BaseDALMERA.Development;
 using UnityEngine;
 
 namespace Quamelor.BaseDALMERA.Character.Vista
 {
 	/// <summary>
-	/// The vistas on offer and the one the viewer stands at. Entering, leaving and a new set of
-	/// vistas are announced. Next and last go round.
+	/// Keeps the vistas that can be visited, in order, and the one the camera stands at. Entering a
+	/// vista puts the main camera at its camera location, looking at its target.
 	/// </summary>
 	public class VistaLocationAdmin : MonoBehaviour
 	{
-		public delegate void SetVistaSignature( IVistaInstance vista );
-
 		private static VistaLocationAdmin _inst;
 
 		public static VistaLocationAdmin Instance
@@ -31,120 +31,137 @@ namespace Quamelor.BaseDALMERA.Character.Vista
 			}
 		}
 
-		public SetVistaSignature OnEnterVista_Delegate;
-		public SetVistaSignature OnLeaveVista_Delegate;
+		public SetVistaInstance OnEnterVista_Delegate;
+		public SetVistaInstance OnLeaveVista_Delegate;
 		public Raise OnVistasChange_Delegate;
 
-		protected List<IVistaInstance> Vistas = new List<IVistaInstance>();
-		protected int ActiveIndex = -1;
+		protected List<IVistaInstance> AvaillableVistas = new List<IVistaInstance>();
+		protected IVistaInstance ActiveVista;
 
-		//  ACCESS
+		//  VISTAS
 
-		public int GetVistaCount()
+		/// <summary>
+		/// Replaces the list; an active vista that is no longer listed is left.
+		/// </summary>
+		public void SetAvaillableVistas( List<IVistaInstance> vistas )
 		{
-			return Vistas.Count;
+			AvaillableVistas = new List<IVistaInstance>( vistas );
+			if( ActiveVista != null && !AvaillableVistas.Contains( ActiveVista ) )
+			{
+				LeaveActiveVista();
+			}
+			OnVistasChange_Delegate?.Invoke();
 		}
 
 		public List<IVistaInstance> GetAvaillableVistas()
 		{
-			return new List<IVistaInstance>( Vistas );
+			return new List<IVistaInstance>( AvaillableVistas );
 		}
+
+		public int GetVistaCount()
+		{
+			return AvaillableVistas.Count;
+		}
+
+		public bool GetHasAnyVistas()
+		{
+			return AvaillableVistas.Count > 0;
+		}
+
+		//  ACTIVE VISTA
 
 		public IVistaInstance GetActiveVista()
 		{
-			return ActiveIndex >= 0 ? Vistas[ ActiveIndex ] : null;
+			return ActiveVista;
 		}
 
 		public bool GetHasActiveVista()
 		{
-			return GetActiveVista() != null;
+			return ActiveVista != null;
 		}
 
-		/// <summary>
-		/// The name in the vista's info, else "Standpunkt" and its number.
-		/// </summary>
-		public string GetDisplayName_OfVista( IVistaInstance vista )
-		{
-			InfoData info = vista == null ? null : vista.GetInfo();
-			if( info != null && !string.IsNullOrEmpty( info.DisplayName ) )
-			{
-				return info.DisplayName;
-			}
-			return "Standpunkt " + ( Vistas.IndexOf( vista ) + 1 );
-		}
-
-		public string GetDisplayName_OfActiveVista()
-		{
-			return GetDisplayName_OfVista( GetActiveVista() );
-		}
-
-		//  CHANGES
-
-		/// <summary>
-		/// Leaves the vista the viewer stands at, then offers the new ones.
-		/// </summary>
-		public void SetAvaillableVistas( List<IVistaInstance> vistas )
-		{
-			LeaveActiveVista();
-			Vistas = new List<IVistaInstance>( vistas );
-			if( OnVistasChange_Delegate != null )
-			{
-				OnVistasChange_Delegate();
-			}
-		}
-
-		/// <summary>
-		/// An index outside the vistas, or the active one, changes nothing.
-		/// </summary>
 		public void SetActiveVista( int index )
 		{
-			if( index < 0 || index >= Vistas.Count || index == ActiveIndex )
+			if( index < 0 || index >= AvaillableVistas.Count )
 			{
+				DBug.Log( "No vista at " + index, "Quamelor.BaseDALMERA.Character.Vista.VistaLocationAdmin::SetActiveVista", VerbosityLevel.Warning );
 				return;
 			}
-			LeaveActiveVista();
-			ActiveIndex = index;
-			if( OnEnterVista_Delegate != null )
-			{
-				OnEnterVista_Delegate( Vistas[ index ] );
-			}
+			SetActiveVista( AvaillableVistas[ index ] );
 		}
 
 		public void SetActiveVista( IVistaInstance vista )
 		{
-			SetActiveVista( Vistas.IndexOf( vista ) );
+			if( vista == null || vista == ActiveVista )
+			{
+				return;
+			}
+			LeaveActiveVista();
+			ActiveVista = vista;
+			Camera camera = CameraAdmin.Instance.GetMainCamera();
+			if( camera != null && vista.GetCameraLocation() != null )
+			{
+				camera.transform.position = vista.GetCameraLocation().position;
+				camera.transform.LookAt( vista.GetLookTarget() );
+			}
+			OnEnterVista_Delegate?.Invoke( ActiveVista );
 		}
 
 		public void LeaveActiveVista()
 		{
-			IVistaInstance left = GetActiveVista();
-			if( left == null )
+			if( ActiveVista == null )
 			{
 				return;
 			}
-			ActiveIndex = -1;
-			if( OnLeaveVista_Delegate != null )
-			{
-				OnLeaveVista_Delegate( left );
-			}
+			IVistaInstance leftVista = ActiveVista;
+			ActiveVista = null;
+			OnLeaveVista_Delegate?.Invoke( leftVista );
 		}
 
+		/// <summary>
+		/// The next vista in the list, after the last the first; the first when none is active.
+		/// </summary>
 		public void ActivateNextVista()
 		{
-			if( Vistas.Count == 0 )
+			if( AvaillableVistas.Count == 0 )
 			{
 				return;
 			}
-			SetActiveVista( ( ActiveIndex + 1 ) % Vistas.Count );
+			int index = AvaillableVistas.IndexOf( ActiveVista );
+			SetActiveVista( ( index + 1 ) % AvaillableVistas.Count );
 		}
 
+		/// <summary>
+		/// The vista before the active one, before the first the last.
+		/// </summary>
 		public void ActivateLastVista()
 		{
-			if( Vistas.Count == 0 )
+			if( AvaillableVistas.Count == 0 )
 			{
 				return;
 			}
-			SetActiveVista( ActiveIndex <= 0 ? Vistas.Count - 1 : ActiveIndex - 1 );
+			int index = AvaillableVistas.IndexOf( ActiveVista );
+			SetActiveVista( index <= 0 ? AvaillableVistas.Count - 1 : index - 1 );
+		}
+
+		//  NAMES
+
+		/// <summary>
+		/// The vista's info name, else "Standpunkt" and its place in the list.
+		/// </summary>
+		public string GetDisplayName_OfVista( IVistaInstance vista )
+		{
+			InfoData info = vista?.GetInfo();
+			if( info != null && !string.IsNullOrEmpty( info.DisplayName ) )
+			{
+				return info.DisplayName;
+			}
+			return "Standpunkt " + ( AvaillableVistas.IndexOf( vista ) + 1 );
+		}
+
+		public string GetDisplayName_OfActiveVista()
+		{
+			return GetDisplayName_OfVista( ActiveVista );
 		}
 	}
 }
