@@ -30,6 +30,7 @@ namespace StandIn.Server
 			ProjectRoutes.Register(Routes, Store);
 			GroupRoutes.Register(Routes, Store);
 			FileRoutes.Register(Routes, Store);
+			MaterialRoutes.Register(Routes, seedDirectory ?? Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "Seed"));
 		}
 
 		/// <summary>Starts listening on 127.0.0.1 (port 0: a free one) and returns the base URL.</summary>

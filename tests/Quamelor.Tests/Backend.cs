@@ -15,7 +15,8 @@ namespace Quamelor.Tests
 {
 	/// <summary>
 	/// The stand-in server for the tests: one for the whole run, back to its seed for each test,
-	/// with the client's staging addresses pointed at it through UNITY_HOSTS.
+	/// with the client's staging addresses and the material API's address pointed at it through
+	/// UNITY_HOSTS.
 	/// </summary>
 	public static class Backend
 	{
@@ -40,7 +41,7 @@ namespace Quamelor.Tests
 
 		public static void PointAt(string url)
 		{
-			Environment.SetEnvironmentVariable("UNITY_HOSTS", "http://api.staging.example=" + url + ";http://web.staging.example=" + url);
+			Environment.SetEnvironmentVariable("UNITY_HOSTS", "http://api.staging.example=" + url + ";http://web.staging.example=" + url + ";https://www.mtextur.com=" + url);
 		}
 
 		/// <summary>Runs a coroutine of the client to its end; an exception it logs fails the test.</summary>

@@ -31,7 +31,8 @@ namespace Quamelor.BaseDALMERA.Painter
 		//  SELECTION
 
 		/// <summary>
-		/// Selecting on: the chosen slots are highlighted. Off: nothing is chosen any more.
+		/// Selecting on: the chosen slots are highlighted. Off: nothing is chosen any more. This
+		/// tells no listener: the one who switches knows.
 		/// </summary>
 		public void EnDisableSelection( bool enable )
 		{
@@ -40,7 +41,7 @@ namespace Quamelor.BaseDALMERA.Painter
 			{
 				SelectedSlots.Clear();
 			}
-			SelectionChanged();
+			ShowHighlight();
 		}
 
 		/// <summary>
@@ -149,12 +150,17 @@ namespace Quamelor.BaseDALMERA.Painter
 			return Assigner == null ? new List<string>() : Assigner.GetSlotNames();
 		}
 
-		protected void SelectionChanged()
+		protected void ShowHighlight()
 		{
 			if( Assigner != null )
 			{
 				Assigner.ShowHighlight( SelectionEnabled ? SelectedSlots : new List<string>() );
 			}
+		}
+
+		protected void SelectionChanged()
+		{
+			ShowHighlight();
 			if( OnSelectionListChangedDelegate != null )
 			{
 				OnSelectionListChangedDelegate();

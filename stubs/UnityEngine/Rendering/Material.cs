@@ -125,5 +125,10 @@ namespace UnityEngine
 		{
 			return Properties.TryGetValue(name + "_ST.scale", out object value) && value is Vector2 v ? v : Vector2.one;
 		}
+
+		/// <summary>A blank material asset, as a scene's reference to one gets (SceneReferences).</summary>
+		internal Material() : this((Shader)null)
+		{
+		}
 	}
 }
