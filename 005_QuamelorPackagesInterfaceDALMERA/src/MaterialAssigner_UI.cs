@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Data.Materials;
 using Quamelor.BaseDALMERA.UI;
 using UnityEngine;

@@ -513,7 +513,7 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
 
                 // The entry count comes from the "Total" response header, not from the body. The
                 // value stays a string; callers parse it.
-                string homuk = WebRequest.GetResponseHeaders()["Total"];
+                string homuk = WebRequest.GetResponseHeader("Total");
                 result.Invoke(homuk);
                 WebRequest.Dispose();
             }
@@ -648,7 +648,7 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
         }
 
         /// <summary>
-        /// On a network or HTTP error this still calls back, with an empty Texture rather than
+        /// On a network or HTTP error this still calls back, with an empty Texture2D rather than
         /// null. Null reaches CreateMaterial only from the bump getters when no bump map exists.
         /// </summary>
         public IEnumerator DownloadTexture(string url, Action<Texture> result)
@@ -659,7 +659,7 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
             if (www.isNetworkError || www.isHttpError)
             {
                 DBug.Log("No texture: " + www.error, "Quamelor.WebAssetDALMERA.WebMaterials.MtexDownloadFunctions::DownloadTexture");
-                result.Invoke(new Texture());
+                result.Invoke(new Texture2D(2, 2));
             }
             else
             {

@@ -8,7 +8,7 @@ namespace Quamelor.BaseDALMERA.Data
 	/// </summary>
 	public struct Id<T> : IEquatable<Id<T>>, IComparable<Id<T>> where T : IIdType
 	{
-		private long Value;
+		public readonly long Value;
 
 		public Id( long value )
 		{

@@ -1,3 +1,7 @@
+using Quamelor.BaseDALMERA.Data.Materials;
+using Quamelor.BaseDALMERA.Delegates;
+using Quamelor.BaseDALMERA.Development;
+
 namespace Quamelor.BaseDALMERA.Painter
 {
 	/// <summary>
@@ -12,6 +16,36 @@ namespace Quamelor.BaseDALMERA.Painter
 		{
 			Library = library;
 			Browser = browser;
+		}
+
+		public string GetName()
+		{
+			return Library == null ? "" : Library.LibraryName;
+		}
+
+		/// <summary>
+		/// Opens the browser: each material it hands on joins the library, and the library's
+		/// material goes on to the apply callback.
+		/// </summary>
+		public void OpenEditor( SetIdMaterial applyCallback, SetBool closeCallback )
+		{
+			if( Browser == null )
+			{
+				DBug.Log( "The library " + GetName() + " has no browser", "Quamelor.BaseDALMERA.Painter.EditableMaterialLibrary::OpenEditor", VerbosityLevel.Warning );
+				return;
+			}
+			Browser.Open( delegate( IdMaterial material )
+			{
+				if( material == null )
+				{
+					return;
+				}
+				IdMaterial libraryMaterial = Library.AddMaterial( material );
+				if( applyCallback != null )
+				{
+					applyCallback( libraryMaterial );
+				}
+			}, closeCallback );
 		}
 	}
 }

@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Quamelor.BaseDALMERA.Painter
 {
 	/// <summary>
-	/// The materials every project can use.
+	/// The materials every project can use: a library for each material browser, and the
+	/// favourites, which stay while the app runs.
 	/// </summary>
 	public class GlobalMaterials : MonoBehaviour
 	{
@@ -26,5 +27,34 @@ namespace Quamelor.BaseDALMERA.Painter
 		}
 
 		public MaterialLibraryCollection Materials = new MaterialLibraryCollection();
+
+		protected bool IsAwoken;
+
+		protected void Awake()
+		{
+			if( IsAwoken )
+			{
+				return;
+			}
+			IsAwoken = true;
+			if( Materials.Favorites == null )
+			{
+				Materials.Favorites = MaterialLibraryCollection.CreateFavorites();
+			}
+		}
+
+		/// <summary>
+		/// Adds a library, named by the browser, whose new materials come from it; once a browser.
+		/// </summary>
+		public void AddBrowser( IMaterialBrowser browser )
+		{
+			if( browser == null || Materials.Libraries.Exists( library => library.Browser == browser ) )
+			{
+				return;
+			}
+			MaterialLibrary library = ScriptableObject.CreateInstance<MaterialLibrary>();
+			library.LibraryName = browser.GetLibraryName();
+			Materials.AddLibrary( new EditableMaterialLibrary( library, browser ) );
+		}
 	}
 }

@@ -31,5 +31,58 @@ namespace Quamelor.BaseDALMERA.Painter
 		{
 			return Materials.Find( m => m.Name == name );
 		}
+
+		/// <summary>
+		/// The materials by name, in the library's order; of two with one name the first counts.
+		/// </summary>
+		public OrderedDictionary<string, IdMaterial> AccessLibrary()
+		{
+			OrderedDictionary<string, IdMaterial> library = new OrderedDictionary<string, IdMaterial>();
+			foreach( IdMaterial material in Materials )
+			{
+				library.TryAdd( material.Name ?? "", material );
+			}
+			return library;
+		}
+
+		/// <summary>
+		/// Takes a new material in and returns the library's material of its name: the one it had
+		/// already, else the new one, which gets the next free id when it has none.
+		/// </summary>
+		public IdMaterial AddMaterial( IdMaterial material )
+		{
+			IdMaterial known = GetMaterial( material.Name );
+			if( known != null )
+			{
+				return known;
+			}
+			if( !material.Id.IsValid )
+			{
+				long next = 0;
+				foreach( IdMaterial m in Materials )
+				{
+					if( m.Id.IsValid && (long)m.Id >= next )
+					{
+						next = (long)m.Id + 1;
+					}
+				}
+				material.Id = new Id<GeometryId>( next );
+			}
+			Materials.Add( material );
+			return material;
+		}
+
+		/// <summary>
+		/// Adds the material when the library lacks it, else takes it out; true when it is in now.
+		/// </summary>
+		public bool ToggleMaterial( IdMaterial material )
+		{
+			if( Materials.Remove( material ) )
+			{
+				return false;
+			}
+			Materials.Add( material );
+			return true;
+		}
 	}
 }

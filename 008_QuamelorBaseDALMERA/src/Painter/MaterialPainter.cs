@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Data.Materials;
 using UnityEngine;
 
@@ -30,26 +31,26 @@ namespace Quamelor.BaseDALMERA.Painter
 		}
 
 		/// <summary>
-		/// Gives the slots that hold a material of the given name the new material.
+		/// Paints a renderer from the materials it came with: a slot whose input material has an
+		/// assignment shows the assigned material, every other slot its input material.
 		/// </summary>
-		public static void PaintSlots( GameObject target, string slotMaterialName, IdMaterial material )
+		public static void PaintSlots( Renderer renderer, Material[] inputMaterials, List<MaterialAssignment> assignments )
 		{
-			if( target == null || material == null )
+			Material[] slots = new Material[ inputMaterials.Length ];
+			for( int i = 0; i < slots.Length; i++ )
 			{
-				return;
-			}
-			foreach( Renderer renderer in target.GetComponentsInChildren<Renderer>( true ) )
-			{
-				Material[] slots = renderer.sharedMaterials;
-				for( int i = 0; i < slots.Length; i++ )
+				slots[ i ] = inputMaterials[ i ];
+				if( inputMaterials[ i ] == null )
 				{
-					if( slots[ i ] != null && slots[ i ].name == slotMaterialName )
-					{
-						slots[ i ] = material.Material;
-					}
+					continue;
 				}
-				renderer.sharedMaterials = slots;
+				MaterialAssignment assignment = assignments.Find( a => a.InputMaterialName == inputMaterials[ i ].name );
+				if( assignment != null && assignment.AssignedMaterial != null )
+				{
+					slots[ i ] = assignment.AssignedMaterial.Material;
+				}
 			}
+			renderer.sharedMaterials = slots;
 		}
 	}
 }

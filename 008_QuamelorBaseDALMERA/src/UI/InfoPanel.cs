@@ -30,5 +30,23 @@ namespace Quamelor.BaseDALMERA.UI
 			}
 			SetCloseCallback( ClosePanel );
 		}
+
+		private static InfoPanel _inst;
+
+		public static InfoPanel Instance
+		{
+			get
+			{
+				if( !_inst )
+				{
+					_inst = FindObjectOfType<InfoPanel>();
+				}
+				if( !_inst )
+				{
+					_inst = new GameObject( typeof( InfoPanel ).ToString() ).AddComponent<InfoPanel>();
+				}
+				return _inst;
+			}
+		}
 	}
 }

@@ -18,5 +18,22 @@ namespace Quamelor.BaseDALMERA.UI
 			Text.fontSize = (int)fontSize;
 			Text.fontStyle = fontStyle;
 		}
+
+		/// <summary>
+		/// Shows the texture on an "Image" child, which it makes the first time; null shows none.
+		/// </summary>
+		public void SetTexture( Texture2D texture )
+		{
+			Transform child = transform.Find( "Image" );
+			if( child == null )
+			{
+				child = new GameObject( "Image" ).transform;
+				child.SetParent( transform, false );
+				child.gameObject.AddComponent<RawImage>();
+			}
+			RawImage image = child.GetComponent<RawImage>();
+			image.texture = texture;
+			image.enabled = texture != null;
+		}
 	}
 }

@@ -237,5 +237,143 @@ namespace Quamelor.BaseDALMERA.UI
 			yield return new WaitForEndOfFrame();
 			LayoutRebuilder.ForceRebuildLayoutImmediate( GetComponent<RectTransform>() );
 		}
+
+		//  GRIDS AND DROPDOWNS
+
+		protected GameObject Grid;
+		private static long NextDropdownId;
+
+		/// <summary>
+		/// A text cloned from a template when one is given.
+		/// </summary>
+		public ListDisplay AddText( string text, float fontSize, float height, GameObject prefab )
+		{
+			if( prefab == null )
+			{
+				return AddText( text, fontSize, height );
+			}
+			GameObject entry = Instantiate( prefab, transform );
+			entry.name = "Text";
+			Entries.Add( entry );
+			ListDisplay display = entry.GetComponent<ListDisplay>() ?? entry.AddComponent<ListDisplay>();
+			display.SetUp( text, fontSize > 0f ? fontSize : DefaultFontSize, FontStyle.Normal );
+			ElementAdded();
+			return display;
+		}
+
+		/// <summary>
+		/// Starts a grid: the buttons added "to the grid" from now on are its cells, in rows of the
+		/// given number of columns, until another grid starts or the list is cleared.
+		/// </summary>
+		public void StartGrid( int columnCount, TextAnchor childAlignment = TextAnchor.MiddleCenter, float cellSize = 100f )
+		{
+			GameObject entry = NewEntry( NumberedName( "Grid", typeof( GridLayoutGroup ) ) );
+			GridLayoutGroup grid = entry.AddComponent<GridLayoutGroup>();
+			grid.childAlignment = childAlignment;
+			grid.cellSize = new Vector2( cellSize, cellSize );
+			grid.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
+			grid.constraintCount = System.Math.Max( 1, columnCount );
+			ElementAdded();
+			Grid = entry;
+		}
+
+		/// <summary>
+		/// A button as the next cell of the grid; without a grid started it is a row of the list.
+		/// Without icon and label it is a blank cell.
+		/// </summary>
+		public ListButton AddButton_ToGrid( string icon = "", string label = "", Raise callback = null, ClickButton clickCallback = null )
+		{
+			ListButton button = NewCell( "Button", null ).GetComponent<ListButton>();
+			button.SetUp( NewButtonId(), icon, ListButton.SameIcon, label, Navigation.Mode.Automatic );
+			button.SetCallbacks( callback, clickCallback );
+			ElementAdded();
+			return button;
+		}
+
+		/// <summary>
+		/// A button showing a texture as the next cell of the grid, cloned from a template when one
+		/// is given. Until it has a texture it shows the icon.
+		/// </summary>
+		public ListButton AddImageButton_ToGrid( string label, Texture2D texture, string icon, Raise callback = null, ClickButton clickCallback = null, GameObject prefab = null )
+		{
+			GameObject cell = NewCell( "ImageButton", prefab );
+			ListButton button = cell.GetComponent<ListButton>();
+			button.SetUp( NewButtonId(), icon, ListButton.SameIcon, label, Navigation.Mode.Automatic );
+			button.SetCallbacks( callback, clickCallback );
+			( cell.GetComponent<ListDisplay>() ?? cell.AddComponent<ListDisplay>() ).SetTexture( texture );
+			ElementAdded();
+			return button;
+		}
+
+		/// <summary>
+		/// A dropdown of the options with the one at the index chosen; choosing another calls the
+		/// callback with the dropdown's id and the new index.
+		/// </summary>
+		public Dropdown AddDropdown( IEnumerable<string> options, int selectedIndex, SelectDropdown callback = null, float width = 0f, Navigation.Mode navigationMode = Navigation.Mode.Automatic )
+		{
+			GameObject entry = NewEntry( NumberedName( "Dropdown", typeof( Dropdown ) ) );
+			if( width > 0f )
+			{
+				RectTransform rect = entry.GetComponent<RectTransform>();
+				rect.sizeDelta = new Vector2( width, rect.sizeDelta.y );
+			}
+			Dropdown dropdown = entry.AddComponent<Dropdown>();
+			GameObject caption = new GameObject( "Label" );
+			caption.transform.SetParent( entry.transform, false );
+			dropdown.captionText = caption.AddComponent<Text>();
+			dropdown.navigation = new Navigation { mode = navigationMode };
+			dropdown.AddOptions( new List<string>( options ) );
+			dropdown.SetValueWithoutNotify( selectedIndex );
+			dropdown.RefreshShownValue();
+			Id<DropdownId> id = new Id<DropdownId>( NextDropdownId++ );
+			if( callback != null )
+			{
+				dropdown.onValueChanged.AddListener( index => callback( id, index ) );
+			}
+			ElementAdded();
+			return dropdown;
+		}
+
+		/// <summary>
+		/// An object for a grid cell: under the grid while one is started, else a row of the list.
+		/// It has a ListButton (a Button unless the template brings a Toggle). Cells are named by
+		/// their number in the grid ("Button 1", "Button 2"...).
+		/// </summary>
+		protected GameObject NewCell( string cellName, GameObject prefab )
+		{
+			bool inGrid = Grid != null && Entries.Contains( Grid );
+			Transform parent = inGrid ? Grid.transform : transform;
+			GameObject cell;
+			if( prefab != null )
+			{
+				cell = Instantiate( prefab, parent );
+			}
+			else
+			{
+				cell = new GameObject();
+				cell.AddComponent<RectTransform>();
+				cell.transform.SetParent( parent, false );
+			}
+			cell.name = inGrid ? cellName + " " + Grid.transform.childCount : cellName;
+			if( !inGrid )
+			{
+				Entries.Add( cell );
+			}
+			if( cell.GetComponent<ListButton>() == null )
+			{
+				cell.AddComponent<ListButton>();
+			}
+			return cell;
+		}
+
+		/// <summary>
+		/// Entries of a kind are told apart by number: the first of a list is "Grid", the next
+		/// ones "Grid2", "Grid3"...
+		/// </summary>
+		protected string NumberedName( string baseName, System.Type kind )
+		{
+			int count = Entries.FindAll( e => e != null && e.GetComponent( kind ) != null ).Count + 1;
+			return count == 1 ? baseName : baseName + count;
+		}
 	}
 }

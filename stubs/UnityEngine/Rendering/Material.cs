@@ -109,5 +109,21 @@ namespace UnityEngine
 		{
 			return Properties.ContainsKey("keyword:" + keyword);
 		}
+
+		public Vector2 mainTextureScale
+		{
+			get { return GetTextureScale("_MainTex"); }
+			set { SetTextureScale("_MainTex", value); }
+		}
+
+		public void SetTextureScale(string name, Vector2 value)
+		{
+			Properties[name + "_ST.scale"] = value;
+		}
+
+		public Vector2 GetTextureScale(string name)
+		{
+			return Properties.TryGetValue(name + "_ST.scale", out object value) && value is Vector2 v ? v : Vector2.one;
+		}
 	}
 }

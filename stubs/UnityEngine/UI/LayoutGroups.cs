@@ -35,6 +35,16 @@ namespace UnityEngine.UI
 		public Axis startAxis { get; set; } = Axis.Horizontal;
 		public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
 		public Vector2 spacing { get; set; }
+
+		public enum Constraint
+		{
+			Flexible = 0,
+			FixedColumnCount = 1,
+			FixedRowCount = 2
+		}
+
+		public Constraint constraint { get; set; } = Constraint.Flexible;
+		public int constraintCount { get; set; } = 2;
 	}
 
 	public class AspectRatioFitter : UIBehaviour

@@ -11,5 +11,14 @@ namespace Quamelor.BaseDALMERA.Data.Info
 		public string Category = "";
 		public string Label = "";
 		public string Address = "";
+
+		public static LinkData CreateInstance( string label, string address, string category )
+		{
+			LinkData link = CreateInstance<LinkData>();
+			link.Label = label;
+			link.Address = address;
+			link.Category = category;
+			return link;
+		}
 	}
 }
