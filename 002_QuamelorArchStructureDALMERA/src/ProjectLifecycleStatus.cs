@@ -8,6 +8,7 @@ namespace Quamelor.ArchStructureDALMERA
 		Unknown,
 		RELEASED,
 		APPROVAL,
-		APPROVED
+		APPROVED,
+		UPDATE
 	}
 }

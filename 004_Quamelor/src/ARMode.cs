@@ -1,5 +1,4 @@
 using UnityEngine;
-using Valnevia; 
 
 public class ARMode : MonoBehaviour
 {

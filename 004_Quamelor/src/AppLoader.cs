@@ -6,14 +6,12 @@ using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.MilaLin.Character;
-using Quamelor.MilaLin.TestInstall;
 using Quamelor.MilaLin.UI;
 using Quamelor.MilaLin.UI.Edit;
 using Quamelor.MilaLin.World;
 using Prirevo.DataUtil;
 using Prirevo.ProjectUtil;
 
-using Quamelor.MilaLin.Assets;
 
 using Prirevo.UI;
 using UnityEngine;

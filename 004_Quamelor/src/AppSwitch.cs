@@ -1,9 +1,6 @@
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.HardwareIO;
-using Quamelor.BaseDALMERA.PropertyAttributes;
 using Quamelor.BaseDALMERA.UI;
-using Quamelor.MilaLin.PropertyEditors;
 using Quamelor.MilaLin.UI;
 using Prirevo.AccountUtil;
 using Prirevo.DataUtil;

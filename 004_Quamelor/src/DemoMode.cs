@@ -1,20 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Networking;
-using Valnevia;
-using MiniJSON;
-using TUIO;
 
 using Quamelor.BaseDALMERA.Character;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Std;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 
-using Prirevo.Configuration;
 using Prirevo.AccountUtil;
-using Prirevo.FileDialogUtil;
 using Prirevo.ProjectUtil;
 using Prirevo.WeblinkUtil;
 

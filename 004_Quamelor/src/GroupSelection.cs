@@ -1,5 +1,4 @@
 using System.Security.Cryptography;
-using System.Runtime.InteropServices.WindowsRuntime;
 #if UNITY_EDITOR || UNITY_STANDALONE_WIN || UNITY_STANDALONE_LINUX || UNITY_WSA || UNITY_HOLOLENS
 using System.Windows.Forms;
 #endif
@@ -11,19 +10,11 @@ using Quamelor;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.UI;
-using Quamelor.BaseDALMERA.Security;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.JSON;
-using Quamelor.BaseDALMERA.Surveying;
-using Quamelor.BaseDALMERA.Strings;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.PCInput;
-using Quamelor.BaseDALMERA.WebAsset;
 using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
-using Quamelor.Packages.InterfaceDALMERA.Examples.Settings;
-using Quamelor.Packages.InterfaceDALMERA.Templates;
-using Ookii.Dialogs;
 using Prirevo;
 using Prirevo.DataUtil;
 using Prirevo.AccountUtil;

@@ -8,7 +8,6 @@ using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using Prirevo.DataUtil;
-using Prirevo.WebUtil;
 using UnityEngine;
 
 #endregion

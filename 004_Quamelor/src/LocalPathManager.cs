@@ -4,7 +4,6 @@ using System.IO;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Trackables;
 using Quamelor.BaseDALMERA.VersionUtil;
 using UnityEngine;
 
@@ -130,13 +129,13 @@ public class LocalPathManager : MonoBehaviour
     public static string GetImage(string projectID, ProjectVersionType version)
     {
         projectID = FixProjID(projectID);
-        return GetLocalCache() + ProjectPath.GetImageDirectory(ImageType.IMAGE, projectID, version);
+        return GetLocalCache() + ProjectPath.GetImageDirectory(ImageType.Normal, projectID, version);
     }
 
     public static string GetPano(string projectID, ProjectVersionType version)
     {
         projectID = FixProjID(projectID);
-        return GetLocalCache() + ProjectPath.GetImageDirectory(ImageType.PANO, projectID, version);
+        return GetLocalCache() + ProjectPath.GetImageDirectory(ImageType.Panorama, projectID, version);
     }
 
     public static string GetPopup(string projectID, ProjectVersionType version)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Quamelor.WebAssetDALMERA.Developmment;
 
 /// <summary>
 /// Equality is the struct's field-by-field equality. Two messages with the same panel and title

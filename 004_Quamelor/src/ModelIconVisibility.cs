@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Quamelor.BaseDALMERA.Delegates;
-using UnityEngine.Scripting;
 
 using Quamelor.BaseDALMERA.Development;
 

@@ -2,7 +2,6 @@ using Quamelor.MilaLin;
 using Quamelor.BaseDALMERA.CameraUtil;
 using Quamelor.BaseDALMERA.Capabilities;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Input;
 using Quamelor.BaseDALMERA.JSON;
 using Quamelor.BaseDALMERA.UI;
 using System.Collections;

@@ -1,6 +1,5 @@
 using Quamelor.MilaLin;
 using Quamelor.BaseDALMERA.Capabilities;
-using Quamelor.BaseDALMERA.CoroutineUtil;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.JSON;
 using UnityEngine;

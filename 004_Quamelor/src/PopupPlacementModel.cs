@@ -1,8 +1,6 @@
 using Quamelor.MilaLin;
 using Quamelor.BaseDALMERA.Capabilities;
 using Quamelor.BaseDALMERA.CameraUtil;
-using Quamelor.BaseDALMERA.CoroutineUtil;
-using Quamelor.BaseDALMERA.DeviceChange;
 using Quamelor.BaseDALMERA.JSON;
 using UnityEngine;
 public class PopupPlacementModel : PopupPlacement

@@ -1,6 +1,4 @@
 using Quamelor.MilaLin;
-using Quamelor.BaseDALMERA.CoroutineUtil;
-using Quamelor.BaseDALMERA.Input;
 using Quamelor.BaseDALMERA.JSON;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Valnevia;
 
 
 public class PreviewManager : MonoBehaviour

@@ -1,7 +1,6 @@
 using Quamelor.ArchDALMERA.Project;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.WebAssetDALMERA.Developmment;
 using System.Collections;
 using System.Collections.Generic;
 

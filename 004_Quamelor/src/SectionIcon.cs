@@ -1,5 +1,3 @@
-using Quamelor.BaseDALMERA.CoroutineUtil;
-using Quamelor.BaseDALMERA.Input;
 using Quamelor.BaseDALMERA.UI;
 using System.Collections;
 using UnityEngine;

@@ -1,20 +1,15 @@
 using System.Collections.Generic;
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-using Prirevo.Configuration;
 using Prirevo.AccountUtil;
-using Prirevo.FileDialogUtil;
 using Prirevo.ProjectUtil;
 using Prirevo.WeblinkUtil;
 
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.Packages.InterfaceDALMERA;
-using Quamelor.Packages.WebAssetDALMERA;
 
-using Valnevia;
 
 
 public class SectionPlacementArch : SectionPlacement

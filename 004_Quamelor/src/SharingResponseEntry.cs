@@ -77,7 +77,7 @@ public class SharingResponseEntry : MonoBehaviour{
         this.Description.text = request.GetDescription();
         
         // The reject button's state only changes for requests that were already declined.
-        if(request.GetStatus() == ShareRequestStatus.Declined){
+        if(request.GetStatus() == ShareRequestStatus.REJECTED){
             ThumbsDown.DeSelect(true, true);
         }
         // The thumbnail fills in later: metadata is synced first, then the slideshow callback
@@ -119,11 +119,11 @@ public class SharingResponseEntry : MonoBehaviour{
         // Without a pin the window stays open and nothing is entered.
         if(Pin == null){DBug.Log("Pin could not be found", "SharingResponseEntry::ViewProject", VerbosityLevel.Errors); yield break;}
 
-        // Public is used only for types not listed below.
-        ProjectVersionType Version = ProjectVersionType.Public;
+        // Live is used only for types not listed below.
+        ProjectVersionType Version = ProjectVersionType.Live;
         switch(this.Type){
             case SharingResponseType.AddProject: 
-                Version = ProjectVersionType.Sharing;
+                Version = ProjectVersionType.Live;
             break;
             case SharingResponseType.UpdateProject:
                 Version = ProjectVersionType.Approval;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Valnevia;
 using Quamelor.BaseDALMERA.Character;
 
 

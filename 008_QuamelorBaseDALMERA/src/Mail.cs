@@ -109,5 +109,15 @@ namespace Quamelor.BaseDALMERA
 			string[] parts = host.Split( ':' );
 			return new SmtpClient( parts[ 0 ], parts.Length > 1 ? int.Parse( parts[ 1 ] ) : 25 );
 		}
+
+		public static void OpenMailEditor( string subject, string body, string to, string cc )
+		{
+			string link = GetMailEditorLink( subject, body, to );
+			if( !string.IsNullOrEmpty( cc ) )
+			{
+				link += "&cc=" + Uri.EscapeDataString( cc );
+			}
+			Application.OpenURL( link );
+		}
 	}
 }

@@ -10,5 +10,15 @@ namespace Quamelor.BaseDALMERA
 		{
 			return ( a + b ) * ( a + b + 1 ) / 2 + b;
 		}
+
+		/// <summary>
+		/// The angle (0 to 360 degrees) that turns the direction onto the reference around the axis,
+		/// both seen in the plane across the axis.
+		/// </summary>
+		public static float MeasureAngleUnsigned( UnityEngine.Vector3 axis, UnityEngine.Vector3 direction, UnityEngine.Vector3 reference )
+		{
+			float angle = UnityEngine.Vector3.SignedAngle( UnityEngine.Vector3.ProjectOnPlane( direction, axis ), UnityEngine.Vector3.ProjectOnPlane( reference, axis ), axis );
+			return angle < 0f ? angle + 360f : angle;
+		}
 	}
 }

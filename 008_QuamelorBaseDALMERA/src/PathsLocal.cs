@@ -24,9 +24,12 @@ namespace Quamelor.BaseDALMERA
 			return Ensure( GetRootQuamelor() + "/DROP" );
 		}
 
-		public static string CombinePathArray( params string[] parts )
+		/// <summary>
+		/// Each path below the root.
+		/// </summary>
+		public static string[] CombinePathArray( string root, string[] paths )
 		{
-			return string.Join( "/", parts );
+			return System.Array.ConvertAll( paths, path => root + path );
 		}
 
 		internal static string Ensure( string path )

@@ -61,5 +61,10 @@ namespace Quamelor.BaseDALMERA.CameraUtil
 		{
 			ViewportRect = rect;
 		}
+
+		public static bool GetHasInstance()
+		{
+			return _inst ? true : false;
+		}
 	}
 }

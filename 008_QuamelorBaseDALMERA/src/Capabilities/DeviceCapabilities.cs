@@ -32,5 +32,31 @@ namespace Quamelor.BaseDALMERA.Capabilities
 		{
 			return GetLowRAM() || SystemInfo.processorCount < 2;
 		}
+
+		public bool GetCam()
+		{
+			return WebCamTexture.devices.Length > 0;
+		}
+
+		/// <summary>
+		/// The headset by the name of the loaded XR device; none while no headset is present.
+		/// </summary>
+		public VRDeviceType GetVRType()
+		{
+			if( !UnityEngine.XR.XRDevice.isPresent )
+			{
+				return VRDeviceType.NONE;
+			}
+			string model = UnityEngine.XR.XRDevice.model.ToLowerInvariant();
+			if( model.Contains( "vive" ) )
+			{
+				return VRDeviceType.VIVE;
+			}
+			if( model.Contains( "oculus" ) || model.Contains( "rift" ) )
+			{
+				return VRDeviceType.OCULUS;
+			}
+			return VRDeviceType.FORCEKIT;
+		}
 	}
 }

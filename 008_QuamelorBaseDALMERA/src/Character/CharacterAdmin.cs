@@ -30,6 +30,12 @@ namespace Quamelor.BaseDALMERA.Character
 			}
 		}
 
+		[Header( "Connections" )]
+		public CameraRig_ThirdPerson CharacterOnScreenFly;
+		public CameraRig_ThirdPerson CharacterOnScreenOrbit;
+		public CameraRig_FirstPerson_Teleport CharacterOnScreenVista;
+		public Character_XR_Free CharacterXrFree;
+
 		public SetCharacterTypeSignature OnSwitchCharacter;
 		public Raise OnAvaillableCharacterTypesChange;
 
@@ -83,10 +89,61 @@ namespace Quamelor.BaseDALMERA.Character
 			{
 				return;
 			}
+			Possess( CurrentType, false );
 			CurrentType = type;
+			Possess( CurrentType, true );
 			if( OnSwitchCharacter != null )
 			{
 				OnSwitchCharacter( type );
+			}
+		}
+
+		protected bool IsSetUp;
+
+		/// <summary>
+		/// Gives control to the current character; the others give it up.
+		/// </summary>
+		public void SetUp()
+		{
+			IsSetUp = true;
+			foreach( CharacterType type in System.Enum.GetValues( typeof( CharacterType ) ) )
+			{
+				if( GetCharacter( type ) != GetCurrentCharacter() )
+				{
+					Possess( type, false );
+				}
+			}
+			Possess( CurrentType, true );
+		}
+
+		public ICharacter GetCurrentCharacter()
+		{
+			return GetCharacter( CurrentType );
+		}
+
+		protected ICharacter GetCharacter( CharacterType type )
+		{
+			switch( type )
+			{
+				case CharacterType.Fly:
+					return CharacterOnScreenFly;
+				case CharacterType.Orbit:
+					return CharacterOnScreenOrbit;
+				case CharacterType.Vista:
+					return CharacterOnScreenVista;
+				case CharacterType.XR_Free:
+					return CharacterXrFree;
+				default:
+					return null;
+			}
+		}
+
+		protected void Possess( CharacterType type, bool doPossess )
+		{
+			ICharacter character = GetCharacter( type );
+			if( IsSetUp && ( character as Object ) != null )
+			{
+				character.UnPossess( doPossess );
 			}
 		}
 	}

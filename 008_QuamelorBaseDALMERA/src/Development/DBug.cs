@@ -81,5 +81,48 @@ namespace Quamelor.BaseDALMERA.Development
 			System.IO.Directory.CreateDirectory( directory );
 			System.IO.File.WriteAllText( System.IO.Path.Combine( directory, fileName ), text );
 		}
+
+		/// <summary>
+		/// The object's path in the hierarchy, e.g. "Canvas/Panel/Button".
+		/// </summary>
+		public static string GetGameObjectPath( UnityEngine.Transform transform )
+		{
+			string path = transform.name;
+			for( UnityEngine.Transform parent = transform.parent; parent != null; parent = parent.parent )
+			{
+				path = parent.name + "/" + path;
+			}
+			return path;
+		}
+
+		public static string StringsToString( string[] values )
+		{
+			return string.Join( ", ", values );
+		}
+
+		/// <summary>
+		/// Copies the player log as full_log.txt into the OUT folder and opens that folder, so the
+		/// user can send it.
+		/// </summary>
+		public static void SaveAndOpenFullLog()
+		{
+			string folder = PathsLocalShared.GetOUT();
+			string target = folder + "/full_log.txt";
+			string log = UnityEngine.Application.consoleLogPath;
+			if( System.IO.File.Exists( log ) )
+			{
+				using( System.IO.FileStream source = new System.IO.FileStream( log, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite ) )
+				using( System.IO.FileStream copy = System.IO.File.Create( target ) )
+				{
+					source.CopyTo( copy );
+				}
+			}
+			else
+			{
+				System.IO.File.WriteAllText( target, "" );
+			}
+			Log( target, "Quamelor.BaseDALMERA.Development.DBug::SaveAndOpenFullLog", VerbosityLevel.Info );
+			UnityEngine.Application.OpenURL( "file://" + System.IO.Path.GetFullPath( folder ) );
+		}
 	}
 }

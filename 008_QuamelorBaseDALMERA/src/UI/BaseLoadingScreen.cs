@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Development;
 using UnityEngine;
@@ -122,6 +123,22 @@ namespace Quamelor.BaseDALMERA.UI
 			GameObject child = new GameObject( childName );
 			child.transform.SetParent( Screen.transform, false );
 			return child.AddComponent<Text>();
+		}
+
+		/// <summary>
+		/// How long a timed loading shows at the least, so the screen is seen before what it covers
+		/// changes.
+		/// </summary>
+		public float MinimumTimedDuration = 0.5f;
+
+		/// <summary>
+		/// Opens the loading screen and ends once it has shown for the minimum time; stopping it is
+		/// up to the caller, as with StartLoading.
+		/// </summary>
+		public IEnumerator StartLoadingTimed( string title = "lädt", string screenName = "unknown" )
+		{
+			StartLoading( title, screenName );
+			yield return new WaitForSeconds( MinimumTimedDuration );
 		}
 	}
 }

@@ -9,8 +9,11 @@ namespace Quamelor.BaseDALMERA.UI
 	/// </summary>
 	public class InfoPanel : BaseListPanel
 	{
+		protected InfoData ShownInfo;
+
 		public void ShowPanel( InfoData info )
 		{
+			ShownInfo = info;
 			ClearPanel();
 			StartList( info.DisplayName );
 			ListPanelSpawner spawner = GetSpawner( ListPanelAreaType.Body_Default );
@@ -47,6 +50,28 @@ namespace Quamelor.BaseDALMERA.UI
 				}
 				return _inst;
 			}
+		}
+
+		/// <summary>
+		/// Empties and closes the panel.
+		/// </summary>
+		public void ClearLayer()
+		{
+			ClearPanel();
+			ClosePanel();
+		}
+
+		/// <summary>
+		/// Loads the images of the info shown again, from paths below the local cache, into its
+		/// slide show.
+		/// </summary>
+		public void UpdateSlideshow( string[] paths )
+		{
+			if( ShownInfo == null )
+			{
+				return;
+			}
+			StartCoroutine( ShownInfo.GetSlideShow().Load( this, PathsLocal.CombinePathArray( PathsLocal.GetCACHE(), paths ) ) );
 		}
 	}
 }

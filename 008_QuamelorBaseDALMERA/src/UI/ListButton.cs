@@ -91,7 +91,7 @@ namespace Quamelor.BaseDALMERA.UI
 		/// True selects, false deselects. A toggle row changes its value too; silent keeps its
 		/// callbacks from running.
 		/// </summary>
-		public void DeSelect( bool select, bool silent = false )
+		public void DeSelect( bool select = true, bool silent = false )
 		{
 			EnsureParts();
 			IsSelected = select;

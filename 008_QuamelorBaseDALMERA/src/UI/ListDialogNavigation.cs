@@ -228,5 +228,13 @@ namespace Quamelor.BaseDALMERA.UI
 			}
 			return null;
 		}
+
+		/// <summary>
+		/// The label of the button that confirms a dialog.
+		/// </summary>
+		public static string GetLabelConfirm()
+		{
+			return GetSlots( DialogNavigationType.OK_ONLY )[ 0 ].Label;
+		}
 	}
 }

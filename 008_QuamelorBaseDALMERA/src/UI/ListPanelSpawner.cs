@@ -375,5 +375,41 @@ namespace Quamelor.BaseDALMERA.UI
 			int count = Entries.FindAll( e => e != null && e.GetComponent( kind ) != null ).Count + 1;
 			return count == 1 ? baseName : baseName + count;
 		}
+
+		//  IMAGE BUTTONS, TOGGLES BY STATE, VALUE FIELDS
+
+		/// <summary>
+		/// A row button that shows a texture beside its label (the icon while there is none).
+		/// </summary>
+		public ListButton AddImageButton( string label, Texture2D texture, string icon, Raise callback = null, ClickButton clickCallback = null )
+		{
+			ListButton button = AddButton( icon, label, callback, clickCallback );
+			( button.GetComponent<ListDisplay>() ?? button.gameObject.AddComponent<ListDisplay>() ).SetTexture( texture );
+			return button;
+		}
+
+		/// <summary>
+		/// A toggle row by its state: the icon shows the state, a click flips it and calls the
+		/// callback with the new state; the object given is shown while the toggle is on.
+		/// </summary>
+		public ListButton AddToggle( string stateLabel, bool stateValue, string stateIconTrue, string stateIconFalse, SelectButton clickButton, GameObject collidersConfigGameObject )
+		{
+			ListButton button = AddToggle( stateLabel, stateValue, stateIconFalse, stateIconTrue, null, null, clickButton );
+			if( collidersConfigGameObject != null )
+			{
+				collidersConfigGameObject.SetActive( stateValue );
+				button.GetComponent<Toggle>().onValueChanged.AddListener( isOn => collidersConfigGameObject.SetActive( isOn ) );
+			}
+			return button;
+		}
+
+		/// <summary>
+		/// An input field that shows the current value (the original one as its placeholder) and
+		/// hands each edit to the delegate when editing ends.
+		/// </summary>
+		public ListInputField AddInputField( string original, string currentValue, SetString setDelegate )
+		{
+			return AddInputField( original, currentValue, false, InputField.ContentType.Standard, null, setDelegate );
+		}
 	}
 }

@@ -1,3 +1,7 @@
+using Quamelor.BaseDALMERA.Data;
+using Quamelor.BaseDALMERA.Data.Info;
+using Quamelor.BaseDALMERA.ImageTour;
+
 namespace Quamelor.BaseDALMERA.UI
 {
 	/// <summary>
@@ -5,5 +9,20 @@ namespace Quamelor.BaseDALMERA.UI
 	/// </summary>
 	public class ListSpawner_Collection : ListSpawner
 	{
+		/// <summary>
+		/// A button for each image location of the navigator's tour, by the name of its info; a
+		/// click takes the navigator there. The current location is shown selected.
+		/// </summary>
+		public void AddRenderer_ImageLocation( ImageTourNavigator navigator )
+		{
+			ImageTourData tour = navigator.GetTourData();
+			foreach( ImageLocationData location in tour.Locations.Values )
+			{
+				Id<ImageLocationId> locationId = location.Id;
+				InfoData info = location.GetInfo();
+				string label = info != null ? info.DisplayName : location.name;
+				AddButton( "\uF03E", label, delegate { navigator.SetCurrentLocation( locationId ); }, null, 0f, DefaultFontSize, locationId == navigator.GetCurrentLocationId() );
+			}
+		}
 	}
 }

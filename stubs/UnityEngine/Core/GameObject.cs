@@ -315,6 +315,16 @@ namespace UnityEngine
 			SceneRegistry.Objects.Remove(this);
 			base.DestroyNow();
 		}
+
+		/// <summary>Calls the method on every component of this object and of its children.</summary>
+		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			SendMessage(methodName, parameter, options);
+			foreach (Transform child in TransformComponent.Children.ToArray())
+			{
+				child.gameObject.BroadcastMessage(methodName, parameter, options);
+			}
+		}
 	}
 
 	public enum SendMessageOptions

@@ -136,6 +136,34 @@ namespace UnityEngine
 		public void LoadRawTextureData(byte[] data)
 		{
 		}
+
+		/// <summary>Reads the screen into the texture: nothing is rendered, so the pixels stay as they are.</summary>
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
+		{
+		}
+
+		/// <summary>The pixels as a JPEG file (rows top down, as in the file), through StbImageWriteSharp.</summary>
+		public byte[] EncodeToJPG(int quality = 75)
+		{
+			byte[] rgba = new byte[Width * Height * 4];
+			for (int y = 0; y < Height; y++)
+			{
+				for (int x = 0; x < Width; x++)
+				{
+					Color32 c = Pixels[y * Width + x];
+					int i = ((Height - 1 - y) * Width + x) * 4;
+					rgba[i] = c.r;
+					rgba[i + 1] = c.g;
+					rgba[i + 2] = c.b;
+					rgba[i + 3] = c.a;
+				}
+			}
+			using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+			{
+				new StbImageWriteSharp.ImageWriter().WriteJpg(rgba, Width, Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
+				return stream.ToArray();
+			}
+		}
 	}
 
 	internal static class ImageHeader

@@ -33,6 +33,7 @@ namespace UnityEngine
 			AssetBundle bundle = new AssetBundle();
 			bundle.name = Path.GetFileName(path);
 			bundle.AssetNames.AddRange(lines.Skip(1).Select(l => l.Trim().ToLowerInvariant()).Where(l => l != ""));
+			LoadedBundles.Add(bundle);
 			return bundle;
 		}
 
@@ -110,6 +111,7 @@ namespace UnityEngine
 				}
 			}
 			Loaded.Clear();
+			LoadedBundles.Remove(this);
 			IsDestroyed = true;
 		}
 
@@ -162,6 +164,17 @@ namespace UnityEngine
 				return new Texture2D(4, 4) { name = assetTitle };
 			}
 			return null;
+		}
+
+		static readonly List<AssetBundle> LoadedBundles = new List<AssetBundle>();
+
+		public static void UnloadAllAssetBundles(bool unloadAllObjects)
+		{
+			foreach (AssetBundle bundle in LoadedBundles.ToArray())
+			{
+				bundle.Unload(unloadAllObjects);
+			}
+			LoadedBundles.Clear();
 		}
 	}
 

@@ -26,5 +26,16 @@ namespace UnityEngine
 		{
 			get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); }
 		}
+
+		/// <summary>The ray from the camera through a screen point (pixels), by the perspective of its field of view.</summary>
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			float aspect = pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight;
+			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float x = (position.x / pixelWidth * 2f - 1f) * tan * aspect;
+			float y = (position.y / pixelHeight * 2f - 1f) * tan;
+			Vector3 direction = transform.rotation * new Vector3(x, y, 1f);
+			return new Ray(transform.position, direction.normalized);
+		}
 	}
 }

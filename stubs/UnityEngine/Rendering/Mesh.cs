@@ -111,5 +111,16 @@ namespace UnityEngine
 		public void UploadMeshData(bool markNoLongerReadable)
 		{
 		}
+
+		/// <summary>The mesh is one submesh.</summary>
+		public int subMeshCount
+		{
+			get { return 1; }
+		}
+
+		public int[] GetTriangles(int submesh)
+		{
+			return submesh == 0 ? triangles : new int[0];
+		}
 	}
 }

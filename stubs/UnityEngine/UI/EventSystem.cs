@@ -28,5 +28,11 @@ namespace UnityEngine.EventSystems
 				current = null;
 			}
 		}
+
+		/// <summary>The console has no pointer: it is over no UI object.</summary>
+		public bool IsPointerOverGameObject()
+		{
+			return false;
+		}
 	}
 }

@@ -5,6 +5,9 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public float fillAmount { get; set; } = 1f;
+
+		public Sprite sprite { get; set; }
+		public float alphaHitTestMinimumThreshold { get; set; }
 	}
 
 	public class RawImage : MaskableGraphic

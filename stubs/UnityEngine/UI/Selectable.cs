@@ -44,6 +44,8 @@ namespace UnityEngine.UI
 				EventSystem.current.SetSelectedGameObject(gameObject);
 			}
 		}
+
+		public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
 	}
 
 	public struct Navigation

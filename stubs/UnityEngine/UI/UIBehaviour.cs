@@ -9,5 +9,9 @@ namespace UnityEngine.EventSystems
 		{
 			return isActiveAndEnabled;
 		}
+
+		protected virtual void Awake()
+		{
+		}
 	}
 }

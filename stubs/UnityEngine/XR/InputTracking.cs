@@ -8,5 +8,10 @@ namespace UnityEngine.XR
 		{
 			return Vector3.zero;
 		}
+
+		public static Quaternion GetLocalRotation(XRNode node)
+		{
+			return Quaternion.identity;
+		}
 	}
 }

@@ -12,5 +12,10 @@ namespace UnityEngine.XR
 		{
 			get { return 0f; }
 		}
+
+		public static string model
+		{
+			get { return ""; }
+		}
 	}
 }

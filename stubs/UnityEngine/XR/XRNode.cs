@@ -5,6 +5,8 @@ namespace UnityEngine.XR
 	{
 		LeftEye = 0,
 		RightEye = 1,
-		Head = 3
+		Head = 3,
+		LeftHand = 4,
+		RightHand = 5
 	}
 }

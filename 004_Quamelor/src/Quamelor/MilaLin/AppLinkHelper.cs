@@ -45,13 +45,13 @@ namespace Quamelor.MilaLin
 		{
 			DBug.Log(link, D.FUNC_NAME, D.GENERAL);
 
-			switch ( link.LinkTarget )
+			switch ( ( ProjectLinkTarget ) link.LinkTarget )
 			{
-				case ProjectLinkTarget.View:
+				case ProjectLinkTarget.Enter:
 					StartCoroutine(( ( FreeRoamManager ) FreeRoamManager.Instance ).OpenProject(link.ProjectId, link.ProjectVersion));
 				break;
 
-				case ProjectLinkTarget.Manufacturing:
+				case ProjectLinkTarget.ManufacturingService:
 					StartCoroutine(( ( ManufacturingService_UI ) ManufacturingService_UI.Instance ).Open(projectInstance.GetProjectData()));
 				break;
 

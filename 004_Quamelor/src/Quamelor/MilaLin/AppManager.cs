@@ -1,22 +1,17 @@
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
-using SFB;
 using Quamelor.MilaLin.Viewer;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Capabilities;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Serialization;
 using Quamelor.BaseDALMERA.Tools;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.MilaLin.Character;
-using Quamelor.MilaLin.Plugins.SharingServices;
 using Quamelor.MilaLin.UI;
 using Quamelor.MilaLin.UI.Edit;
-using Quamelor.MilaLin.UI.Edit.Undo;
 using Quamelor.MilaLin.World;
-using Quamelor.Packages.FeatureDALMERA;
 using Prirevo.UI;
 using Prirevo.ProjectUtil;
 using Prirevo.AccountUtil;
@@ -24,16 +19,8 @@ using Prirevo.DataUtil;
 
 using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
-using Quamelor.Packages.FeatureDALMERA.Data_Archive;
-using Quamelor.Packages.FeatureDALMERA.MobileData;
-using Quamelor.Packages.FeatureDALMERA.MobileData.Library;
 using UnityEngine;
-using VersionUI = Quamelor.BaseDALMERA.VersionUtil.VersionUI;
 using AppVersion = Quamelor.BaseDALMERA.VersionUtil.AppVersion;
-using CategoryData = Prirevo.ProjectUtil.CategoryData;
-using ProjectAccessData = Prirevo.ProjectUtil.ProjectAccessData;
-using ProjectDataHandling = Prirevo.ProjectUtil.ProjectDataHandling;
-using ProjectDisposalDialog = Prirevo.UI.ProjectDisposalDialog;
 using Screenshot_UI = Quamelor.BaseDALMERA.Tools.Screenshot_UI;
 
 namespace Quamelor.MilaLin

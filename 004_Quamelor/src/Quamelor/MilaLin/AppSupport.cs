@@ -2,10 +2,7 @@ using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
 using Prirevo.AccountUtil;
-using Discord = Quamelor.MilaLin.Plugins.DiscordDALMERA.Discord;
 
-using Quamelor.Packages.FeatureDALMERA.Data_Archive;
-using Quamelor.Packages.FeatureDALMERA.MobileData.Library;
 using Quamelor.Packages.InterfaceDALMERA;
 using UnityEngine;
 

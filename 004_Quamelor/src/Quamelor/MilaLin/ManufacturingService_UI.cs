@@ -210,7 +210,7 @@ namespace Quamelor.MilaLin
 
         private void OpenProjectUpdate()
         {
-            StartCoroutine(FreeRoamManager.Instance.OpenProject(OpenProjectData.GetId(), ProjectVersionType.ManufacturingService));
+            StartCoroutine(FreeRoamManager.Instance.OpenProject(OpenProjectData.GetId(), ProjectVersionType.Update));
         }
 
         private void AskForNewUpload()
@@ -252,7 +252,7 @@ namespace Quamelor.MilaLin
         {
             // The arguments are the target folder for this file category, then Next, Back and
             // Close.
-            PanelUploadFiles.Instance.OpenUploadFileSelection("3D-Modell wählen", "Wählen Sie 3D-Modelle und Texturen.\n", ManufacturingService.Instance.GetPathManufacturingService(OpenProjectData, ManufacturingService.FileCategory.Models), ShowScreen_SelectSite, ShowScreen_SelectSource, Close);
+            PanelUploadFiles.Instance.OpenUploadFileSelection("3D-Modell wählen", "Wählen Sie 3D-Modelle und Texturen.\n", ManufacturingService.Instance.GetPathManufacturingService(OpenProjectData, ManufacturingService.FileCategory.Model), ShowScreen_SelectSite, ShowScreen_SelectSource, Close);
         }
 
         protected void ShowScreen_InfoPlanUpload()
@@ -267,7 +267,7 @@ namespace Quamelor.MilaLin
 
         protected void ShowScreen_SelectPlans()
         {
-            PanelUploadFiles.Instance.OpenUploadFileSelection("2D Pläne wählen", "Wählen Sie Pläne, Skizzen, etc. als Grundlage für die Erstellung eines 3D-Modells.\n", ManufacturingService.Instance.GetPathManufacturingService(OpenProjectData, ManufacturingService.FileCategory.Plans), ShowScreen_SelectSite, ShowScreen_InfoPlanUpload, Close);
+            PanelUploadFiles.Instance.OpenUploadFileSelection("2D Pläne wählen", "Wählen Sie Pläne, Skizzen, etc. als Grundlage für die Erstellung eines 3D-Modells.\n", ManufacturingService.Instance.GetPathManufacturingService(OpenProjectData, ManufacturingService.FileCategory.Plan), ShowScreen_SelectSite, ShowScreen_InfoPlanUpload, Close);
         }
 
         protected void ShowScreen_SelectSite()
@@ -279,9 +279,9 @@ namespace Quamelor.MilaLin
 
             //OPTION BUTTONS
             Dictionary<Prirevo.ProjectUtil.SiteReference, ListButton> OptionButtons = new Dictionary<Prirevo.ProjectUtil.SiteReference, ListButton>();
-            OptionButtons.Add(SiteReference.CAD, PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.inner).AddToggle("Ersichtlich im Modell/in den Plänen", false, string.Empty, "\uF00C", delegate { ToggleSiteReference(SiteReference.CAD); }));
-            OptionButtons.Add(SiteReference.Plan, PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.inner).AddToggle("Situationsplan", false, string.Empty, "\uF00C", delegate { ToggleSiteReference(SiteReference.Plan); }));
-            OptionButtons.Add(SiteReference.GoogleMaps, PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.inner).AddToggle("Ersichtlich auf Google Maps", false, string.Empty, "\uF00C", delegate { ToggleSiteReference(SiteReference.GoogleMaps); }));
+            OptionButtons.Add(SiteReference.OtherFiles, PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.inner).AddToggle("Ersichtlich im Modell/in den Plänen", false, string.Empty, "\uF00C", delegate { ToggleSiteReference(SiteReference.OtherFiles); }));
+            OptionButtons.Add(SiteReference.SitePlan, PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.inner).AddToggle("Situationsplan", false, string.Empty, "\uF00C", delegate { ToggleSiteReference(SiteReference.SitePlan); }));
+            OptionButtons.Add(SiteReference.Google, PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.inner).AddToggle("Ersichtlich auf Google Maps", false, string.Empty, "\uF00C", delegate { ToggleSiteReference(SiteReference.Google); }));
 
             //SELECT THE CURRENT VALUE
             //Make sure there's NO events
@@ -290,7 +290,7 @@ namespace Quamelor.MilaLin
             // The Next target is fixed when this screen is drawn: Plan leads to the site plan
             // upload, every other choice leads to the options. The Raise cast gives both method
             // groups a common type for the conditional.
-            PanelUserFeedback.Instance.EndList(DialogNavigationType.prevNext, null, Instructions.SiteReference == SiteReference.Plan ? ShowScreen_SelectPlanSite : (Raise)ShowScreen_MoreOptions, ShowScreen_SelectSource);
+            PanelUserFeedback.Instance.EndList(DialogNavigationType.prevNext, null, Instructions.SiteReference == SiteReference.SitePlan ? ShowScreen_SelectPlanSite : (Raise)ShowScreen_MoreOptions, ShowScreen_SelectSource);
         }
 
         protected void ShowScreen_SelectPlanSite()
@@ -398,7 +398,7 @@ namespace Quamelor.MilaLin
             IsOpen = true;
 
             OpenProjectData = projectData;
-            OpenProjectData.Version = ProjectVersionType.ManufacturingService;
+            OpenProjectData.Version = ProjectVersionType.Update;
 
             yield return StartCoroutine(SetState(InterfaceState.Main));
             BaseLoadingScreen.Instance.StopLoading("ManufacturingService::Open");

@@ -256,7 +256,7 @@ namespace Quamelor.MilaLin
                     // Assumes the collider sits three levels below the object that holds the
                     // ProjectPin.
                     Transform pinTrans = rayHit.collider.transform.parent.parent.parent;
-                    var projMetadata = pinTrans.GetComponent<ProjectPin>().GetProjectMetadata().ToProjectInstanceMetadata(ProjectVersionType.Current);
+                    var projMetadata = pinTrans.GetComponent<ProjectPin>().GetProjectMetadata().ToProjectInstanceMetadata(ProjectVersionType.Live);
                     ProjectInfoTab.Instance.OpenProjectInfo(projMetadata);
                     if (isVR)
                     {

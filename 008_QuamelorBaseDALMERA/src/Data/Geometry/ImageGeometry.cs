@@ -31,5 +31,18 @@ namespace Quamelor.BaseDALMERA.Data.Geometry
 		{
 			return FoV >= 360f ? ImageType.Panorama : ImageType.Normal;
 		}
+
+		/// <summary>
+		/// The image from its file at full size; null while the file is not there.
+		/// </summary>
+		public Texture2D LoadTexture_Default()
+		{
+			if( !System.IO.File.Exists( FileName ) )
+			{
+				return null;
+			}
+			Texture2D texture = new Texture2D( 2, 2 );
+			return texture.LoadImage( System.IO.File.ReadAllBytes( FileName ) ) ? texture : null;
+		}
 	}
 }

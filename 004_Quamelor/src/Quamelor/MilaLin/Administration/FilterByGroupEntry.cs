@@ -1,5 +1,4 @@
 using Quamelor.MilaLin.Lifecycle;
-using Quamelor.MilaLin.Observable;
 using Quamelor.MilaLin.UI;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.JSON;

@@ -1,15 +1,8 @@
 using Quamelor.MilaLin.Lifecycle;
-using Quamelor.MilaLin.Observable;
-using Quamelor.MilaLin.Point;
-using Quamelor.MilaLin.UI.Feedback;
-using Quamelor.MilaLin.VR;
 using Quamelor.ArchDALMERA.Project;
-using Quamelor.ArchDALMERA.ResourceLocator;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.DidYouKnow;
 using Quamelor.BaseDALMERA.JSON;
-using Quamelor.BaseDALMERA.Network;
 using Prirevo.AccountUtil;
 using Prirevo.ProjectUtil;
 using UnityEngine;

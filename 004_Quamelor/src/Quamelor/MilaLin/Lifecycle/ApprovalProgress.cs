@@ -1,30 +1,18 @@
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.JSON;
-using Quamelor.BaseDALMERA.Math;
 using Quamelor.BaseDALMERA.Data;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Quamelor.ArchStructureDALMERA;
-using Quamelor.ArchStructureDALMERA.Factories;
 using System;
-using Quamelor.Asset.Entity;
-using Quamelor.Packages.ArchStructureDALMERA;
-using Quamelor.Packages.Surfaces;
-using Quamelor.Packages.ArchStructureDALMERA.Stock;
-using Quamelor.Packages.WebAssetDALMERA;
 using Prirevo.ProjectUtil;
 using Prirevo.GroupUtil;
 using Quamelor.Packages.InterfaceDALMERA;
 
 using Quamelor.BaseDALMERA.UI;
-using Quamelor.Packages.MilaLin;
 
-using AssetMetadata = Quamelor.Asset.Entity.Asset;
-using Asset = Prirevo.AssetUtil.Asset;
-using Quamelor.Packages.WebAssetDALMERA.Request;
-using Quamelor.ArchStructureDALMERA.Config;
 
 namespace Quamelor.MilaLin.Lifecycle {
     /// <summary>
@@ -114,7 +102,7 @@ namespace Quamelor.MilaLin.Lifecycle {
                 string l = "\uF128";
 
                 switch (Approvals[i].GetStatus()) {
-                    case ShareRequestStatus.WAITING:
+                    case ShareRequestStatus.PENDING:
                         l = "\uF252";
                         break;
                     case ShareRequestStatus.ACCEPTED:
@@ -268,7 +256,7 @@ namespace Quamelor.MilaLin.Lifecycle {
         /// after the fetch finishes.
         /// </summary>
         internal IEnumerator ShowApprovalProgress(ProjectMetadata projectMetadata) {
-            if (projectMetadata.GetLifecycleStatus() != ProjectLifecycleStatus.WAITING_FOR_APPROVAL) {
+            if (projectMetadata.GetLifecycleStatus() != ProjectLifecycleStatus.APPROVAL) {
                 DBug.Log("Invalid LifecycleState!", "LifecycleUpdate::ShowApprovalProgress", VerbosityLevel.ERRORS);
                 yield break;
             }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Quamelor.WebAssetDALMERA.Developmment;
 using Quamelor.BaseDALMERA.JSON;
 using UnityEngine.UI;
 

@@ -3,22 +3,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using Quamelor.ArchStructureDALMERA;
-using Quamelor.ArchStructureDALMERA.Factories;
-using Quamelor.Asset.Entity;
-using Quamelor.Packages.ArchStructureDALMERA;
-using Quamelor.Packages.Surfaces;
-using Quamelor.Packages.ArchStructureDALMERA.Stock;
-using Quamelor.Packages.WebAssetDALMERA;
 using Prirevo.ProjectUtil;
 using Prirevo.GroupUtil;
 using Quamelor.Packages.InterfaceDALMERA;
 
 using Quamelor.BaseDALMERA.UI;
 
-using AssetMetadata = Quamelor.Asset.Entity.Asset;
-using Asset = Prirevo.AssetUtil.Asset;
-using Quamelor.Packages.WebAssetDALMERA.Request;
-using Quamelor.Packages.MilaLin;
 using Quamelor.BaseDALMERA.Development;
 
 namespace Quamelor.MilaLin.Lifecycle {

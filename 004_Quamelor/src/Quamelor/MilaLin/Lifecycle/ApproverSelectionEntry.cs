@@ -4,17 +4,8 @@ using Prirevo.DataUtil;
 using UnityEngine;
 using UnityEngine.UI;
 using Quamelor.ArchStructureDALMERA;
-using Quamelor.ArchStructureDALMERA.Factories;
-using Quamelor.Asset.Entity;
-using Quamelor.Packages.ArchStructureDALMERA;
-using Quamelor.Packages.Surfaces;
-using Quamelor.Packages.ArchStructureDALMERA.Stock;
-using Quamelor.Packages.WebAssetDALMERA;
 using Prirevo.ProjectUtil;
 
-using AssetMetadata = Quamelor.Asset.Entity.Asset;
-using Asset = Prirevo.AssetUtil.Asset;
-using Quamelor.Packages.WebAssetDALMERA.Request;
 
 namespace Quamelor.MilaLin.Lifecycle {
     /// <summary>

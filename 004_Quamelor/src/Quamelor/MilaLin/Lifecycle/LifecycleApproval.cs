@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Quamelor.WebAssetDALMERA.Developmment;
 using Prirevo.ProjectUtil;
 using Quamelor.BaseDALMERA.JSON;
 using Quamelor.ArchStructureDALMERA;
@@ -99,7 +98,7 @@ namespace Quamelor.MilaLin.Lifecycle
         {
             ClearApprovalProgress();
             // Waits for the request fetch to finish before spawning rows.
-            yield return StartCoroutine(Lifecycle.GetApprovalRequestsForProject(ProjectLifecycle.Instance.GetProjectId(), null));
+            yield return StartCoroutine(Prirevo.ProjectUtil.Lifecycle.GetApprovalRequestsForProject(ProjectLifecycle.Instance.GetProjectId(), OnReceivedRequests));
 
             
             // One row per element. With no elements, no rows are spawned.

@@ -1,30 +1,13 @@
-using Quamelor.Packages.Surfaces;
-using Quamelor.Packages.ArchStructureDALMERA.Stock;
-using Quamelor.Packages.WebAssetDALMERA;
 using Prirevo.ProjectUtil;
 using Prirevo.GroupUtil;
 
-using AssetMetadata = Quamelor.Asset.Entity.Asset;
-using Asset = Prirevo.AssetUtil.Asset;
-using Quamelor.Packages.WebAssetDALMERA.Request;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.ArchStructureDALMERA.Core.Network;
 using Quamelor.ArchStructureDALMERA;
-using Quamelor.ArchStructureDALMERA.Factories;
-using Quamelor.Packages.ArchStructureDALMERA;
 using UnityEngine;
-using Quamelor.Asset.Entity;
-using Quamelor.Packages.MilaLin;
-using Ookii.Dialogs;
-using Quamelor.BaseDALMERA.Alert;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Delegates;
-using Quamelor.BaseDALMERA.Import;
 using Quamelor.BaseDALMERA.JSON;
-using Quamelor.BaseDALMERA.Math;
-using Prirevo.AssetUtil;
 using Prirevo.DataUtil;
-using Prirevo.UserUtil;
 using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.BaseDALMERA.UI;
 

@@ -2,11 +2,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Quamelor.MilaLin.Administration;
-using Quamelor.MilaLin.Purpose;
 using Quamelor.MilaLin.UI;
-using Quamelor.MilaLin.UI.Feedback;
 using Quamelor.ArchDALMERA.Project;
-using Quamelor.ArchDALMERA.ResourceLocator;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Capabilities;
 using Quamelor.BaseDALMERA.Data;
@@ -179,16 +176,16 @@ namespace Quamelor.MilaLin.Lifecycle {
     }
 
     /// <summary>
-    /// UNDEFINED skips the status check, so only a selected project is required.
+    /// Unknown skips the status check, so only a selected project is required.
     /// </summary>
-    protected bool ValidateLifecycleChange(ProjectLifecycleStatus requiredStatus = ProjectLifecycleStatus.UNDEFINED) {
+    protected bool ValidateLifecycleChange(ProjectLifecycleStatus requiredStatus = ProjectLifecycleStatus.Unknown) {
 
       if (GetHasSelectedProject() == false) {
         DBug.Log("No Project selected!", "Quamelor.MilaLin.ProjectLifecycle::ValidateLifecycleChange", VerbosityLevel.ERROR);
         return false;
       }
 
-      if( requiredStatus != ProjectLifecycleStatus.UNDEFINED ) {
+      if( requiredStatus != ProjectLifecycleStatus.Unknown ) {
         if (GetLifecycleState() != requiredStatus) {
             DBug.Log("Currently not possible as the project is in the wrong LifecycleStatus", "Quamelor.MilaLin.ProjectLifecycle::ValidateLifecycleChange", VerbosityLevel.ERROR);
             return false;
@@ -203,7 +200,7 @@ namespace Quamelor.MilaLin.Lifecycle {
     /// </summary>
     internal IEnumerator SubmitUpdate (long[] groups, bool autoRelease) {
 
-      if (!ValidateLifecycleChange(ProjectLifecycleStatus.PREPARED)) {
+      if (!ValidateLifecycleChange(ProjectLifecycleStatus.UPDATE)) {
         yield break;
       }
 
@@ -221,8 +218,8 @@ namespace Quamelor.MilaLin.Lifecycle {
       yield return StartCoroutine (
           WebRequestForm.StartPostFormRequest(
           Quamelor.ArchStructureDALMERA.RequestsAPI.ENDPOINT_SUBMIT_UPDATE, args,
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("meldet neue Update: ", "ProjectLifecycle::SubmitApprovalRequest"),
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::SubmitApprovalRequest"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("meldet neue Update: ", "ProjectLifecycle::SubmitApprovalRequest"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::SubmitApprovalRequest"),
           OnSubmittedUpdate
           )
       );
@@ -242,15 +239,15 @@ namespace Quamelor.MilaLin.Lifecycle {
     public void OpenByCurrentStatus() {
       DBug.Log(string.Empty, "ProjectLifecycle::OpenUpdateSubmission", Quamelor.BaseDALMERA.Development.VerbosityLevel.VERB);
       switch (GetLifecycleState()) {
-        case ProjectLifecycleStatus.WORK:
+        case ProjectLifecycleStatus.UPDATE:
           OpenUpdateSubmission();
           break;
 
-        case ProjectLifecycleStatus.WAIT:
+        case ProjectLifecycleStatus.APPROVAL:
           OpenApprovalProgress();
           break;
 
-        case ProjectLifecycleStatus.READY:
+        case ProjectLifecycleStatus.APPROVED:
           OpenApprovalReady();
           break;
       }
@@ -266,7 +263,7 @@ namespace Quamelor.MilaLin.Lifecycle {
 
       // Repeats the status check because this method is public and can be called without going
       // through OpenByCurrentStatus.
-      if (GetLifecycleState() != ProjectLifecycleStatus.WAIT) {
+      if (GetLifecycleState() != ProjectLifecycleStatus.APPROVAL) {
         DBug.Log("Invalid LifecycleState: " + GetLifecycleState(), "ProjectLifecycle::OpenApprovalProgress", Quamelor.BaseDALMERA.Development.VerbosityLevel.VERB);
         return;
       }
@@ -277,7 +274,7 @@ namespace Quamelor.MilaLin.Lifecycle {
     public void OpenApprovalReady() {
       DBug.Log(string.Empty, "ProjectLifecycle::OpenApprovalReady", VerbosityLevel.VERB);
 
-      if (GetLifecycleState() != ProjectLifecycleStatus.READY) {
+      if (GetLifecycleState() != ProjectLifecycleStatus.APPROVED) {
         DBug.Log("Invalid LifecycleState: " + GetLifecycleState(), "ProjectLifecycle::OpenApprovalReady", VerbosityLevel.VERB);
         return;
       }
@@ -290,7 +287,7 @@ namespace Quamelor.MilaLin.Lifecycle {
     /// AbortApproval.
     /// </summary>
     public IEnumerator ResetUpdate() {
-      if (!ValidateLifecycleChange(ProjectLifecycleStatus.WORK)) {
+      if (!ValidateLifecycleChange(ProjectLifecycleStatus.UPDATE)) {
         yield break;
       }
 
@@ -301,15 +298,15 @@ namespace Quamelor.MilaLin.Lifecycle {
       yield return StartCoroutine (
           WebRequestForm.StartPostFormRequest(
           Quamelor.ArchStructureDALMERA.RequestsAPI.ENDPOINT_RESET_UPDATE, args,
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("setzt Projektstatus zurück: ", "ProjectLifecycle::ResetUpdate"),
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::ResetUpdate"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("setzt Projektstatus zurück: ", "ProjectLifecycle::ResetUpdate"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::ResetUpdate"),
           OnSubmittedUpdate
           )
       );
     }
 
     public IEnumerator AbortApproval() {
-      if (!ValidateLifecycleChange(ProjectLifecycleStatus.WAIT)) {
+      if (!ValidateLifecycleChange(ProjectLifecycleStatus.APPROVAL)) {
         yield break;
       }
 
@@ -320,8 +317,8 @@ namespace Quamelor.MilaLin.Lifecycle {
       yield return StartCoroutine (
           WebRequestForm.StartPostFormRequest(
           Quamelor.ArchStructureDALMERA.RequestsAPI.ENDPOINT_ABORT_APPROVAL, args,
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("storniert Genehmigungsanfrage: ", "ProjectLifecycle::AbortApproval"),
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::AbortApproval"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("storniert Genehmigungsanfrage: ", "ProjectLifecycle::AbortApproval"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::AbortApproval"),
           OnSubmittedUpdate
           )
       );
@@ -332,7 +329,7 @@ namespace Quamelor.MilaLin.Lifecycle {
     /// ApplyApprovedUpdate.
     /// </summary>
     public IEnumerator ForceUpdate() {
-      if (!ValidateLifecycleChange(ProjectLifecycleStatus.WAIT)) {
+      if (!ValidateLifecycleChange(ProjectLifecycleStatus.APPROVAL)) {
         yield break;
       }
 
@@ -343,8 +340,8 @@ namespace Quamelor.MilaLin.Lifecycle {
       yield return StartCoroutine (
           WebRequestForm.StartPostFormRequest(
           Quamelor.ArchStructureDALMERA.RequestsAPI.ENDPOINT_FORCE_UPDATE, args,
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("erzwingt Update im Projekt: ", "ProjectLifecycle::ForceUpdate"),
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::ForceUpdate"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("erzwingt Update im Projekt: ", "ProjectLifecycle::ForceUpdate"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::ForceUpdate"),
           OnAppliedUpdate
           )
       );
@@ -354,7 +351,7 @@ namespace Quamelor.MilaLin.Lifecycle {
     /// Only allowed in READY.
     /// </summary>
     public IEnumerator ApplyApprovedUpdate() {
-      if (!ValidateLifecycleChange(ProjectLifecycleStatus.READY)) {
+      if (!ValidateLifecycleChange(ProjectLifecycleStatus.APPROVED)) {
         yield break;
       }
 
@@ -365,8 +362,8 @@ namespace Quamelor.MilaLin.Lifecycle {
       yield return StartCoroutine (
           WebRequestForm.StartPostFormRequest(
           Quamelor.ArchStructureDALMERA.RequestsAPI.ENDPOINT_APPLY_APPROVED_UPDATE, args,
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("aktualisiert das Projekt: ", "ProjectLifecycle::ApplyApprovedUpdate"),
-          Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::ApplyApprovedUpdate"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StartLoading("aktualisiert das Projekt: ", "ProjectLifecycle::ApplyApprovedUpdate"),
+          () => Quamelor.BaseDALMERA.UI.BaseLoadingScreen.Instance.StopLoading("ProjectLifecycle::ApplyApprovedUpdate"),
           OnAppliedUpdate
           )
       );
@@ -393,5 +390,27 @@ namespace Quamelor.MilaLin.Lifecycle {
     #endregion Methods
 
 
+
+    #region Request Callbacks
+
+    /// <summary>
+    /// A submission, reset or abort changed the project's status: it is read again.
+    /// </summary>
+    protected void OnSubmittedUpdate(string message) {
+      DBug.Log(message, "ProjectLifecycle::OnSubmittedUpdate", VerbosityLevel.VERB);
+      StartCoroutine(Refresh());
+    }
+
+    /// <summary>
+    /// An update was applied to the live version: the status is read again, and the index learns
+    /// of the new version.
+    /// </summary>
+    protected void OnAppliedUpdate(string message) {
+      DBug.Log(message, "ProjectLifecycle::OnAppliedUpdate", VerbosityLevel.VERB);
+      StartCoroutine(Refresh());
+      StartCoroutine(ProjectIndex.Instance.SyncIndex());
+    }
+
+    #endregion Request Callbacks
   }
 }

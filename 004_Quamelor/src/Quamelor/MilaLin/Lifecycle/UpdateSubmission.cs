@@ -115,5 +115,35 @@ namespace Quamelor.MilaLin.Lifecycle
                 StartCoroutine(ProjectLifecycle.Instance.ResetUpdate());
             }, null, 0f, 19f, false, UnityEngine.UI.Navigation.Mode.Automatic, null);
         }
+
+        /// <summary>
+        /// Opens the submission of the project's update: what it does, the admin tools, and the
+        /// confirmation that starts it.
+        /// </summary>
+        public void StartSubmission(Prirevo.ProjectUtil.ProjectMetadata projectData)
+        {
+            DBug.Log(projectData.GetName(), "LifecycleUpdate::StartSubmission", VerbosityLevel.DEBUG, false);
+
+            ApproverSelection.Instance.SelectProject(projectData);
+
+            PanelUserFeedback.Instance.ClearPanel();
+            PanelUserFeedback.Instance.ShowPanel("Update einreichen", "\uF1D8");
+            PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.CONTENT).AddText("Das Update des Projektes \"" + projectData.GetName() + "\" wird eingereicht. Sobald es freigegeben ist, sehen alle Betrachter die neue Version.\n");
+            AddAdminTools();
+            PanelUserFeedback.Instance.EndList(DialogNavigationType.NextCancel, PanelUserFeedback.Instance.ClosePanel, OnConfirmSubmissionStart, PanelUserFeedback.Instance.ClosePanel);
+        }
+
+        /// <summary>
+        /// The project needs the approval of its groups: the update is submitted to all of them,
+        /// or the approvers are chosen first.
+        /// </summary>
+        protected void OpenApprovalNotice()
+        {
+            PanelUserFeedback.Instance.ShowPanel("Bewilligung nötig", "\uF0C0");
+            PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.CONTENT).AddText("Dieses Projekt ist öffentlich oder mit Gruppen geteilt. Bevor das Update sichtbar wird, muss es bewilligt werden.\n");
+            PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.CONTENT).AddButton("\uF0C0", "allen Gruppen zur Bewilligung senden", OnStartDefaultSubmission);
+            PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.CONTENT).AddButton("\uF013", "Bewilliger wählen", OnStartCustomSubmission);
+            PanelUserFeedback.Instance.EndList(DialogNavigationType.CancelClose, PanelUserFeedback.Instance.ClosePanel);
+        }
     }
 }

@@ -1,4 +1,3 @@
-using Quamelor.MilaLin.UI.TabViewer.VerticalInterface;
 
 namespace Quamelor.MilaLin.UI
 {

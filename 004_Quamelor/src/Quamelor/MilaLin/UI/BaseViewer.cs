@@ -1,17 +1,13 @@
-using Quamelor.ArchDALMERA.Main;
 using Quamelor.ArchDALMERA.Project;
 using Quamelor.ArchDALMERA.Project.Data;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Data.Info;
-using Quamelor.BaseDALMERA.Data.Rights;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.Painter;
-using Quamelor.BaseDALMERA.Tags;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
-using Quamelor.Serialability;
 using Quamelor.WebAssetDALMERA.WebMaterials;
 using Prirevo.AccountUtil;
 using System.Collections.Generic;
@@ -254,6 +250,32 @@ namespace Quamelor.MilaLin.UI
         private void OpenProfileLink()
         {
             StartCoroutine(Account.OpenAccountLink("/profile", null));
+        }
+
+        /// <summary>
+        /// The account logged in, its profile on the portal, and logging out.
+        /// </summary>
+        protected void ShowScreen_LoggedIn()
+        {
+            ListPanelSpawner spawner = ToolConfigPanel.Instance.GetSpawner(ListPanelAreaType.Content);
+            spawner.AddTitle(Account.GetLoggedInUserFirstName() + " " + Account.GetLoggedInUserLastName());
+            spawner.AddText(Account.GetLoggedInUserMail());
+            if (!Account.GetIsPublicUser())
+            {
+                spawner.AddButton("\uF007", "Profil bearbeiten", OpenProfileLink);
+            }
+            spawner.AddButton("\uF08B", "abmelden", ((Prirevo.UI.LoginInterface)AppLoginInterface.Instance).OnClickLogout);
+        }
+
+        /// <summary>
+        /// Nobody is logged in: logging in, or registering.
+        /// </summary>
+        protected void ShowScreen_LoggedOut()
+        {
+            ListPanelSpawner spawner = ToolConfigPanel.Instance.GetSpawner(ListPanelAreaType.Content);
+            spawner.AddText("Sie sind nicht angemeldet.\n");
+            spawner.AddButton("\uF090", "anmelden", AppLoginInterface.Instance.OpenAccountPanel);
+            spawner.AddButton("\uF234", "Kostenlos Registrieren", AppLoginInterface.Instance.OpenRegistration);
         }
     }
 

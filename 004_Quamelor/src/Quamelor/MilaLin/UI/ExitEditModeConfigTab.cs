@@ -4,6 +4,7 @@ using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using UnityEngine;
 using UnityEngine.UI;
+using EditorInterface = Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 
 
 namespace Quamelor.MilaLin.UI

@@ -2,6 +2,7 @@ using Quamelor.ArchDALMERA.Project;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using UnityEngine;
+using EditorInterface = Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 
 
 namespace Quamelor.MilaLin.UI

@@ -3,9 +3,6 @@ using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.UI;
-using Quamelor.BaseDALMERA.UI.Extensions;
-using Quamelor.BaseDALMERA.Utility;
-using Quamelor.BaseDALMERA.Utility.Extensions;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 using UnityEngine;
 using static UnityEngine.Mathf;
@@ -16,7 +13,6 @@ using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Data.Info;
 using Quamelor.ArchDALMERA.Project.Data;
 using Quamelor.BaseDALMERA.Data.Geometry;
-using Quamelor.BaseDALMERA.UIStructure;
 
 namespace Quamelor.MilaLin.UI
 {

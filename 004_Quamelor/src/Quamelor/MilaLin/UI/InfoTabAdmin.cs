@@ -4,6 +4,7 @@ using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Data.Info;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 using Prirevo.ProjectUtil;
+using EditorInterface = Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 
 namespace Quamelor.MilaLin.UI
 {

@@ -1,13 +1,9 @@
 using Quamelor.ArchDALMERA.Project;
 using Quamelor.MilaLin.Lifecycle;
-using Quamelor.MilaLin.UI.Lifecycle;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.UI;
-using Quamelor.BaseDALMERA.UI.Extensions;
-using Quamelor.BaseDALMERA.Utility;
-using Quamelor.BaseDALMERA.Utility.Extensions;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 using UnityEngine;
 using static UnityEngine.Mathf;
@@ -41,16 +37,16 @@ namespace Quamelor.MilaLin.UI
         {
             switch (ProjectLifecycle.Instance.GetLifecycleState())
             {
-                case global::Quamelor.ArchStructureDALMERA.ProjectLifecycleStatus.Update:
+                case global::Quamelor.ArchStructureDALMERA.ProjectLifecycleStatus.UPDATE:
                     ShowScreen_Update();
                     break;
-                case global::Quamelor.ArchStructureDALMERA.ProjectLifecycleStatus.Approval:
+                case global::Quamelor.ArchStructureDALMERA.ProjectLifecycleStatus.APPROVAL:
                     ShowScreen_Approval();
                     break;
-                case global::Quamelor.ArchStructureDALMERA.ProjectLifecycleStatus.Approved:
+                case global::Quamelor.ArchStructureDALMERA.ProjectLifecycleStatus.APPROVED:
                     ShowScreen_Approved();
                     break;
-                case global::Quamelor.ArchStructureDALMERA.ProjectLifecycleStatus.Default:
+                case global::Quamelor.ArchStructureDALMERA.ProjectLifecycleStatus.Unknown:
                 default:
                     DBug.Log("Lifecycle status should not allow spawning this tab: " + ProjectLifecycle.Instance.GetLifecycleState(), "Quamelor.MilaLin.UI.LifecycleConfigTab::SpawnTab", VerbosityLevel.Warning);
                     break;

@@ -3,16 +3,12 @@ using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.UI;
-using Quamelor.BaseDALMERA.UI.Extensions;
-using Quamelor.BaseDALMERA.Utility;
-using Quamelor.BaseDALMERA.Utility.Extensions;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 using UnityEngine;
 using static UnityEngine.Mathf;
 
 using static Quamelor.MilaLin.Lifecycle.ProjectLifecycle;
 using UnityEngine.UI;
-using Quamelor.BaseDALMERA.UIStructure;
 
 namespace Quamelor.MilaLin.UI
 {

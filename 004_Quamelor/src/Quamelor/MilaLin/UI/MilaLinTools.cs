@@ -1,5 +1,4 @@
 using Quamelor.ArchDALMERA.Project;
-using Quamelor.MilaLin.Images;
 using Quamelor.MilaLin.Lifecycle;
 using Quamelor.MilaLin.UI.Edit;
 using Quamelor.BaseDALMERA.Character.Vista;
@@ -7,7 +6,6 @@ using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Tools;
 using Quamelor.BaseDALMERA.UI;
 using Prirevo.AccountUtil;
-using ViewerSoftware.Keyboard;
 using Account = Prirevo.AccountUtil.Account;
 
 namespace Quamelor.MilaLin.UI
@@ -261,8 +259,8 @@ namespace Quamelor.MilaLin.UI
 		}
 
 		/// <summary>
-		/// Shown only to an admin or the project owner, outside edit mode, for Bridging or
-		/// Continent projects that are not in Review. Order matters: &amp;&amp; short-circuits, so
+		/// Shown only to an admin or the project owner, outside edit mode, for Update or
+		/// Approval versions of projects that are not released. Order matters: &amp;&amp; short-circuits, so
 		/// the metadata lookups and GetIsAdminOrOwner only run once a focused project exists.
 		/// </summary>
 		public static bool GetLifecycleIsDisplayable()
@@ -272,16 +270,16 @@ namespace Quamelor.MilaLin.UI
 			               (
 				               ProjectFocus.Instance
 					               .GetFocussedProjectMetadata().Version ==
-				               ArchStructureDALMERA.ProjectVersionType.Bridging ||
+				               ArchStructureDALMERA.ProjectVersionType.Update ||
 				               ProjectFocus.Instance
 					               .GetFocussedProjectMetadata().Version ==
-				               ArchStructureDALMERA.ProjectVersionType.Continent
+				               ArchStructureDALMERA.ProjectVersionType.Approval
 			               ) &&
 			               (
 				               !ProjectLifecycle.Instance
 					               .GetProjectMatchesLifecycleStatus(
 						               ArchStructureDALMERA.ProjectLifecycleStatus
-							               .Review)
+							               .RELEASED)
 			                ) &&
 			               !EditMode.Instance.GetIsEnabled() &&
 			               GetIsAdminOrOwner();

@@ -15,6 +15,7 @@ using Prirevo.ProjectUtil;
 using Prirevo.WeblinkUtil;
 using UnityEngine;
 using UnityEngine.Networking;
+using EditorInterface = Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 
 
 namespace Quamelor.MilaLin.UI

@@ -1,5 +1,4 @@
 using Quamelor.ArchStructureDALMERA;
-using Quamelor.BaseDALMERA.Asset.Image;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
@@ -10,7 +9,7 @@ using Prirevo.ProjectUtil;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.UI.Extensions;
+using EditorInterface = Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 
 namespace Quamelor.MilaLin.UI
 {
@@ -101,13 +100,13 @@ namespace Quamelor.MilaLin.UI
             DisplayedProjectId = Id<ProjectId>.Empty;
         }
 
-        protected void ApplyProjectInfo(Id<ProjectId> projectId, ProjectInfoLinkSelection linkSelection = ProjectInfoLinkSelection.Details)
+        protected void ApplyProjectInfo(Id<ProjectId> projectId, ProjectInfoLinkSelection linkSelection = ProjectInfoLinkSelection.All)
         {
             // Builds the metadata from the local cache only. No sync is started here.
             ApplyProjectInfo(ProjectMetadata.LoadFromCache(projectId, LocalPathManager.GetLocalCache()), linkSelection);
         }
 
-        protected void ApplyProjectInfo(IProjectMetadata projectData, ProjectInfoLinkSelection linkSelection = ProjectInfoLinkSelection.Details)
+        protected void ApplyProjectInfo(IProjectMetadata projectData, ProjectInfoLinkSelection linkSelection = ProjectInfoLinkSelection.All)
         {
             DBug.Log(projectData.GetId());
             
@@ -142,10 +141,10 @@ namespace Quamelor.MilaLin.UI
 
             // Process info
             bool projectIsFocussed = ProjectFocus.Instance.GetHasFocussedProject();
-            // A focussed project gets the Direct link, any other the Details link.
+            // A focussed project gets no project links, any other all of them.
             ProjectInfoLinkSelection linkFocus = projectIsFocussed 
-                ? ProjectInfoLinkSelection.Direct 
-                : ProjectInfoLinkSelection.Details;
+                ? ProjectInfoLinkSelection.None 
+                : ProjectInfoLinkSelection.All;
 
             // Apply cached info
             ApplyProjectInfo(projectData, linkFocus);

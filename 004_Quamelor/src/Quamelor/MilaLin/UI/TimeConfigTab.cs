@@ -1,6 +1,7 @@
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using UnityEngine;
+using EditorInterface = Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 
 
 namespace Quamelor.MilaLin.UI

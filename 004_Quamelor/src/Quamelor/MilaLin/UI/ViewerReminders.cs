@@ -97,7 +97,7 @@ namespace Quamelor.MilaLin.UI
             // Direct
             switch (version)
             {
-                case ProjectVersionType.Valid:
+                case ProjectVersionType.Update:
                     // Editing right now
                     if (EditMode.Instance.GetIsEnabled())
                     {
@@ -114,11 +114,11 @@ namespace Quamelor.MilaLin.UI
                     
                     break;
 
-                case ProjectVersionType.Latest:
+                case ProjectVersionType.Approval:
                     // Case: Ready for approval
                     // Case: Ready for first order
                     // Case: Ready for reorder
-                    if (lifecycleStatus == ProjectLifecycleStatus.Offered)
+                    if (lifecycleStatus == ProjectLifecycleStatus.APPROVAL)
                     {
                         // Let user decide
                         LifecycleState = MilaLinTools.GetLifecycleIsDisplayable()
@@ -130,7 +130,7 @@ namespace Quamelor.MilaLin.UI
                     }
 
                     // Case: Ready for manufacturing
-                    else if (lifecycleStatus == ProjectLifecycleStatus.Approved)
+                    else if (lifecycleStatus == ProjectLifecycleStatus.APPROVED)
                     {
                         // No screen is opened here; the Approved tab is drawn with the warning
                         // display state.
@@ -140,7 +140,7 @@ namespace Quamelor.MilaLin.UI
                     // Any other status of a Latest project leaves LifecycleState unchanged.
                     break;
 
-                case ProjectVersionType.Undefined:
+                case ProjectVersionType.None:
                 default:
                     LifecycleState = LifecycleReminderState.Off;
                     break;
@@ -177,11 +177,11 @@ namespace Quamelor.MilaLin.UI
                 case LifecycleReminderState.PleaseWait:
                     // Only PleaseWait and Approved pass a display state; the other tabs use the
                     // default.
-                    ReminderGroup.Instance.AddTab("\uF252", OnClickLifecycleTab, ReminderTab.DisplayStates.OngoingStatus);
+                    ReminderGroup.Instance.AddTab("\uF252", OnClickLifecycleTab, ReminderTab.DisplayStates.Success);
                     break;
 
                 case LifecycleReminderState.Approved:
-                    ReminderGroup.Instance.AddTab("\uF00C", OnClickLifecycleTab, ReminderTab.DisplayStates.WarningStatus);
+                    ReminderGroup.Instance.AddTab("\uF00C", OnClickLifecycleTab, ReminderTab.DisplayStates.Warning);
                     break;
 
                 case LifecycleReminderState.Off:
@@ -246,6 +246,53 @@ namespace Quamelor.MilaLin.UI
         protected void OnClickManufacturingTab(Id<ButtonId> buttonId)
         {
             ManufacturingService_UI.Instance.ShowScreen_TaskOngoing();
+        }
+
+
+        //////////////////////////////////////
+
+        // SCREENS
+
+        /// <summary>
+        /// The project is open in edit mode: what that means, and the way out of it.
+        /// </summary>
+        protected void ShowScreen_EditorMode()
+        {
+            PanelUserFeedback.Instance.ClearPanel();
+            PanelUserFeedback.Instance.ShowPanel("Bearbeitungs-Modus", "\uF044");
+            PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.Body_Default).AddText("Sie bearbeiten die Update-Version dieses Projektes. Andere sehen die Änderungen erst, wenn das Update freigegeben ist.\n");
+            PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.Body_Default).AddButton("\uF52B", "Bearbeitung abschliessen", delegate
+            {
+                PanelUserFeedback.Instance.ClosePanel();
+                EditMode.Instance.StartCoroutine(EditMode.Instance.CloseEditMode());
+            });
+            PanelUserFeedback.Instance.EndList(DialogNavigationType.CLOSE, PanelUserFeedback.Instance.ClosePanel);
+        }
+
+        /// <summary>
+        /// The update version of the project is open: it can be submitted once it is ready.
+        /// </summary>
+        protected void ShowScreen_Lifecycle_CheckUpdate(ProjectInstance projectInstance)
+        {
+            PanelUserFeedback.Instance.ClearPanel();
+            PanelUserFeedback.Instance.ShowPanel("Update prüfen", "\uF46C");
+            PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.Body_Default).AddText("Sie sehen das Update des Projektes \"" + projectInstance.GetProjectData().GetName() + "\". Prüfen Sie es und reichen Sie es ein, sobald es fertig ist.\n");
+            PanelUserFeedback.Instance.EndList(DialogNavigationType.NextClose, PanelUserFeedback.Instance.ClosePanel, ProjectLifecycle.Instance.OpenByCurrentStatus, PanelUserFeedback.Instance.ClosePanel);
+        }
+
+        /// <summary>
+        /// The update waits for approval: the state of the approval can be followed.
+        /// </summary>
+        protected void ShowScreen_Lifecycle_Approval(ProjectInstance projectInstance)
+        {
+            if (LifecycleState == LifecycleReminderState.Off)
+            {
+                return;
+            }
+            PanelUserFeedback.Instance.ClearPanel();
+            PanelUserFeedback.Instance.ShowPanel("Bewilligung läuft", "\uF252");
+            PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.Body_Default).AddText("Das Update des Projektes \"" + projectInstance.GetProjectData().GetName() + "\" wartet auf die Bewilligung.\n");
+            PanelUserFeedback.Instance.EndList(DialogNavigationType.NextClose, PanelUserFeedback.Instance.ClosePanel, ProjectLifecycle.Instance.OpenByCurrentStatus, PanelUserFeedback.Instance.ClosePanel);
         }
     }
 }

@@ -2,6 +2,7 @@ using Quamelor.ArchDALMERA.UI;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using UnityEngine;
+using EditorInterface = Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 
 
 namespace Quamelor.MilaLin.UI

@@ -5,20 +5,15 @@ using Quamelor.BaseDALMERA.Character;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.Utility;
 using Quamelor.ArchDALMERA.Project;
-using Quamelor.MilaLin.UI.Setup;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 using Prirevo.ProjectUtil;
-using Prirevo.SetupUtil;
-using Prirevo.User;
-using Prirevo.UserUtil;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using Navigation = UnityEngine.UI.Navigation;
+using EditorInterface = Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 
 namespace Quamelor.MilaLin.UI
 {

@@ -62,7 +62,7 @@ namespace Quamelor.MilaLin.World
         private ImageSlideshow ProjectImages;
         private bool ProjectHasUpdateVersion;
         private bool ProjectHasApprovalVersion;
-        private ProjectVersionType PreviewedVersion = ProjectVersionType.live;
+        private ProjectVersionType PreviewedVersion = ProjectVersionType.Live;
         protected bool IsAwoken;
         protected PinLoadState LoadState;
         private List<ProjectVersionType> ProjectVersions = new List<ProjectVersionType>();
@@ -198,35 +198,35 @@ namespace Quamelor.MilaLin.World
             ProjectVersions.Clear();
             // Live is always first and always present; update and approval are added only when the
             // user may access them.
-            ProjectVersions.Add(ProjectVersionType.live);
+            ProjectVersions.Add(ProjectVersionType.Live);
 
             //Check versino that could be updated
             ProjectHasUpdateVersion = ProjectIndex.Instance.GetUserCanAccessProjectUpdate(ProjectMetadata);
             if (ProjectHasUpdateVersion)
             {
-                ProjectVersions.Add(ProjectVersionType.update);
+                ProjectVersions.Add(ProjectVersionType.Update);
             }
 
             //Check version that could be approved
             ProjectHasApprovalVersion = ProjectIndex.Instance.GetUserCanAccessProjectApproval(ProjectMetadata);
             if (ProjectHasApprovalVersion)
             {
-                ProjectVersions.Add(ProjectVersionType.approval);
+                ProjectVersions.Add(ProjectVersionType.Approval);
             }
 
             // Update wins over approval when both are accessible, and live is the fallback, so the
             // preview always shows the newest version the user may see.
             if (ProjectHasUpdateVersion)
             {
-                PreviewedVersion = ProjectVersionType.update;
+                PreviewedVersion = ProjectVersionType.Update;
             }
             else if (ProjectHasApprovalVersion)
             {
-                PreviewedVersion = ProjectVersionType.approval;
+                PreviewedVersion = ProjectVersionType.Approval;
             }
             else
             {
-                PreviewedVersion = ProjectVersionType.live;
+                PreviewedVersion = ProjectVersionType.Live;
             }
         }
 
@@ -363,9 +363,9 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetProgress(0.1f);
             // The live preview is synced as well when another version is shown, since that one is
             // built on live data.
-            if(PreviewedVersion != ProjectVersionType.live)
+            if(PreviewedVersion != ProjectVersionType.Live)
             {
-                yield return StartCoroutine(ProjectCache.Instance.SyncProjectPreview(ProjectMetadata.GetId(), ProjectVersionType.live));
+                yield return StartCoroutine(ProjectCache.Instance.SyncProjectPreview(ProjectMetadata.GetId(), ProjectVersionType.Live));
             }
 
             yield return StartCoroutine(ProjectCache.Instance.SyncProjectPreview(ProjectMetadata.GetId(), PreviewedVersion));
@@ -404,7 +404,7 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF0ED");
             BaseLoadingScreen.Instance.SetProgress(0.1f);
 
-            yield return StartCoroutine(ProjectCache.Instance.SyncProject(ProjectMetadata.GetId(), ProjectVersionType.live));
+            yield return StartCoroutine(ProjectCache.Instance.SyncProject(ProjectMetadata.GetId(), ProjectVersionType.Live));
 
             BaseLoadingScreen.Instance.SetProgress(0.3f);
 
@@ -429,13 +429,13 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF6E3");
             BaseLoadingScreen.Instance.SetProgress(0.6f);
 
-            yield return StartCoroutine(ProjectInstances[ProjectVersionType.live].Load(ProjectDataAccessLevel.Full, false));
+            yield return StartCoroutine(ProjectInstances[ProjectVersionType.Live].Load(ProjectDataAccessLevel.Full, false));
 
             BaseLoadingScreen.Instance.AddPhase("startet projekt (live)");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF135");
             BaseLoadingScreen.Instance.SetProgress(0.9f);
 
-            ApplyLoadedVersion(ProjectVersionType.live);
+            ApplyLoadedVersion(ProjectVersionType.Live);
         }
 
         protected IEnumerator LoadVersion_Update()
@@ -444,7 +444,7 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF0ED");
             BaseLoadingScreen.Instance.SetProgress(0.1f);
 
-            yield return StartCoroutine(ProjectCache.Instance.SyncProject(ProjectMetadata.GetId(), ProjectVersionType.update));
+            yield return StartCoroutine(ProjectCache.Instance.SyncProject(ProjectMetadata.GetId(), ProjectVersionType.Update));
 
             BaseLoadingScreen.Instance.AddPhase("entfernt projekt versionen");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF7D2");
@@ -462,13 +462,13 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF6E3");
             BaseLoadingScreen.Instance.SetProgress(0.6f);
 
-            yield return StartCoroutine(ProjectInstances[ProjectVersionType.update].Load(ProjectDataAccessLevel.Full, false));
+            yield return StartCoroutine(ProjectInstances[ProjectVersionType.Update].Load(ProjectDataAccessLevel.Full, false));
 
             BaseLoadingScreen.Instance.AddPhase("startet projekt (update)");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF135");
             BaseLoadingScreen.Instance.SetProgress(0.9f);
 
-            ApplyLoadedVersion(ProjectVersionType.update);
+            ApplyLoadedVersion(ProjectVersionType.Update);
         }
 
         protected IEnumerator LoadVersion_Approval()
@@ -478,7 +478,7 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF0ED");
             BaseLoadingScreen.Instance.SetProgress(0.1f);
 
-            yield return StartCoroutine(ProjectCache.Instance.SyncProject(ProjectMetadata.GetId(), ProjectVersionType.approval));
+            yield return StartCoroutine(ProjectCache.Instance.SyncProject(ProjectMetadata.GetId(), ProjectVersionType.Approval));
 
             BaseLoadingScreen.Instance.AddPhase("entfernt projekt versionen");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF7D2");
@@ -496,13 +496,13 @@ namespace Quamelor.MilaLin.World
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF6E3");
             BaseLoadingScreen.Instance.SetProgress(0.6f);
 
-            yield return StartCoroutine(ProjectInstances[ProjectVersionType.approval].Load(ProjectDataAccessLevel.Full, false));
+            yield return StartCoroutine(ProjectInstances[ProjectVersionType.Approval].Load(ProjectDataAccessLevel.Full, false));
 
             BaseLoadingScreen.Instance.AddPhase("startet projekt (bewilligung)");
             BaseLoadingScreen.Instance.SetPhaseIcon("\uF135");
             BaseLoadingScreen.Instance.SetProgress(0.9f);
 
-            ApplyLoadedVersion(ProjectVersionType.approval);
+            ApplyLoadedVersion(ProjectVersionType.Approval);
         }
 
         protected void ApplyLoadedVersion(ProjectVersionType version)
@@ -603,13 +603,13 @@ namespace Quamelor.MilaLin.World
                 // instance for it.
                 default:
                     break;
-                case (ProjectVersionType.live):
+                case (ProjectVersionType.Live):
                     yield return StartCoroutine(Load(PinLoadState.Live));
                     break;
-                case (ProjectVersionType.update):
+                case (ProjectVersionType.Update):
                     yield return StartCoroutine(Load(PinLoadState.Update));
                     break;
-                case (ProjectVersionType.approval):
+                case (ProjectVersionType.Approval):
                     yield return StartCoroutine(Load(PinLoadState.Approval));
                     break;
             }

@@ -45,7 +45,7 @@ namespace Quamelor.MilaLin.UI.Edit {
             EditorInterface.Instance.InfoPanel.ClosePanel();
             
             // Started on this component, so the load is tied to the EditMode object's lifetime.
-            yield return StartCoroutine(FreeRoamManager.Instance.OpenProject(projectId, ProjectVersionType.Edit));
+            yield return StartCoroutine(FreeRoamManager.Instance.OpenProject(projectId, ProjectVersionType.Update));
         }
 
         public IEnumerator CloseEditMode ()
@@ -54,7 +54,7 @@ namespace Quamelor.MilaLin.UI.Edit {
 
             // The enumerator is yielded directly, so it runs nested inside whichever coroutine
             // drives CloseEditMode.
-            yield return FreeRoamManager.Instance.OpenProject(ProjectFocus.Instance.GetFocussedProjectId(), ProjectVersionType.Edit);
+            yield return FreeRoamManager.Instance.OpenProject(ProjectFocus.Instance.GetFocussedProjectId(), ProjectVersionType.Update);
         }
     }
 }

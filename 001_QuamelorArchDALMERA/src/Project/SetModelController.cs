@@ -1,0 +1,4 @@
+namespace Quamelor.ArchDALMERA.Project
+{
+	public delegate void SetModelController(ModelController controller);
+}

@@ -1,0 +1,4 @@
+namespace Quamelor.MilaLin.UI
+{
+	public delegate void SetUiNodeType(UiNodeType type);
+}

@@ -1,0 +1,13 @@
+namespace Quamelor.MilaLin.UI
+{
+	/// <summary>
+	/// The kinds of node the viewer can be in.
+	/// </summary>
+	public enum UiNodeType
+	{
+		None,
+		World,
+		EmptyProject,
+		Model
+	}
+}

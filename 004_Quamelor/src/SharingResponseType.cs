@@ -1,0 +1,8 @@
+/// <summary>
+/// The kinds of share request SharingResponseWindow lists.
+/// </summary>
+public enum SharingResponseType
+{
+	AddProject,
+	UpdateProject
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// How the XR character moves.
+/// </summary>
+public enum VRMoveMode
+{
+	Editing,
+	Flight,
+	Teleporting
+}
