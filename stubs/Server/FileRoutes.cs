@@ -10,6 +10,12 @@ namespace StandIn.Server
 	{
 		public static void Register(RouteTable routes, Store store)
 		{
+			// The app's version index (Resources/App) is read before anyone logs in.
+			routes.Add("GET", "/file/Resources/App{*path}", call =>
+			{
+				string path = Store.NormalizePath("/Resources/App" + call["path"]);
+				return store.Files.TryGetValue(path, out byte[] data) ? Reply.Bytes(data) : Missing(path);
+			}, true);
 			// ?recursive=true|false -> [{name, type "f"|"d", size | children}]
 			routes.Add("GET", "/directory{*path}", call =>
 			{

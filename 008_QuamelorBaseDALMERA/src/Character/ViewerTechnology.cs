@@ -56,6 +56,10 @@ namespace Quamelor.BaseDALMERA.Character
 			{
 				type = ViewerTechnologyType.FirstPerson;
 			}
+			if( type == ActiveType )
+			{
+				return;
+			}
 			ActiveType = type;
 			XRSettings.enabled = type == ViewerTechnologyType.Xr;
 			OnSwitchTechnologyDelegate?.Invoke( type );

@@ -25,5 +25,16 @@ namespace UnityEditor.Events
 			}
 			unityEvent.AddPersistent(call);
 		}
+
+		/// <summary>A persistent call with a bool argument set in the inspector (e.g. GameObject.SetActive, false).</summary>
+		public static void AddBoolPersistentListener(UnityEventBase unityEvent, UnityAction<bool> call, bool argument)
+		{
+			if (!(call.Target is UnityEngine.Object))
+			{
+				throw new ArgumentException("Could not register callback " + call.Method.Name + ": the target must be a UnityEngine.Object.");
+			}
+			UnityAction withArgument = () => call(argument);
+			unityEvent.AddPersistent(withArgument);
+		}
 	}
 }

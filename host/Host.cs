@@ -1,0 +1,432 @@
+// The host (host/): the engine's part. There is no scene file, so the scene is built here as the
+// editor would have laid it out: one GameObject for each component the start needs, the inspector
+// values and references it would hold, the prefabs the code instantiates, and the buttons wired to
+// the program's methods. It adds no logic of the program's own.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Prirevo.ProjectUtil;
+using Quamelor.BaseDALMERA.CameraUtil;
+using Quamelor.BaseDALMERA.Character;
+using Quamelor.BaseDALMERA.VersionUtil;
+using Quamelor.MilaLin;
+using Quamelor.MilaLin.Character;
+using Quamelor.MilaLin.UI;
+using Quamelor.MilaLin.Viewer;
+using Quamelor.MilaLin.World;
+using Quamelor.Packages.InterfaceDALMERA;
+using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
+using StandIn.Server;
+using UnityEditor.Events;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace StandIn.Host
+{
+	public static class Host
+	{
+		/// <summary>The stand-in server the host started (null when the caller runs its own).</summary>
+		public static StandInServer Server { get; private set; }
+
+		/// <summary>The sub-app the scene's AppSwitch is set to in the inspector.</summary>
+		public static SubAppType SubApp = SubAppType.MilaLin;
+
+		/// <summary>The scene's roots, as the last build left them.</summary>
+		public static readonly List<GameObject> Roots = new List<GameObject>();
+
+		/// <summary>Starts the stand-in server on a free loopback port and points the client at it.</summary>
+		public static string StartServer()
+		{
+			Server = new StandInServer();
+			string url = Server.Start();
+			PointAt(url);
+			return url;
+		}
+
+		/// <summary>The client's fixed server addresses, rewritten to the server at that address.</summary>
+		public static void PointAt(string url)
+		{
+			Environment.SetEnvironmentVariable("UNITY_HOSTS", "http://api.staging.example=" + url + ";http://web.staging.example=" + url);
+		}
+
+		//  SCENE
+
+		/// <summary>
+		/// Builds the scene; its components wake now and start in the next frame. Loading the scene
+		/// again (SceneManager.LoadScene) destroys it at the end of the frame and builds it anew in
+		/// the next one.
+		/// </summary>
+		public static void BuildScene()
+		{
+			SceneManager.SceneLoader = LoadScene;
+			Roots.Clear();
+			Prefabs = Root("Prefabs");
+			Prefabs.SetActive(false);
+
+			BuildCamera();
+			BuildApp();
+			BuildInterface();
+			BuildWorld();
+		}
+
+		static void LoadScene(int index)
+		{
+			foreach (GameObject root in Roots.ToArray())
+			{
+				UnityEngine.Object.Destroy(root);
+			}
+			Roots.Clear();
+			new GameObject("SceneLoad").AddComponent<SceneLoad>();
+		}
+
+		/// <summary>Builds the scene at the start of the next frame, once the old one is gone.</summary>
+		sealed class SceneLoad : MonoBehaviour
+		{
+			void Start()
+			{
+				Destroy(gameObject);
+				BuildScene();
+			}
+		}
+
+		static GameObject Prefabs;
+
+		//  CHARACTER AND CAMERA
+
+		static void BuildCamera()
+		{
+			GameObject character = Root("Character");
+			Add<CameraAdmin>("CameraAdmin");
+			CameraRig_ThirdPerson fly = Add<CameraRig_ThirdPerson>("CharacterFly", character.transform, rig =>
+			{
+				rig.Cam = Own(rig, rig.Cam, "Cam");
+				rig.Cam.gameObject.tag = "MainCamera";
+			});
+			CameraRig_ThirdPerson orbit = Add<CameraRig_ThirdPerson>("CharacterOrbit", character.transform, rig => rig.Cam = Own(rig, rig.Cam, "Cam"));
+			CameraRig_FirstPerson_Teleport vista = Add<CameraRig_FirstPerson_Teleport>("CharacterVista", character.transform, rig => rig.Cam = Own(rig, rig.Cam, "Cam"));
+			Character_XR_Free xr = Add<Character_XR_Free>("CharacterXR", character.transform, rig =>
+			{
+				rig.Cam = Own(rig.CharacterObject.transform, rig.Cam, "Cam");
+				rig.CamTrans = rig.Cam.transform;
+				rig.CamGeo = Own(rig.CharacterObject.transform, rig.CamGeo, "CamGeo");
+			});
+			Add<CharacterControl>("CharacterControl", null, control =>
+			{
+				control.CharacterOnScreenFly = fly;
+				control.CharacterOnScreenOrbit = orbit;
+				control.CharacterOnScreenVista = vista;
+				control.CharacterXrFree = xr;
+			});
+			Add<CharacterAdmin>("CharacterAdmin");
+			Add<ViewerTechnology>("ViewerTechnology");
+			Add<GeoPlacement>("GeoPlacement", null, geo =>
+			{
+				geo.Character = character;
+				geo.Origin = Root("Origin");
+			});
+			Add<PointerCheck>("PointerCheck");
+		}
+
+		//  APP
+
+		static void BuildApp()
+		{
+			Add<AppVersion>("AppVersion");
+			Add<LocalPathManager>("LocalPathManager");
+			Add<ProjectIndex>("ProjectIndex");
+			Add<ProjectCache>("ProjectCache");
+			Add<AccountManager>("AccountManager");
+			Add<AppLoader>("AppLoader");
+			Add<FeatureLoader>("FeatureLoader");
+			Add<InputController>("InputController");
+			Add<LocalMode>("LocalMode");
+			BrandManager brands = BuildBrands();
+			Add<AppSwitch>("AppSwitch", null, appSwitch =>
+			{
+				appSwitch.SubAppType = SubApp;
+				appSwitch.BrandManager = brands;
+			});
+			Add<AppManager>("AppManager", null, app =>
+			{
+				AddButton(app.WindowButtons.transform, "Windowed", "Fenster", app.OnClickSetWindowedMode);
+				AddButton(app.WindowButtons.transform, "Restart", "Neustart", app.OnClickRestart);
+				AddButton(app.WindowButtons.transform, "Exit", "Beenden", app.OnClickExit);
+
+				AddText(app.UpdatePanel.transform, "Title", "Ein Update ist verfügbar");
+				AddButton(app.UpdatePanel.transform, "Update", "aktualisieren", app.OnClickUpdate);
+				app.UpdateOptionalButton.transform.SetParent(app.UpdatePanel.transform, false);
+				Button later = app.UpdateOptionalButton.AddComponent<Button>();
+				AddText(later.transform, "Label", "später");
+				UnityEventTools.AddBoolPersistentListener(later.onClick, app.UpdatePanel.SetActive, false);
+				app.UpdatePanel.SetActive(false);
+
+				AddText(app.ExitScreen.transform, "Text", "wird beendet");
+				app.ExitScreen.SetActive(false);
+			});
+			Add<FullReset>("FullReset");
+		}
+
+		static BrandManager BuildBrands()
+		{
+			return Add<BrandManager>("BrandManager", null, manager =>
+			{
+				manager.ProjSelLogo = Own(manager, manager.ProjSelLogo, "ProjSelLogo");
+				manager.ViewerLogo = Own(manager, manager.ViewerLogo, "ViewerLogo");
+				manager.ViewerLogoAspect = Own(manager.ViewerLogo, manager.ViewerLogoAspect, "ViewerLogoAspect");
+				manager.ViewerPoweredBy = Own(manager, manager.ViewerPoweredBy, "ViewerPoweredBy");
+				manager.ExitLogo = Own(manager, manager.ExitLogo, "ExitLogo");
+				manager.ExitLogoAspect = Own(manager.ExitLogo, manager.ExitLogoAspect, "ExitLogoAspect");
+				manager.BrandingQuamelor = Own(manager, manager.BrandingQuamelor, "BrandingQuamelor");
+				manager.BrandingDraronia = Own(manager, manager.BrandingDraronia, "BrandingDraronia");
+				SetBranding(manager.BrandingQuamelor, "Quamelor", true, new Color32(67, 67, 67, 255));
+				SetBranding(manager.BrandingDraronia, "Draronia", false, new Color32(0, 84, 147, 255));
+			});
+		}
+
+		/// <summary>A brand's name, logo (400 x 200), icon and the colour of selected buttons.</summary>
+		static void SetBranding(Branding branding, string brandName, bool poweredByQuamelor, Color selected)
+		{
+			branding.BrandName = brandName;
+			branding.Logo = Sprite.Create(new Texture2D(400, 200) { name = brandName }, new Rect(0f, 0f, 400f, 200f), new Vector2(0.5f, 0.5f));
+			branding.Icon = new Texture2D(256, 256) { name = brandName };
+			branding.PoweredByQuamelor = poweredByQuamelor;
+			branding.BackgrColSelected = selected;
+		}
+
+		//  INTERFACE
+
+		static void BuildInterface()
+		{
+			Add<LoadingScreen>("LoadingScreen", null, screen => screen.DefaultBackgrounds = new[] { new Texture2D(1920, 1080) });
+			Add<EditorInterface>("EditorInterface");
+			Add<PanelUserFeedback>("PanelUserFeedback");
+			AppLoginInterface login = Add<AppLoginInterface>("AppLoginInterface");
+			Add<Quamelor.BaseDALMERA.Tools.Screenshot_UI>("Screenshot_UI");
+			Add<FullscreenButton>("FullscreenButton");
+			BuildMessages();
+			Add<RegionMap>("RegionMap", null, map =>
+			{
+				map.ButtonsLoggedIn.transform.SetParent(map.Panel.transform, false);
+				map.ButtonsLoggedOut.transform.SetParent(map.Panel.transform, false);
+				Button projects = AddButton(map.ButtonsLoggedIn.transform, "Projects", "", map.OnClickProjectFinder);
+				map.ButtonTextProjects = projects.GetComponentInChildren<Text>();
+				Button logout = AddButton(map.ButtonsLoggedIn.transform, "Logout", "abmelden", map.OnClickLogout);
+				UnityEventTools.AddPersistentListener(logout.onClick, login.OnClickLogout);
+				Button signIn = AddButton(map.ButtonsLoggedOut.transform, "Login", "anmelden", map.OnClickLogin);
+				UnityEventTools.AddPersistentListener(signIn.onClick, login.OpenAccountPanel);
+				map.WorldButton = AddButton(map.Panel.transform, "World", "Welt betreten", map.OnClickEnterWorld);
+				map.WorldButton.interactable = false;
+				map.MapButtonShape = map.WorldButton.gameObject.AddComponent<Image>();
+				map.Panel.SetActive(false);
+			});
+			Add<MainUi>("MainUi");
+			Add<ViewerNodeMovement>("ViewerNodeMovement");
+			Add<ToolHierarchy>("ToolHierarchy");
+			Add<ViewerReminders>("ViewerReminders");
+			Add<ReminderGroup>("ReminderGroup", null, group =>
+			{
+				GameObject tab = Prefab("ReminderTab");
+				tab.AddComponent<Button>();
+				tab.AddComponent<Quamelor.BaseDALMERA.UI.ListButton>();
+				tab.AddComponent<ReminderTab>();
+				group.Spawner.EntryPrefab = tab;
+			});
+		}
+
+		/// <summary>The message window with its button and entries, and the share requests it tells of.</summary>
+		static void BuildMessages()
+		{
+			Add<MessageWindow>("MessageWindow", null, window =>
+			{
+				window.MessageEntryParent.SetParent(window.Panel.transform, false);
+				AddButton(window.Panel.transform, "Close", "schliessen", window.OnClickClose);
+				Button open = AddButton(window.transform, "MessageButton", "Nachrichten", window.OnClickOpen);
+				window.MessageButtons = new[] { open.gameObject };
+				window.MessageIcons = new[] { AddText(open.transform, "Icon", "\uF0E0") };
+				window.IconNewMessages = "\uF0E0";
+				window.IconNoMessages = "\uF2B6";
+				window.IconColorBlinkBright = Color.white;
+				window.IconColorBlinkDark = Color.gray;
+				window.IconColorDefault = Color.white;
+
+				GameObject entry = Prefab("MessageEntry");
+				MessageEntry component = entry.AddComponent<MessageEntry>();
+				component.MessageStateIcon = Own(component, component.MessageStateIcon, "MessageStateIcon");
+				component.Title = Own(component, component.Title, "Title");
+				component.IconNew = "\uF0E0";
+				component.IconOld = "\uF2B6";
+				UnityEventTools.AddPersistentListener(entry.AddComponent<Button>().onClick, component.OnClick);
+				window.MessageEntryPrefab = entry;
+				window.Panel.SetActive(false);
+			});
+			Add<SharingResponseWindow>("SharingResponseWindow", null, window =>
+			{
+				window.ResponseParent.SetParent(window.Panel.transform, false);
+				AddButton(window.Panel.transform, "Close", "schliessen", window.OnClickClose);
+				AddText(window.Message.transform, "Text", "Sie haben unbeantwortete Teilen-Anfragen");
+				AddButton(window.Message.transform, "Open", "Anfragen ansehen", window.OnClickOpen);
+				window.Message.SetActive(false);
+
+				GameObject entry = Prefab("SharingResponseEntry");
+				SharingResponseEntry component = entry.AddComponent<SharingResponseEntry>();
+				component.Title = Own(component, component.Title, "Title");
+				component.Description = Own(component, component.Description, "Description");
+				component.Thumb = Own(component, component.Thumb, "Thumb");
+				AddButton(entry.transform, "View", "ansehen", component.OnClickView);
+				AddButton(entry.transform, "Accept", "annehmen", component.OnClickAccept);
+				component.ThumbsDown = Own(component, component.ThumbsDown, "ThumbsDown");
+				UnityEventTools.AddPersistentListener(component.ThumbsDown.GetButton().onClick, component.OnClickReject);
+				window.EntryPrefab = entry;
+				window.Panel.SetActive(false);
+			});
+		}
+
+		//  WORLD
+
+		static void BuildWorld()
+		{
+			Add<FreeRoamManager>("FreeRoamManager", null, roam =>
+			{
+				roam.ProjectParent = Root("Projects").transform;
+				roam.PinPrefab = PinPrefab();
+			});
+		}
+
+		/// <summary>
+		/// A project pin: the pin model (a skinned mesh whose second material shows the project's
+		/// thumbnail) with its building and route animations, the project box, the loading icon
+		/// and the name, and the collider the pointer hits three levels below the pin.
+		/// </summary>
+		static GameObject PinPrefab()
+		{
+			GameObject prefab = Prefab("ProjectPin");
+			Transform pinTrans = Child(prefab.transform, "Pin").transform;
+			GameObject model = Child(pinTrans, "PinModel");
+			SkinnedMeshRenderer modelRenderer = model.AddComponent<SkinnedMeshRenderer>();
+			modelRenderer.sharedMaterials = new[] { NewMaterial("PinBody"), NewMaterial("PinThumb") };
+			GameObject hit = Child(model.transform, "Hit");
+			hit.layer = (int)Quamelor.BaseDALMERA.UI.BaseIgLayers.ProjectPin;
+			hit.AddComponent<Collider>();
+			Animator building = Child(model.transform, "Building").AddComponent<Animator>();
+			Animator route = Child(model.transform, "Route").AddComponent<Animator>();
+			Transform box = Child(pinTrans, "ProjBox").transform;
+			MeshRenderer boxRenderer = box.gameObject.AddComponent<MeshRenderer>();
+			boxRenderer.sharedMaterial = NewMaterial("ProjBox");
+			Transform loading = Child(pinTrans, "Loading").transform;
+			MeshRenderer loadingRenderer = loading.gameObject.AddComponent<MeshRenderer>();
+			loadingRenderer.sharedMaterial = NewMaterial("Loading");
+			Transform textRoot = Child(prefab.transform, "TextRoot").transform;
+			TextMesh text = Child(textRoot, "Text").AddComponent<TextMesh>();
+
+			ProjectPin pin = prefab.AddComponent<ProjectPin>();
+			pin.PinBuildingAnimation = Own(pin, pin.PinBuildingAnimation, building);
+			pin.PinRouteAnimation = Own(pin, pin.PinRouteAnimation, route);
+			pin.PinModel = Own(pin, pin.PinModel, model);
+			pin.PinModelRenderer = Own(pin, pin.PinModelRenderer, modelRenderer);
+			pin.ProjBoxRenderer = Own(pin, pin.ProjBoxRenderer, boxRenderer);
+			pin.LoadingRenderer = Own(pin, pin.LoadingRenderer, loadingRenderer);
+			pin.PinTrans = Own(pin, pin.PinTrans, pinTrans);
+			pin.ProjBoxTrans = Own(pin, pin.ProjBoxTrans, box);
+			pin.LoadingTrans = Own(pin, pin.LoadingTrans, loading);
+			pin.PinTextRoot = Own(pin, pin.PinTextRoot, textRoot);
+			pin.PinText = Own(pin, pin.PinText, text);
+			pin.PreviewModelMat = NewMaterial("PreviewModel");
+			return prefab;
+		}
+
+		static Material NewMaterial(string name)
+		{
+			return new Material(Shader.Find("Standard")) { name = name };
+		}
+
+		//  BUILDING BLOCKS
+
+		static GameObject Root(string name)
+		{
+			GameObject go = new GameObject(name);
+			Roots.Add(go);
+			return go;
+		}
+
+		static GameObject Child(Transform parent, string name)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.SetParent(parent, false);
+			return go;
+		}
+
+		/// <summary>
+		/// A template under the inactive prefab root, as a prefab asset is out of the scene.
+		/// </summary>
+		static GameObject Prefab(string name)
+		{
+			GameObject prefab = Child(Prefabs.transform, name);
+			prefab.AddComponent<RectTransform>();
+			return prefab;
+		}
+
+		/// <summary>
+		/// A component on its own object (a root, or a child of the parent), with its inspector
+		/// values set before it wakes.
+		/// </summary>
+		static T Add<T>(string name, Transform parent = null, Action<T> wire = null) where T : Component
+		{
+			GameObject go = parent == null ? Root(name) : Child(parent, name);
+			go.SetActive(false);
+			T component = go.AddComponent<T>();
+			wire?.Invoke(component);
+			go.SetActive(true);
+			return component;
+		}
+
+		/// <summary>
+		/// The holder's own part for a field: the object the scene references gave the field when
+		/// it is the holder's child of that name, else a new child of that name with the component.
+		/// </summary>
+		static T Own<T>(Component holder, T filled, string name) where T : Component
+		{
+			if (filled != null && filled.transform.parent == holder.transform && filled.name == name)
+			{
+				return filled;
+			}
+			return Child(holder.transform, name).AddComponent<T>();
+		}
+
+		/// <summary>
+		/// The part given for a field; the blank child the scene references made for the field is
+		/// removed.
+		/// </summary>
+		static T Own<T>(Component holder, T filled, T part) where T : UnityEngine.Object
+		{
+			GameObject blank = filled is Component component ? component.gameObject : filled as GameObject;
+			GameObject kept = part is Component partComponent ? partComponent.gameObject : part as GameObject;
+			if (blank != null && blank != kept && blank.transform.parent == holder.transform && blank.transform.childCount == 0)
+			{
+				UnityEngine.Object.DestroyImmediate(blank);
+			}
+			return part;
+		}
+
+		static Text AddText(Transform parent, string name, string text)
+		{
+			Text label = Child(parent, name).AddComponent<Text>();
+			label.text = text;
+			return label;
+		}
+
+		/// <summary>A button with its label, its click wired in the inspector (when given).</summary>
+		static Button AddButton(Transform parent, string name, string label, UnityAction call)
+		{
+			GameObject go = Child(parent, name);
+			Button button = go.AddComponent<Button>();
+			AddText(go.transform, "Label", label);
+			if (call != null)
+			{
+				UnityEventTools.AddPersistentListener(button.onClick, call);
+			}
+			return button;
+		}
+	}
+}
