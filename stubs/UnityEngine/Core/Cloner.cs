@@ -103,9 +103,48 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					field.SetValue(target, Remap(field.GetValue(source), map));
+					if (t.Assembly == typeof(Object).Assembly || IsSerialized(field))
+					{
+						field.SetValue(target, Remap(field.GetValue(source), map));
+					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// What the engine serializes of a script, and so copies into a clone: public or
+		/// [SerializeField] fields of serializable types. The others (dictionaries, delegates,
+		/// private state) keep the clone's own initial values, so no collection is shared between
+		/// an original and its clone. The engine's own components are copied whole.
+		/// </summary>
+		static bool IsSerialized(FieldInfo field)
+		{
+			if (field.IsNotSerialized || field.IsInitOnly || !(field.IsPublic || field.IsDefined(typeof(SerializeField), true)))
+			{
+				return false;
+			}
+			return IsSerializable(field.FieldType);
+		}
+
+		static bool IsSerializable(Type type)
+		{
+			if (type.IsArray)
+			{
+				return IsSerializable(type.GetElementType());
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				return IsSerializable(type.GetGenericArguments()[0]);
+			}
+			if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type) || typeof(Events.UnityEventBase).IsAssignableFrom(type))
+			{
+				return true;
+			}
+			if (typeof(Delegate).IsAssignableFrom(type) || type.IsInterface || type.IsGenericType)
+			{
+				return false;
+			}
+			return type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		static object Remap(object value, Dictionary<Object, Object> map)
