@@ -123,8 +123,8 @@ namespace StandIn.Host
 			Add<ViewerTechnology>("ViewerTechnology");
 			Add<GeoPlacement>("GeoPlacement", null, geo =>
 			{
-				geo.Character = character;
-				geo.Origin = Root("Origin");
+				geo.Character = Own(geo, geo.Character, character);
+				geo.Origin = Own(geo, geo.Origin, Root("Origin"));
 			});
 			Add<PointerCheck>("PointerCheck");
 		}
@@ -166,6 +166,54 @@ namespace StandIn.Host
 				app.ExitScreen.SetActive(false);
 			});
 			Add<FullReset>("FullReset");
+			Add<AppSupport>("AppSupport");
+			BuildSettings();
+		}
+
+		/// <summary>
+		/// The settings: convention mode and advanced tools (icons show on and off), model icons,
+		/// the tool modes with their panels and help, the lock of the model buttons, quality and
+		/// world scale.
+		/// </summary>
+		static void BuildSettings()
+		{
+			GameObject settings = Root("Settings");
+			ToolsAdvanced advanced = Add<ToolsAdvanced>("ToolsAdvanced", settings.transform, tools =>
+			{
+				AddText(tools.Buttons.transform, "Text", "Erweiterte Werkzeuge");
+				AddText(tools.Help.transform, "Text", "Hilfe zu den erweiterten Werkzeugen");
+				tools.Buttons.SetActive(false);
+				tools.Help.SetActive(false);
+			});
+			Add<SettingsManager>("SettingsManager", settings.transform, manager =>
+			{
+				manager.IconOff = "\uF204";
+				manager.IconOn = "\uF205";
+				Button convention = AddButton(manager.transform, "ConventionMode", "Konventionsmodus", manager.ToggleConventionMode);
+				manager.IconConventionMode = AddText(convention.transform, "Icon", manager.IconOff);
+				Button tools = AddButton(manager.transform, "AdvancedTools", "Erweiterte Werkzeuge", manager.ToggleAdvancedTools);
+				manager.IconAdvancedTools = AddText(tools.transform, "Icon", manager.IconOff);
+			});
+			Add<ModelIconVisibility>("ModelIconVisibility", settings.transform, icons =>
+			{
+				icons.Btn = AddButton(icons.transform, "ModelIcons", "Modell-Icons", icons.ToggleModelIconVisibility);
+			});
+			Add<ToolMode>("ToolMode", settings.transform, mode =>
+			{
+				string[] labels = { "Übersicht", "Modelle", "Ebenen", "Sonne", "Einstellungen" };
+				GameObject[] panels = { mode.OverviewPanel, mode.ModelPanel, mode.LayerPanel, mode.SunPanel, mode.SettingsPanel };
+				for (int i = 0; i < labels.Length; i++)
+				{
+					Button tab = AddButton(mode.transform, "Tab" + i, labels[i], null);
+					UnityEventTools.AddIntPersistentListener(tab.onClick, mode.SetTool, i);
+					AddText(panels[i].transform, "Text", labels[i]);
+					panels[i].SetActive(i == 0);
+				}
+				AddButton(mode.transform, "Help", "Hilfe", mode.ToggleHelp);
+			});
+			Add<ButtonLock>("ButtonLock", settings.transform);
+			Add<QualityManager>("QualityManager", settings.transform);
+			Add<WorldScaleManager>("WorldScaleManager", settings.transform);
 		}
 
 		static BrandManager BuildBrands()
@@ -204,21 +252,23 @@ namespace StandIn.Host
 			Add<PanelUserFeedback>("PanelUserFeedback");
 			AppLoginInterface login = Add<AppLoginInterface>("AppLoginInterface");
 			Add<Quamelor.BaseDALMERA.Tools.Screenshot_UI>("Screenshot_UI");
-			Add<FullscreenButton>("FullscreenButton");
+			Add<FullscreenButton>("FullscreenButton", null, button => AddButton(button.transform, "Window", "Fenster / Vollbild", button.OnClickMaxiMinimize));
+			BuildBrandedButtons();
 			BuildMessages();
 			Add<RegionMap>("RegionMap", null, map =>
 			{
 				map.ButtonsLoggedIn.transform.SetParent(map.Panel.transform, false);
 				map.ButtonsLoggedOut.transform.SetParent(map.Panel.transform, false);
 				Button projects = AddButton(map.ButtonsLoggedIn.transform, "Projects", "", map.OnClickProjectFinder);
-				map.ButtonTextProjects = projects.GetComponentInChildren<Text>();
+				map.ButtonTextProjects = Own(map, map.ButtonTextProjects, projects.GetComponentInChildren<Text>(true));
 				Button logout = AddButton(map.ButtonsLoggedIn.transform, "Logout", "abmelden", map.OnClickLogout);
 				UnityEventTools.AddPersistentListener(logout.onClick, login.OnClickLogout);
 				Button signIn = AddButton(map.ButtonsLoggedOut.transform, "Login", "anmelden", map.OnClickLogin);
 				UnityEventTools.AddPersistentListener(signIn.onClick, login.OpenAccountPanel);
-				map.WorldButton = AddButton(map.Panel.transform, "World", "Welt betreten", map.OnClickEnterWorld);
-				map.WorldButton.interactable = false;
-				map.MapButtonShape = map.WorldButton.gameObject.AddComponent<Image>();
+				Button world = AddButton(map.Panel.transform, "World", "Welt betreten", map.OnClickEnterWorld);
+				world.interactable = false;
+				map.WorldButton = Own(map, map.WorldButton, world);
+				map.MapButtonShape = Own(map, map.MapButtonShape, world.gameObject.AddComponent<Image>());
 				map.Panel.SetActive(false);
 			});
 			Add<MainUi>("MainUi");
@@ -233,6 +283,22 @@ namespace StandIn.Host
 				tab.AddComponent<ReminderTab>();
 				group.Spawner.EntryPrefab = tab;
 			});
+		}
+
+		/// <summary>
+		/// The sub-app's links, painted in the brand's colours: registering and the creator's
+		/// landing page.
+		/// </summary>
+		static void BuildBrandedButtons()
+		{
+			AppSwitch appSwitch = AppSwitch.WorldReference;
+			GameObject links = Root("Links");
+			Button register = AddButton(links.transform, "Register", "Registrieren", appSwitch.OnClickOpenRegisterForm);
+			register.gameObject.AddComponent<Image>();
+			register.gameObject.AddComponent<BrandPaint>().ApplyButton = StyleButton.ButtonColActive;
+			Button creator = AddButton(links.transform, "Creator", "Projekte erstellen", appSwitch.OnClickOpenLandingPageCreator);
+			creator.gameObject.AddComponent<Image>();
+			creator.gameObject.AddComponent<BrandPaint>().ApplyBackground = StyleBackground.BackgrColSelected;
 		}
 
 		/// <summary>The message window with its button and entries, and the share requests it tells of.</summary>
@@ -258,7 +324,7 @@ namespace StandIn.Host
 				component.IconNew = "\uF0E0";
 				component.IconOld = "\uF2B6";
 				UnityEventTools.AddPersistentListener(entry.AddComponent<Button>().onClick, component.OnClick);
-				window.MessageEntryPrefab = entry;
+				window.MessageEntryPrefab = Own(window, window.MessageEntryPrefab, entry);
 				window.Panel.SetActive(false);
 			});
 			Add<SharingResponseWindow>("SharingResponseWindow", null, window =>
@@ -278,7 +344,7 @@ namespace StandIn.Host
 				AddButton(entry.transform, "Accept", "annehmen", component.OnClickAccept);
 				component.ThumbsDown = Own(component, component.ThumbsDown, "ThumbsDown");
 				UnityEventTools.AddPersistentListener(component.ThumbsDown.GetButton().onClick, component.OnClickReject);
-				window.EntryPrefab = entry;
+				window.EntryPrefab = Own(window, window.EntryPrefab, entry);
 				window.Panel.SetActive(false);
 			});
 		}
@@ -289,8 +355,8 @@ namespace StandIn.Host
 		{
 			Add<FreeRoamManager>("FreeRoamManager", null, roam =>
 			{
-				roam.ProjectParent = Root("Projects").transform;
-				roam.PinPrefab = PinPrefab();
+				roam.ProjectParent = Own(roam, roam.ProjectParent, Root("Projects").transform);
+				roam.PinPrefab = Own(roam, roam.PinPrefab, PinPrefab());
 			});
 		}
 

@@ -6,6 +6,7 @@
 //                               picks a Dropdown option by its label or index
 //   call <Type>.<Method> [args] invokes a public method of the scene's component of that type
 //   wait <seconds>              runs frames
+//   key <KeyCode>               presses a key for the next frame (e.g. key Escape)
 //   quit                        ends the run, as does the end of the input
 using System;
 using System.Collections;
@@ -100,6 +101,10 @@ namespace UnityEngine
 						float seconds = float.Parse(argument, CultureInfo.InvariantCulture);
 						EngineLoop.RunFor(seconds);
 						Output.WriteLine("waited " + argument + " s");
+						break;
+					case "key":
+						UnityEngine.Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
+						Output.WriteLine("pressed " + argument);
 						break;
 					case "quit":
 						return false;

@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal float ResumeAt;
 		internal bool EndOfFrame;
 		internal bool Nested;
+		/// <summary>Ended by an exception: a coroutine waiting for it is never resumed, as in the engine.</summary>
+		internal bool Faulted;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{

@@ -175,6 +175,7 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				Debug.LogException(e);
+				coroutine.Faulted = true;
 				Finish(coroutine);
 				return;
 			}
@@ -234,7 +235,7 @@ namespace UnityEngine
 				case CustomYieldInstruction custom:
 					return !custom.keepWaiting;
 				case Coroutine child:
-					return child.Finished;
+					return child.Finished && !child.Faulted;
 				case AsyncOperation operation:
 					return operation.isDone;
 				default:

@@ -36,5 +36,16 @@ namespace UnityEditor.Events
 			UnityAction withArgument = () => call(argument);
 			unityEvent.AddPersistent(withArgument);
 		}
+
+		/// <summary>A persistent call with an int argument set in the inspector.</summary>
+		public static void AddIntPersistentListener(UnityEventBase unityEvent, UnityAction<int> call, int argument)
+		{
+			if (!(call.Target is UnityEngine.Object))
+			{
+				throw new ArgumentException("Could not register callback " + call.Method.Name + ": the target must be a UnityEngine.Object.");
+			}
+			UnityAction withArgument = () => call(argument);
+			unityEvent.AddPersistent(withArgument);
+		}
 	}
 }
