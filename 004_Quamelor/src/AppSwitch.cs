@@ -196,9 +196,8 @@ public class AppSwitch : MonoBehaviour
 		{
 			IsAwoken = true;
 			WorldReference = this;
+			Account.OnAccountSwitchedDelegate += OnAccountSwitch;
 		}
-
-		Account.OnAccountSwitchedDelegate += OnAccountSwitch;
 	}
 
 	public void SetUp()

@@ -36,11 +36,6 @@ namespace Quamelor.Tests
 		void Watch(LogType type, string text)
 		{
 			Log.Add(type + ": " + text);
-			string trace = Environment.GetEnvironmentVariable("DEV_TRACE");
-			if (trace != null && text.Contains(trace))
-			{
-				Log.Add(Environment.StackTrace);
-			}
 		}
 
 		/// <summary>The start has ended: the region map's world button is on and no loading screen is open.</summary>

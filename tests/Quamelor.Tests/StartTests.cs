@@ -16,7 +16,8 @@ namespace Quamelor.Tests
 	public class StartTests
 	{
 		// A1: the start runs to the region map with the public user: the first index refresh
-		// continues it, the pins of the public projects stand, the loading screen is closed.
+		// continues it, the features are downloaded, the viewer is in the world with the pins of
+		// the public projects, the loading screen is closed.
 		[Fact]
 		public void StartsToTheRegionMapWithTheLoadingScreenClosed()
 		{
@@ -30,6 +31,8 @@ namespace Quamelor.Tests
 				Assert.NotNull(FreeRoamManager.Instance.GetPin(new Id<ProjectId>(1)));
 				Assert.Null(FreeRoamManager.Instance.GetPin(new Id<ProjectId>(3)));
 				Assert.True(File.Exists(PathsLocal.GetRootQuamelor() + "/setup.done"));
+				Assert.True(File.Exists(LocalPathManager.GetFeatureBundle()));
+				Assert.Equal(Quamelor.MilaLin.UI.UiNodeType.World, Quamelor.MilaLin.UI.ViewerNodeMovement.Instance.GetActiveNodeType());
 				Assert.False(app.Logged("Exception"));
 			}
 		}
@@ -90,7 +93,8 @@ namespace Quamelor.Tests
 
 		// A8: the window button switches between windowed and full screen; holding the reset
 		// button wipes the settings (but the reset counter) and builds the scene anew, which starts
-		// again; a restart while the geo map runs reopens the app, that is, quits it.
+		// again with no handler of the old scene left on the account switch; a restart while the
+		// geo map runs reopens the app, that is, quits it.
 		[Fact]
 		public void SwitchesTheWindowResetsAndRestarts()
 		{
@@ -112,6 +116,10 @@ namespace Quamelor.Tests
 				Assert.Equal(4, PlayerPrefs.GetInt("LastReset"));
 				Assert.False(PlayerPrefs.HasKey("Note"));
 				Assert.True(app.Logged("SceneManager.LoadScene(0)"));
+				foreach (System.Delegate call in Account.OnAccountSwitchedDelegate.GetInvocationList())
+				{
+					Assert.True((Object)call.Target != null);
+				}
 
 				app.Console("click Neustart");
 				Assert.True(EngineLoop.QuitRequested);
