@@ -3,6 +3,7 @@ using Quamelor.ArchDALMERA.Project;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.JSON;
+using Quamelor.BaseDALMERA.Network;
 using Prirevo.AccountUtil;
 using Prirevo.ProjectUtil;
 using UnityEngine;
