@@ -4,7 +4,6 @@
 // the program's methods. It adds no logic of the program's own.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using Prirevo.ProjectUtil;
 using Quamelor.BaseDALMERA.CameraUtil;
 using Quamelor.BaseDALMERA.Character;
@@ -109,7 +108,7 @@ namespace StandIn.Host
 			Character_XR_Free xr = Add<Character_XR_Free>("CharacterXR", character.transform, rig =>
 			{
 				rig.Cam = Own(rig.CharacterObject.transform, rig.Cam, "Cam");
-				rig.CamTrans = rig.Cam.transform;
+				rig.CamTrans = Own(rig, rig.CamTrans, rig.Cam.transform);
 				rig.CamGeo = Own(rig.CharacterObject.transform, rig.CamGeo, "CamGeo");
 			});
 			Add<CharacterControl>("CharacterControl", null, control =>
@@ -178,7 +177,7 @@ namespace StandIn.Host
 		static void BuildSettings()
 		{
 			GameObject settings = Root("Settings");
-			ToolsAdvanced advanced = Add<ToolsAdvanced>("ToolsAdvanced", settings.transform, tools =>
+			Add<ToolsAdvanced>("ToolsAdvanced", settings.transform, tools =>
 			{
 				AddText(tools.Buttons.transform, "Text", "Erweiterte Werkzeuge");
 				AddText(tools.Help.transform, "Text", "Hilfe zu den erweiterten Werkzeugen");
@@ -222,10 +221,10 @@ namespace StandIn.Host
 			{
 				manager.ProjSelLogo = Own(manager, manager.ProjSelLogo, "ProjSelLogo");
 				manager.ViewerLogo = Own(manager, manager.ViewerLogo, "ViewerLogo");
-				manager.ViewerLogoAspect = Own(manager.ViewerLogo, manager.ViewerLogoAspect, "ViewerLogoAspect");
+				manager.ViewerLogoAspect = Own(manager, manager.ViewerLogoAspect, "ViewerLogoAspect");
 				manager.ViewerPoweredBy = Own(manager, manager.ViewerPoweredBy, "ViewerPoweredBy");
 				manager.ExitLogo = Own(manager, manager.ExitLogo, "ExitLogo");
-				manager.ExitLogoAspect = Own(manager.ExitLogo, manager.ExitLogoAspect, "ExitLogoAspect");
+				manager.ExitLogoAspect = Own(manager, manager.ExitLogoAspect, "ExitLogoAspect");
 				manager.BrandingQuamelor = Own(manager, manager.BrandingQuamelor, "BrandingQuamelor");
 				manager.BrandingDraronia = Own(manager, manager.BrandingDraronia, "BrandingDraronia");
 				SetBranding(manager.BrandingQuamelor, "Quamelor", true, new Color32(67, 67, 67, 255));

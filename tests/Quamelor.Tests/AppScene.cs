@@ -59,6 +59,8 @@ namespace Quamelor.Tests
 		{
 			Debug.LogWritten -= Watch;
 			Host.SubApp = SubAppType.MilaLin;
+			// A failed ping leaves the app offline for the rest of the process; the next test starts online.
+			Quamelor.BaseDALMERA.Capabilities.InternetCapabilities.Instance.SetOfflineMode(false);
 			Scene.Dispose();
 		}
 	}

@@ -93,8 +93,9 @@ namespace Quamelor.Tests
 
 		// A8: the window button switches between windowed and full screen; holding the reset
 		// button wipes the settings (but the reset counter) and builds the scene anew, which starts
-		// again with no handler of the old scene left on the account switch; a restart while the
-		// geo map runs reopens the app, that is, quits it.
+		// again with no handler of the old scene left on the account switch, and with tools that
+		// open the new scene's tabs; a restart while the geo map runs reopens the app, that is,
+		// quits it.
 		[Fact]
 		public void SwitchesTheWindowResetsAndRestarts()
 		{
@@ -120,6 +121,7 @@ namespace Quamelor.Tests
 				{
 					Assert.True((Object)call.Target != null);
 				}
+				Assert.Contains("Sie sind nicht angemeldet.", app.Console("click Benutzerkonto", "tree"));
 
 				app.Console("click Neustart");
 				Assert.True(EngineLoop.QuitRequested);

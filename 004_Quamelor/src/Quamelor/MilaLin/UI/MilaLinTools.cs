@@ -37,16 +37,15 @@ namespace Quamelor.MilaLin.UI
 		public static ToolButton  ButtonImages;
 
 		/// <summary>
-		/// Runs on first access to this class. Each Instance.ToggleSmart is bound to the instance
-		/// that exists at that moment. A tab replaced later leaves the delegate pointing at the old
-		/// one. ImageVerticalTab.Instance also creates that tab object here if the scene has none.
+		/// Runs on first access to this class. Each callback and check looks its tab up when it
+		/// runs, so a scene loaded again is served by its own tabs.
 		/// </summary>
 		static MilaLinTools()
 		{
 			ButtonProjects = new ToolButton(
 				"\uF64F",
 				"Projekte",
-				ProjectConfigTab.Instance.ToggleSmart,
+				() => ProjectConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
 				GetViewerMode_IsWorld,
 				ConstantDelegates.False);
@@ -62,12 +61,12 @@ namespace Quamelor.MilaLin.UI
 			ButtonLifecycle = new ToolButton(
 				"\uF1D8",
 				"Update verwalten",
-				LifecycleConfigTab.Instance.ToggleSmart, new ToolButton[0], GetLifecycleIsDisplayable, ConstantDelegates.True);
+				() => LifecycleConfigTab.Instance.ToggleSmart(), new ToolButton[0], GetLifecycleIsDisplayable, ConstantDelegates.True);
 
 			ButtonEnterEditMode = new ToolButton(
 				"\uF044",
 				"Editor starten",
-				EnterEditModeConfigTab.Instance.ToggleSmart,
+				() => EnterEditModeConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
 				GetCanStartEditMode,
 				ConstantDelegates.False);
@@ -77,15 +76,15 @@ namespace Quamelor.MilaLin.UI
 			ButtonExitEditMode = new ToolButton(
 				"\uF52B",
 				"Editieren beenden",
-				ExitEditModeConfigTab.Instance.ToggleSmart,
+				() => ExitEditModeConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
-				EditMode.Instance.GetIsEnabled,
+				() => EditMode.Instance.GetIsEnabled(),
 				ConstantDelegates.False);
 
 			ButtonLeaveProject = new ToolButton(
 				"\uF52B",
 				"Projekt verlassen",
-				ExitProjectConfigTab.Instance.ToggleSmart,
+				() => ExitProjectConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
 				GetCanLeaveProject,
 				ConstantDelegates.False);
@@ -93,7 +92,7 @@ namespace Quamelor.MilaLin.UI
 			ButtonInfo = new ToolButton(
 				"\uF05A",
 				"Informationen",
-				InfoConfigTab.Instance.ToggleSmart,
+				() => InfoConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
 				GetViewerMode_IsProject,
 				ConstantDelegates.False);
@@ -103,15 +102,15 @@ namespace Quamelor.MilaLin.UI
 			ButtonVistas = new ToolButton(
 				"\uF21D",
 				"Standpunkte",
-				VistaConfigTab.Instance.ToggleSmart,
+				() => VistaConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
-				VistaLocationAdmin.Instance.GetHasAnyVistas,
+				() => VistaLocationAdmin.Instance.GetHasAnyVistas(),
 				ConstantDelegates.False);
 
 			ButtonTime = new ToolButton(
 				"\uF017",
 				"Zeit",
-				TimeConfigTab.Instance.ToggleSmart,
+				() => TimeConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
 				ConstantDelegates.True,
 				ConstantDelegates.False);
@@ -119,7 +118,7 @@ namespace Quamelor.MilaLin.UI
 			ButtonAccount = new ToolButton(
 				"\uF007",
 				"Benutzerkonto",
-				AccountConfigTab.Instance.ToggleSmart,
+				() => AccountConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
 				GetViewerMode_IsWorld,
 				ConstantDelegates.False);
@@ -127,15 +126,15 @@ namespace Quamelor.MilaLin.UI
 			ButtonMessages = new ToolButton(
 				"\uF0E0",
 				"Nachrichten",
-				MessagesConfigTab.Instance.ToggleSmart,
+				() => MessagesConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
-				MessageWindow.Instance.GetHasNewMessages,
+				() => MessageWindow.Instance.GetHasNewMessages(),
 				ConstantDelegates.False);
 
 			ButtonVR = new ToolButton(
 				"\uF729",
 				"Virtual Reality",
-				XrConfigTab.Instance.ToggleSmart,
+				() => XrConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
 				ConstantDelegates.True,
 				ConstantDelegates.False);
@@ -143,7 +142,7 @@ namespace Quamelor.MilaLin.UI
 			ButtonScreenshot = new ToolButton(
 				"\uF030",
 				"Screenshot",
-				Screenshot_UI.Instance.Open,
+				() => Screenshot_UI.Instance.Open(),
 				new ToolButton[0],
 				ConstantDelegates.True,
 				ConstantDelegates.False);
@@ -151,9 +150,9 @@ namespace Quamelor.MilaLin.UI
 			ButtonEditorFaq = new ToolButton(
 				"\uF128",
 				"Editor FAQ",
-				EditorFaqConfigTab.Instance.ToggleSmart,
+				() => EditorFaqConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
-				EditMode.Instance.GetIsEnabled,
+				() => EditMode.Instance.GetIsEnabled(),
 				ConstantDelegates.False);
 
 			// ButtonConfigure must already be assigned here. Static fields start as null, so
@@ -161,33 +160,33 @@ namespace Quamelor.MilaLin.UI
 			ButtonModels = new ToolButton(
 				"\uF1B2",
 				"Modelle",
-				ModelConfigTab.Instance.ToggleSmart,
+				() => ModelConfigTab.Instance.ToggleSmart(),
 				new[] {ButtonConfigure},
-				ModelConfigTab.Instance.GetHasMultipleModels,
+				() => ModelConfigTab.Instance.GetHasMultipleModels(),
 				ConstantDelegates.False);
 
 			ButtonLayers = new ToolButton(
 				FontAwesome.Layers,
 				"Ebenen",
-				LayerConfigTab.Instance.ToggleSmart,
+				() => LayerConfigTab.Instance.ToggleSmart(),
 				new[] {ButtonConfigure},
-				LayerConfigTab.Instance.GetHasLayers,
+				() => LayerConfigTab.Instance.GetHasLayers(),
 				ConstantDelegates.False);
 
 			ButtonMaterialPainter = new ToolButton(
 				FontAwesome.Paint,
 				"Material",
-				MaterialConfigTab.Instance.ToggleSmart,
+				() => MaterialConfigTab.Instance.ToggleSmart(),
 				new[] {ButtonConfigure},
-				MaterialConfigTab.Instance.GetMaterialsAreConfigurable,
+				() => MaterialConfigTab.Instance.GetMaterialsAreConfigurable(),
 				ConstantDelegates.False);
 
 			ButtonImages = new ToolButton(
 				"\uF03E",
 				"Bilder",
-				ImageConfigTab.Instance.ToggleSmart,
+				() => ImageConfigTab.Instance.ToggleSmart(),
 				new ToolButton[0],
-				ImageVerticalTab.Instance.GetCanBeEnabled,
+				() => ImageVerticalTab.Instance.GetCanBeEnabled(),
 				ConstantDelegates.False);
 		}
 
