@@ -1,9 +1,6 @@
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.Development;
-using Quamelor.BaseDALMERA.HardwareIO;
-using Quamelor.BaseDALMERA.PropertyAttributes;
 using Quamelor.BaseDALMERA.UI;
-using Quamelor.MilaLin.PropertyEditors;
 using Quamelor.MilaLin.UI;
 using Prirevo.AccountUtil;
 using Prirevo.DataUtil;
@@ -199,9 +196,8 @@ public class AppSwitch : MonoBehaviour
 		{
 			IsAwoken = true;
 			WorldReference = this;
+			Account.OnAccountSwitchedDelegate += OnAccountSwitch;
 		}
-
-		Account.OnAccountSwitchedDelegate += OnAccountSwitch;
 	}
 
 	public void SetUp()
