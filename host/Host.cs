@@ -24,7 +24,7 @@ using UnityEngine.UI;
 
 namespace StandIn.Host
 {
-	public static class Host
+	public static partial class Host
 	{
 		/// <summary>The stand-in server the host started (null when the caller runs its own).</summary>
 		public static StandInServer Server { get; private set; }
@@ -68,6 +68,7 @@ namespace StandIn.Host
 			BuildApp();
 			BuildInterface();
 			BuildWorld();
+			BuildTools();
 		}
 
 		static void LoadScene(int index)
@@ -110,6 +111,7 @@ namespace StandIn.Host
 				rig.Cam = Own(rig.CharacterObject.transform, rig.Cam, "Cam");
 				rig.CamTrans = Own(rig, rig.CamTrans, rig.Cam.transform);
 				rig.CamGeo = Own(rig.CharacterObject.transform, rig.CamGeo, "CamGeo");
+				BuildXrMenu(rig);
 			});
 			Add<CharacterControl>("CharacterControl", null, control =>
 			{

@@ -1,13 +1,16 @@
 using System;
 using Google.EUDK;
+using Quamelor.BaseDALMERA.Data;
+using Quamelor.MilaLin.World;
 using UnityEngine;
 using Xunit;
 
 namespace Quamelor.Tests
 {
 	/// <summary>
-	/// The geo conversions the geo map (G9) places pins with: 003's GeoTransform and
-	/// CoordinateSpaceTransformations over the native plug-in, started as GeoPlacement starts it.
+	/// The geo map (G9) from the start, and the geo conversions it places pins with: 003's
+	/// GeoTransform and CoordinateSpaceTransformations over the native plug-in, started as
+	/// GeoPlacement starts it.
 	/// </summary>
 	public class GeoTests
 	{
@@ -38,6 +41,37 @@ namespace Quamelor.Tests
 		static double Distance(Vector3d a, Vector3d b)
 		{
 			return Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
+		}
+
+		// G9: the start switches the geo map on: the plug-in runs on the character, and each
+		// project's pin stands at the project's latitude and longitude, as far from the other pin
+		// and in the direction the globe puts it; a restart, which with the geo map on reopens the
+		// app, stops the plug-in as the app quits.
+		[Fact]
+		public void StartPlacesThePinsOnTheGlobeAndQuittingStopsThePlugin()
+		{
+			using (AppScene app = new AppScene())
+			{
+				Assert.True(GeoPlacement.GetGeoMapIsOn());
+				Assert.True(EUDKPlugin.PluginIsInitialized);
+				Assert.Same(GeoPlacement.Instance.Character, EUDKPlugin.Instance.gameObject);
+				GeoTransform first = FreeRoamManager.Instance.GetPin(new Id<ProjectId>(1)).GetComponent<GeoTransform>();
+				GeoTransform second = FreeRoamManager.Instance.GetPin(new Id<ProjectId>(2)).GetComponent<GeoTransform>();
+				Assert.Equal(47.0502, first.Latitude, 6);
+				Assert.Equal(8.3093, first.Longitude, 6);
+				Assert.Equal(47.0517, second.Latitude, 6);
+				Assert.Equal(8.3055, second.Longitude, 6);
+
+				Vector3 offset = second.transform.position - first.transform.position;
+				double chord = Distance(Ecef(47.0502, 8.3093, first.Altitude), Ecef(47.0517, 8.3055, second.Altitude));
+				Assert.InRange(offset.magnitude, chord - 0.05, chord + 0.05);
+				Assert.True(offset.x < -250 && offset.z > 150, "north-west: " + offset);
+
+				app.Console("click Neustart");
+				Assert.True(EngineLoop.QuitRequested);
+				Assert.False(EUDKPlugin.PluginIsInitialized);
+				Assert.Null(EUDKPlugin.Instance);
+			}
 		}
 
 		[Fact]

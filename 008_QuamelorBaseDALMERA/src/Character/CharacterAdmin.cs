@@ -6,7 +6,8 @@ namespace Quamelor.BaseDALMERA.Character
 {
 	/// <summary>
 	/// Which character types the viewer offers where it is, and which one is in use. Each switch
-	/// and each change of the offered types is announced.
+	/// and each change of the offered types is announced. While the viewer is seen through an XR
+	/// headset (ViewerTechnology) the XR types are offered instead of the on-screen ones.
 	/// </summary>
 	public class CharacterAdmin : MonoBehaviour
 	{
@@ -41,7 +42,9 @@ namespace Quamelor.BaseDALMERA.Character
 
 		protected CharacterType CurrentType = CharacterType.Fly;
 		protected List<CharacterType> AvaillableTypes = new List<CharacterType> { CharacterType.Fly };
-		protected List<CharacterType> AvaillableTypes_XR = new List<CharacterType>();
+		protected List<CharacterType> AvaillableTypes_XR = new List<CharacterType> { CharacterType.XR_Free };
+		protected CharacterType DefaultType = CharacterType.Fly;
+		protected CharacterType DefaultType_XR = CharacterType.XR_Free;
 
 		public CharacterType GetCurrentCharacterType()
 		{
@@ -50,24 +53,31 @@ namespace Quamelor.BaseDALMERA.Character
 
 		public List<CharacterType> GetAvaillableCharacterTypes()
 		{
-			return new List<CharacterType>( AvaillableTypes );
+			return new List<CharacterType>( GetIsXr() ? AvaillableTypes_XR : AvaillableTypes );
+		}
+
+		protected bool GetIsXr()
+		{
+			return ViewerTechnology.GetHasInstance() && ViewerTechnology.Instance.GetActiveTechnologyType() == ViewerTechnologyType.Xr;
 		}
 
 		/// <summary>
-		/// Offers the on-screen types (the XR types are kept for XR). When the current type is no
-		/// longer offered, the viewer switches to the default one.
+		/// Offers the on-screen and the XR types. When the current type is no longer offered, the
+		/// viewer switches to the default one.
 		/// </summary>
 		public void SetAvaillableCharacterTypes( CharacterType defaultOnScreen, List<CharacterType> typesOnScreen, CharacterType defaultXr, List<CharacterType> typesXr )
 		{
 			AvaillableTypes = new List<CharacterType>( typesOnScreen );
 			AvaillableTypes_XR = new List<CharacterType>( typesXr );
+			DefaultType = defaultOnScreen;
+			DefaultType_XR = defaultXr;
 			if( OnAvaillableCharacterTypesChange != null )
 			{
 				OnAvaillableCharacterTypesChange();
 			}
-			if( !AvaillableTypes.Contains( CurrentType ) )
+			if( !GetAvaillableCharacterTypes().Contains( CurrentType ) )
 			{
-				SetCharacterType( defaultOnScreen );
+				SetCharacterType( GetIsXr() ? defaultXr : defaultOnScreen );
 			}
 		}
 
@@ -76,15 +86,23 @@ namespace Quamelor.BaseDALMERA.Character
 		/// </summary>
 		public void SetCharacterType( int index )
 		{
-			if( index < 0 || index >= AvaillableTypes.Count )
+			List<CharacterType> types = GetAvaillableCharacterTypes();
+			if( index < 0 || index >= types.Count )
 			{
 				return;
 			}
-			SetCharacterType( AvaillableTypes[ index ] );
+			SetCharacterType( types[ index ] );
 		}
 
+		/// <summary>
+		/// While in XR, a type that XR does not offer gives the default XR type.
+		/// </summary>
 		public void SetCharacterType( CharacterType type )
 		{
+			if( GetIsXr() && !AvaillableTypes_XR.Contains( type ) )
+			{
+				type = DefaultType_XR;
+			}
 			if( type == CurrentType )
 			{
 				return;
@@ -101,10 +119,15 @@ namespace Quamelor.BaseDALMERA.Character
 		protected bool IsSetUp;
 
 		/// <summary>
-		/// Gives control to the current character; the others give it up.
+		/// Gives control to the current character; the others give it up. From now on a switch of
+		/// the viewer technology switches to the default type of the new technology.
 		/// </summary>
 		public void SetUp()
 		{
+			if( !IsSetUp )
+			{
+				ViewerTechnology.Instance.OnSwitchTechnologyDelegate += OnSwitchTechnology;
+			}
 			IsSetUp = true;
 			foreach( CharacterType type in System.Enum.GetValues( typeof( CharacterType ) ) )
 			{
@@ -114,6 +137,23 @@ namespace Quamelor.BaseDALMERA.Character
 				}
 			}
 			Possess( CurrentType, true );
+		}
+
+		protected void OnDestroy()
+		{
+			if( ViewerTechnology.GetHasInstance() )
+			{
+				ViewerTechnology.Instance.OnSwitchTechnologyDelegate -= OnSwitchTechnology;
+			}
+		}
+
+		protected void OnSwitchTechnology( ViewerTechnologyType type )
+		{
+			if( OnAvaillableCharacterTypesChange != null )
+			{
+				OnAvaillableCharacterTypesChange();
+			}
+			SetCharacterType( type == ViewerTechnologyType.Xr ? DefaultType_XR : DefaultType );
 		}
 
 		public ICharacter GetCurrentCharacter()

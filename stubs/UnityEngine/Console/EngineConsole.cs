@@ -1,9 +1,11 @@
 // Stand-in for the Unity engine's screen and event system (stubs/UnityEngine/Console): the console
 // reads one command a line and prints what the screen shows. Frames run between commands.
-//   tree                        the active hierarchy with each Text, InputField, Button, Toggle, Dropdown
+//   tree                        the active hierarchy with each Text, InputField, Button, Toggle,
+//                               Dropdown, Slider
 //   click <label or path>       invokes that Button's onClick (a Toggle flips)
 //   type <path or placeholder> <text>   sets an InputField (onValueChanged, then onEndEdit) or
-//                               picks a Dropdown option by its label or index
+//                               picks a Dropdown option by its label or index, or moves a
+//                               Slider (by path or label) to a value
 //   call <Type>.<Method> [args] invokes a public method of the scene's component of that type
 //   wait <seconds>              runs frames
 //   key <KeyCode>               presses a key for the next frame (e.g. key Escape)
@@ -179,9 +181,16 @@ namespace UnityEngine
 					string options = string.Join("|", dropdown.options.Select(o => o.text));
 					string chosen = dropdown.value >= 0 && dropdown.value < dropdown.options.Count ? dropdown.options[dropdown.value].text : "";
 					return "[Dropdown " + Quote(chosen) + " of " + Quote(options) + (dropdown.IsInteractable() ? "" : ", disabled") + "]";
+				case Slider slider:
+					return "[Slider " + Number(slider.value) + " of " + Number(slider.minValue) + ".." + Number(slider.maxValue) + (slider.IsInteractable() ? "" : ", disabled") + "]";
 				default:
 					return null;
 			}
+		}
+
+		static string Number(float value)
+		{
+			return value.ToString(CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>Line breaks and the icon font's private-use glyphs are written as escapes.</summary>
@@ -361,6 +370,23 @@ namespace UnityEngine
 					}
 					Output.WriteLine("chose " + index + " in " + PathOf(dropdown.gameObject));
 					dropdown.value = index;
+					return;
+				}
+				Slider slider = Find<Slider>(name, LabelMatches);
+				if (slider != null && value.Length > 0)
+				{
+					if (!float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float position))
+					{
+						Output.WriteLine("no number " + Quote(value));
+						return;
+					}
+					if (!slider.IsActive() || !slider.IsInteractable())
+					{
+						Output.WriteLine(PathOf(slider.gameObject) + " is locked");
+						return;
+					}
+					Output.WriteLine("moved " + PathOf(slider.gameObject));
+					slider.value = position;
 					return;
 				}
 			}

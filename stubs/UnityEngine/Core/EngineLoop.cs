@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (stubs/UnityEngine): the frame loop that the host and the tests
 // drive. One Update() is one frame: Start, Update, coroutines, Invoke, LateUpdate, end of frame,
-// then the objects whose Destroy is due.
+// then the objects whose Destroy is due; in the frame of Application.Quit, OnApplicationQuit last.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -76,6 +76,7 @@ namespace UnityEngine
 			}
 			StepCoroutines(true);
 			RunDestroys();
+			AnnounceQuit();
 		}
 
 		/// <summary>Runs frames until the condition holds or the time is up; returns the condition.</summary>
@@ -314,6 +315,36 @@ namespace UnityEngine
 					target.DestroyNow();
 				}
 			}
+		}
+
+		//  QUIT
+
+		static bool QuitAnnounced;
+
+		/// <summary>
+		/// At the end of the frame in which Application.Quit was called, each live script gets
+		/// OnApplicationQuit and Application.quitting is raised, once a quit.
+		/// </summary>
+		static void AnnounceQuit()
+		{
+			if (!QuitRequested)
+			{
+				QuitAnnounced = false;
+				return;
+			}
+			if (QuitAnnounced)
+			{
+				return;
+			}
+			QuitAnnounced = true;
+			foreach (MonoBehaviour b in LiveBehaviours())
+			{
+				if (b.Live)
+				{
+					MessageCache.Invoke(b, "OnApplicationQuit");
+				}
+			}
+			Application.RaiseQuitting();
 		}
 	}
 }

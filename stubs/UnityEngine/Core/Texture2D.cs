@@ -145,6 +145,26 @@ namespace UnityEngine
 		/// <summary>The pixels as a JPEG file (rows top down, as in the file), through StbImageWriteSharp.</summary>
 		public byte[] EncodeToJPG(int quality = 75)
 		{
+			using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+			{
+				new StbImageWriteSharp.ImageWriter().WriteJpg(GetFileRows(), Width, Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
+				return stream.ToArray();
+			}
+		}
+
+		/// <summary>The pixels as a PNG file (rows top down, as in the file), through StbImageWriteSharp.</summary>
+		public byte[] EncodeToPNG()
+		{
+			using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+			{
+				new StbImageWriteSharp.ImageWriter().WritePng(GetFileRows(), Width, Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
+				return stream.ToArray();
+			}
+		}
+
+		/// <summary>The pixels as RGBA bytes, rows top down as an image file holds them.</summary>
+		byte[] GetFileRows()
+		{
 			byte[] rgba = new byte[Width * Height * 4];
 			for (int y = 0; y < Height; y++)
 			{
@@ -158,11 +178,7 @@ namespace UnityEngine
 					rgba[i + 3] = c.a;
 				}
 			}
-			using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
-			{
-				new StbImageWriteSharp.ImageWriter().WriteJpg(rgba, Width, Height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
-				return stream.ToArray();
-			}
+			return rgba;
 		}
 	}
 

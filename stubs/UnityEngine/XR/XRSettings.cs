@@ -1,11 +1,26 @@
-// Stand-in for the Unity engine's XRSettings (stubs/UnityEngine): this machine has no headset, so
-// XR is off.
+// Stand-in for the Unity engine's XRSettings (stubs/UnityEngine): XR can be switched on only while
+// a headset is present (XRDevice); without one it stays off. A headset's eye textures are
+// 1440 x 1600 pixels.
 namespace UnityEngine.XR
 {
 	public static class XRSettings
 	{
-		public static bool enabled { get; set; }
-		public static int eyeTextureWidth { get; set; }
-		public static int eyeTextureHeight { get; set; }
+		static bool Enabled;
+
+		public static bool enabled
+		{
+			get { return Enabled && XRDevice.isPresent; }
+			set { Enabled = value && XRDevice.isPresent; }
+		}
+
+		public static int eyeTextureWidth
+		{
+			get { return XRDevice.isPresent ? 1440 : 0; }
+		}
+
+		public static int eyeTextureHeight
+		{
+			get { return XRDevice.isPresent ? 1600 : 0; }
+		}
 	}
 }
