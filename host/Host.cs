@@ -68,6 +68,7 @@ namespace StandIn.Host
 			BuildApp();
 			BuildInterface();
 			BuildWorld();
+			BuildCollaboration();
 		}
 
 		static void LoadScene(int index)
@@ -404,6 +405,46 @@ namespace StandIn.Host
 		static Material NewMaterial(string name)
 		{
 			return new Material(Shader.Find("Standard")) { name = name };
+		}
+
+		//  COLLABORATION
+
+		/// <summary>
+		/// What the collaboration screens need of the scene: the demo notice that entering a
+		/// project checks (its watermark off until a demo project is entered), and the link helper
+		/// that opens the project links of the info panel (enter, upload, edit).
+		/// </summary>
+		static void BuildCollaboration()
+		{
+			Add<DemoMode>("DemoMode", null, demo => demo.DemoTexture.SetActive(false));
+			Add<AppLinkHelper>("AppLinkHelper");
+			BuildFileExplorer();
+		}
+
+		/// <summary>
+		/// The file explorer that the upload panels choose files with: its rows, path field and
+		/// buttons on its panel, its entry prefab.
+		/// </summary>
+		static void BuildFileExplorer()
+		{
+			Add<FileExplorer>("FileExplorer", null, explorer =>
+			{
+				explorer.Title.transform.SetParent(explorer.Panel.transform, false);
+				explorer.InputPath.transform.SetParent(explorer.Panel.transform, false);
+				explorer.EntryParent.SetParent(explorer.Panel.transform, false);
+				explorer.InputPath.onEndEdit.AddListener(delegate(string path) { explorer.OnInputEndPath(); });
+				AddButton(explorer.Panel.transform, "Up", "Ordner hoch", explorer.OnClickUp);
+				AddButton(explorer.Panel.transform, "Ok", "übernehmen", explorer.OnCLickOk);
+				AddButton(explorer.Panel.transform, "Close", "abbrechen", explorer.OnCLickClose);
+				explorer.Panel.SetActive(false);
+
+				GameObject entry = Prefab("FileExplorerEntry");
+				Button button = entry.AddComponent<Button>();
+				entry.AddComponent<Quamelor.BaseDALMERA.UI.ListButton>();
+				FileExplorerEntry component = entry.AddComponent<FileExplorerEntry>();
+				UnityEventTools.AddPersistentListener(button.onClick, component.OnButtonClick);
+				explorer.EntryPrefab = Own(explorer, explorer.EntryPrefab, entry);
+			});
 		}
 
 		//  BUILDING BLOCKS

@@ -16,6 +16,8 @@ namespace StandIn.Server
 		public byte[] Body = new byte[0];
 		/// <summary>The multipart field "file", when the request is a form.</summary>
 		public byte[] File;
+		/// <summary>The other fields of a form.</summary>
+		public Dictionary<string, string> Form = new Dictionary<string, string>();
 		public Match Values;
 		/// <summary>The account of the session cookie, or null.</summary>
 		public JsonObject Account;

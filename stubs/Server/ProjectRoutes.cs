@@ -124,7 +124,7 @@ namespace StandIn.Server
 		/// {"targetStatus", approverGroupIds[], autoRelease}: the project takes the status; a move to
 		/// APPROVAL asks each approver group, any other move drops the open approval requests.
 		/// </summary>
-		static Reply SetStatus(Store store, JsonObject project, JsonNode attributes)
+		internal static Reply SetStatus(Store store, JsonObject project, JsonNode attributes)
 		{
 			long id = Store.Long(project["id"]);
 			string target = Store.Text(attributes["targetStatus"]);

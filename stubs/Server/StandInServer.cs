@@ -30,6 +30,7 @@ namespace StandIn.Server
 			ProjectRoutes.Register(Routes, Store);
 			GroupRoutes.Register(Routes, Store);
 			FileRoutes.Register(Routes, Store);
+			RequestRoutes.Register(Routes, Store);
 			MaterialRoutes.Register(Routes, seedDirectory ?? Path.Combine(Path.GetDirectoryName(typeof(StandInServer).Assembly.Location), "Seed"));
 		}
 
@@ -79,7 +80,12 @@ namespace StandIn.Server
 			}
 			if (request.ContentType != null && request.ContentType.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
 			{
-				IFormFile file = (await request.ReadFormAsync()).Files.GetFile("file");
+				IFormCollection form = await request.ReadFormAsync();
+				foreach (var field in form)
+				{
+					call.Form[field.Key] = field.Value.ToString();
+				}
+				IFormFile file = form.Files.GetFile("file");
 				if (file != null)
 				{
 					using MemoryStream content = new MemoryStream();

@@ -227,14 +227,14 @@ namespace StandIn.Server
 		}
 
 		/// <summary>
-		/// The requests of a table for "leader/{id}" (of the groups it leads), "group/{id}",
-		/// "project/{id}" or "account/{id}".
+		/// The requests of a table for "leader/{id}" (the open ones of the groups it leads, which
+		/// the leader is to answer), "group/{id}", "project/{id}" or "account/{id}".
 		/// </summary>
 		public JsonArray Requests(string table, string owner, long id)
 		{
 			IEnumerable<JsonObject> rows = Table(table).Where(r => owner switch
 			{
-				"leader" => Long(Find("groups", Long(r["groupId"]))?["leaderId"]) == id,
+				"leader" => Long(Find("groups", Long(r["groupId"]))?["leaderId"]) == id && Text(r["status"]) == "PENDING",
 				"group" => Long(r["groupId"]) == id,
 				"project" => Long(r["projectId"]) == id,
 				"account" => Long(r["accountId"]) == id,

@@ -6,6 +6,7 @@ using Prirevo.ProjectUtil;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.JSON;
+using StandIn.Server;
 using UnityEngine;
 using Xunit;
 using Project = Prirevo.ProjectUtil.Project;
@@ -18,6 +19,65 @@ namespace Quamelor.Tests
 		{
 			Directory.CreateDirectory(folder);
 			File.WriteAllText(Path.Combine(folder, name), name);
+		}
+
+		// F6: the admin opens the manufacturing service from a project's info, stages a CAD model,
+		// plans and a site plan through the upload panel, names the layers and sends the task; the
+		// task is downloaded again, archived, and marked complete.
+		[Fact]
+		public void ServiceIsOpenedFromAProjectAndTheTaskSentArchivedAndCompleted()
+		{
+			(AppScene app, Store store) = CollaborationTests.StartAs(Backend.Admin, Backend.AdminPassword);
+			using (app)
+			{
+				string cad = Path.Combine(Application.DataRoot, "CAD");
+				foreach (string name in new[] { "Haus.fbx", "Grundriss.pdf", "Situation.pdf" })
+				{
+					Stage(cad, name);
+				}
+				string mail = Path.Combine(Application.DataRoot, "Mail");
+				Environment.SetEnvironmentVariable("QUAMELOR_MAIL_PICKUP", mail);
+				try
+				{
+					CollaborationTests.OpenInfo(app, "Bahnhofplatz");
+					app.Console("click Upload");
+					Assert.True(EngineLoop.RunUntil(() => app.Console("tree").Contains("Title  \"Upload\""), 20f));
+					string[] choose = { "click Dateien wählen", "type InputPath " + cad };
+					app.Console("click ja", "click zurück", "click nächster Schritt");
+					app.Console(choose.Concat(new[] { "click Grundriss.pdf", "click übernehmen" }).ToArray());
+					app.Console("click weiter", "click vorheriger Schritt", "click weiter");
+					app.Console(choose.Concat(new[] { "click Haus.fbx", "click übernehmen", "click weiter", "click nächster Schritt" }).ToArray());
+					string shown = app.Console(choose.Concat(new[] { "click Situation.pdf", "click übernehmen", "tree" }).ToArray());
+					Assert.Contains("Label  \"Situation.pdf (neu)\"", shown);
+					app.Console("click weiter", "click PanelUserFeedback/Content/Body/Button", "type keine Angaben Geschosse", "click zurück", "click nächster Schritt", "click ja");
+
+					Assert.True(EngineLoop.RunUntil(() => app.Console("tree").Contains("Title  \"In Bearbeitung\""), 20f));
+					shown = app.Console("tree");
+					Assert.DoesNotContain("Bereit zum Senden", shown);
+					Assert.Contains("Label  \"abschliessen\"", shown);
+					const string task = "/Projects/3/AR/Update/ManufacturingService";
+					Assert.True(store.Files.ContainsKey(task + "/Models/Haus.new.fbx"));
+					Assert.True(store.Files.ContainsKey(task + "/Plans/Grundriss.new.pdf"));
+					Assert.True(store.Files.ContainsKey(task + "/SitePlans/Situation.new.pdf"));
+					Assert.Equal(new[] { "Haus.new.fbx" }, store.FilesUnder("/Projects/3/AR/Update/UploadArchive/model").Select(Path.GetFileName));
+					Assert.Contains("Bahnhofplatz (3)", File.ReadAllText(Directory.GetFiles(mail).Single()));
+
+					app.Console("click ordner öffnen", "wait 1");
+					string archived = Directory.GetDirectories(PathsLocalShared.GetOUT() + task).Single();
+					Assert.True(File.Exists(archived + "/Models/Haus.new.fbx"));
+
+					app.Console("click abschliessen");
+					Assert.True(EngineLoop.RunUntil(() => app.Console("tree").Contains("Title  \"Upload\""), 20f));
+					JSONNode instructions = JSONNode.Parse(System.Text.Encoding.UTF8.GetString(store.Files[task + "/Instructions.json"]));
+					Assert.Equal("Complete", (string)instructions["ProgressMessage"]);
+					Assert.Equal("Geschosse", (string)instructions["LayerDivision"]);
+					Assert.True(store.Files.ContainsKey(task + "/Models/Haus.fbx"));
+				}
+				finally
+				{
+					Environment.SetEnvironmentVariable("QUAMELOR_MAIL_PICKUP", null);
+				}
+			}
 		}
 
 		[Fact]

@@ -321,9 +321,10 @@ namespace Prirevo.ProjectUtil
                 instructions.SaveToFile(pathInstructions);
                 #endregion
 
-                // Re-sends through SendTask, which uploads the cache directory again and mails the
-                // team.
-                yield return StartCoroutine(SendTask(projectData, instructions));
+                // Uploads the cache directory again and mails the team, as SendTask does, but
+                // without setting the status back to Open.
+                yield return StartCoroutine(UploadFiles(projectData, pathModelsDir));
+                yield return StartCoroutine(SendManufactureServiceNotice(projectData, instructions));
             }
         }
 

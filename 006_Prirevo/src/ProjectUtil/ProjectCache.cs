@@ -201,15 +201,19 @@ namespace Prirevo.ProjectUtil
 				BaseLoadingScreen.Instance.SetProgress( 0f );
 			}
 
-			// A project not yet in the cache gets a folder first, which raises the added event
-			// before the download starts.
-			if( !Directories.ContainsKey( projectId ) )
+			// A project not yet in the cache gets a folder first; the added event is raised once
+			// the download is done, so that listeners can read its metadata.
+			bool isNew = !Directories.ContainsKey( projectId );
+			if( isNew )
 			{
 				DBug.Log( "Add new Directory", "Prirevo.ProjectUtil.ProjectCache::Load", VerbosityLevel.Verbose, false );
-				AddProjectDirectory( projectId );
+				AddProjectDirectory( projectId, false );
 			}
 
 			yield return StartCoroutine( Directories[ projectId ].Load( newState, version, BaseLoadingScreen.Instance.AddPhase, BaseLoadingScreen.Instance.SetProgress ) );
+
+			if( isNew && OnAddedProjectDelegate != null )
+			{ OnAddedProjectDelegate( projectId ); }
 
 			if( showLoadingScreen )
 			{ BaseLoadingScreen.Instance.StopLoading( "unknown" ); }

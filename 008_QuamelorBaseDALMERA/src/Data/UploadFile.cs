@@ -43,12 +43,13 @@ namespace Quamelor.BaseDALMERA.Data
 		}
 
 		/// <summary>
-		/// Copies a file into the folder as a new file, in place of any file of the same name.
+		/// Copies a file into the folder as a new file, in place of any file of the same name (a
+		/// file staged as new elsewhere keeps its name: "plan.new.pdf" comes in as "plan.pdf").
 		/// </summary>
 		public static void ReplaceFile( string dirPath, string pathFrom, bool lockFile = false )
 		{
 			Directory.CreateDirectory( dirPath );
-			string name = Path.GetFileNameWithoutExtension( pathFrom );
+			string name = new UploadFile( pathFrom ).FileName;
 			string extension = Path.GetExtension( pathFrom );
 			foreach( string old in new[] { name + extension, name + NewMark + extension } )
 			{

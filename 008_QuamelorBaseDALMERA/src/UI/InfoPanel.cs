@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Quamelor.BaseDALMERA.UI
 {
 	/// <summary>
-	/// Shows an info: its name, description, facts and links (a link opens its address). It stays
-	/// closed until an info is shown; its close button closes it.
+	/// Shows an info: its name, description, facts and links (a link opens its address through the
+	/// scene's link helper). It stays closed until an info is shown; its close button closes it.
 	/// </summary>
 	public class InfoPanel : BaseListPanel
 	{
@@ -29,9 +29,24 @@ namespace Quamelor.BaseDALMERA.UI
 			foreach( LinkData link in info.Links )
 			{
 				string address = link.Address;
-				spawner.AddButton( "\uF0C1", link.Label, delegate { Application.OpenURL( address ); } );
+				spawner.AddButton( "\uF0C1", link.Label, delegate { OpenLink( address ); } );
 			}
 			SetCloseCallback( ClosePanel );
+		}
+
+		/// <summary>
+		/// A link opens through the scene's link helper (the app's opens project links in the app),
+		/// else as a web address.
+		/// </summary>
+		protected static void OpenLink( string address )
+		{
+			BaseLinkHelper helper = FindObjectOfType<BaseLinkHelper>();
+			if( helper == null )
+			{
+				Application.OpenURL( address );
+				return;
+			}
+			helper.OpenLink( address );
 		}
 
 		private static InfoPanel _inst;

@@ -347,6 +347,7 @@ namespace Quamelor.MilaLin
 
         protected void ShowScreen_Uploaded(bool mayDisplayAdminTools)
         {
+            PanelUserFeedback.Instance.ClearPanel();
             PanelUserFeedback.Instance.ShowPanel("In Bearbeitung", "\uF82C");
 
             PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.inner).AddText("Sobald Ihr Projekt bereit ist, erhalten Sie eine E-Mail.\n");

@@ -58,6 +58,7 @@ namespace Quamelor.MilaLin.Lifecycle {
         /// can be opened again later.
         /// </summary>
         internal void StartManualRelease() {
+            PanelUserFeedback.Instance.ClearPanel();
             PanelUserFeedback.Instance.ShowPanel("Update anwenden", "\uF164");
 
             PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.LIST).AddText("Alle Bewilligungen wurden erteilt.\nKlicken Sie auf [bestätigen] um das Update anzuwenden.\n");
