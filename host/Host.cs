@@ -357,6 +357,13 @@ namespace StandIn.Host
 				roam.ProjectParent = Own(roam, roam.ProjectParent, Root("Projects").transform);
 				roam.PinPrefab = Own(roam, roam.PinPrefab, PinPrefab());
 			});
+			Add<AppLinkHelper>("AppLinkHelper");
+			Add<DemoMode>("DemoMode", null, demo =>
+			{
+				AddText(demo.DemoTexture.transform, "Text", "DEMO");
+				demo.DemoTexture.SetActive(false);
+				demo.DemoPopup.SetActive(false);
+			});
 		}
 
 		/// <summary>

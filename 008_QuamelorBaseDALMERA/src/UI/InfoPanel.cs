@@ -4,8 +4,9 @@ using UnityEngine;
 namespace Quamelor.BaseDALMERA.UI
 {
 	/// <summary>
-	/// Shows an info: its name, description, facts and links (a link opens its address). It stays
-	/// closed until an info is shown; its close button closes it.
+	/// Shows an info: its name, description, facts and links (a link is opened by the scene's link
+	/// helper, else as a web address). It stays closed until an info is shown; its close button
+	/// closes it.
 	/// </summary>
 	public class InfoPanel : BaseListPanel
 	{
@@ -29,9 +30,20 @@ namespace Quamelor.BaseDALMERA.UI
 			foreach( LinkData link in info.Links )
 			{
 				string address = link.Address;
-				spawner.AddButton( "\uF0C1", link.Label, delegate { Application.OpenURL( address ); } );
+				spawner.AddButton( "\uF0C1", link.Label, delegate { OpenLink( address ); } );
 			}
 			SetCloseCallback( ClosePanel );
+		}
+
+		protected void OpenLink( string address )
+		{
+			BaseLinkHelper helper = FindObjectOfType<BaseLinkHelper>();
+			if( helper == null )
+			{
+				Application.OpenURL( address );
+				return;
+			}
+			helper.OpenLink( address );
 		}
 
 		private static InfoPanel _inst;

@@ -88,23 +88,17 @@ namespace Quamelor.BaseDALMERA.UI
 		}
 
 		/// <summary>
-		/// True selects, false deselects. A toggle row changes its value too; silent keeps its
-		/// callbacks from running.
+		/// True selects, false deselects; a toggle row's value follows. Selecting is its owner's
+		/// doing (often from within its own click handler), so no callback runs; the second
+		/// argument, which callers pass as true, changes nothing.
 		/// </summary>
-		public void DeSelect( bool select = true, bool silent = false )
+		public void DeSelect( bool select = true, bool silent = true )
 		{
 			EnsureParts();
 			IsSelected = select;
 			if( Toggle != null )
 			{
-				if( silent )
-				{
-					Toggle.SetIsOnWithoutNotify( select );
-				}
-				else
-				{
-					Toggle.isOn = select;
-				}
+				Toggle.SetIsOnWithoutNotify( select );
 			}
 			ApplyIcon();
 		}

@@ -9,7 +9,8 @@ namespace Quamelor.BaseDALMERA.UI
 	/// Spawns the tools of its content into the areas of its target panel, those whose checks
 	/// pass (and, under a parent panel, those whose parent is the parent's active tool). A click
 	/// makes the tool the active one and runs it; the tools of a child panel follow the active
-	/// tool. Clearing the active tool clears the config panel.
+	/// tool. A click clears the config panel before the tool runs; clearing the active tool, or a
+	/// respawn that no longer shows it, clears the config panel.
 	/// </summary>
 	public class ToolPanel : MonoBehaviour
 	{
@@ -72,6 +73,10 @@ namespace Quamelor.BaseDALMERA.UI
 				}
 			}
 			ApplySelection();
+			if( ActiveTool != null && !Tools.Values.Contains( ActiveTool ) )
+			{
+				ClearActiveTool();
+			}
 		}
 
 		protected bool GetIsShown( ToolButton tool )
@@ -103,6 +108,10 @@ namespace Quamelor.BaseDALMERA.UI
 			}
 			ToolButton tool = Tools[ id ];
 			SetActiveTool( tool );
+			if( ConfigPanel != null )
+			{
+				ConfigPanel.ClearPanel();
+			}
 			if( tool.Callback != null )
 			{
 				tool.Callback();

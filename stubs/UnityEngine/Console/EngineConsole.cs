@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's screen and event system (stubs/UnityEngine/Console): the console
 // reads one command a line and prints what the screen shows. Frames run between commands.
 //   tree                        the active hierarchy with each Text, InputField, Button, Toggle, Dropdown
-//   click <label or path>       invokes that Button's onClick (a Toggle flips)
+//   click <label or path>       invokes that Button's onClick (a Toggle flips); <path>/<label>: the
+//                               labelled one below the object that the path names
 //   type <path or placeholder> <text>   sets an InputField (onValueChanged, then onEndEdit) or
 //                               picks a Dropdown option by its label or index
 //   call <Type>.<Method> [args] invokes a public method of the scene's component of that type
@@ -297,7 +298,7 @@ namespace UnityEngine
 		static T Find<T>(string name, Func<GameObject, string, bool> byLabel) where T : Component
 		{
 			List<T> shown = Shown().Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
-			return shown.FirstOrDefault(c => PathMatches(c.gameObject, name)) ?? shown.FirstOrDefault(c => byLabel(c.gameObject, name));
+			return shown.FirstOrDefault(c => PathMatches(c.gameObject, name)) ?? shown.FirstOrDefault(c => byLabel(c.gameObject, name)) ?? LabelledBelow(shown, name, byLabel);
 		}
 
 		//  COMMANDS
@@ -470,6 +471,20 @@ namespace UnityEngine
 				words.Add(word.ToString());
 			}
 			return words;
+		}
+
+		/// <summary>"path/label": the first shown component named by the label below an object that the
+		/// path names (a tool of one panel where another panel has a button of the same label).</summary>
+		static T LabelledBelow<T>(List<T> shown, string name, Func<GameObject, string, bool> byLabel) where T : Component
+		{
+			int slash = name.LastIndexOf('/');
+			if (slash <= 0)
+			{
+				return null;
+			}
+			string path = name.Substring(0, slash);
+			string label = name.Substring(slash + 1);
+			return shown.FirstOrDefault(c => byLabel(c.gameObject, label) && c.GetComponentsInParent<Transform>().Any(t => t != c.transform && PathMatches(t.gameObject, path)));
 		}
 	}
 }
