@@ -9,6 +9,7 @@ using Quamelor.BaseDALMERA.CameraUtil;
 using Quamelor.BaseDALMERA.Character;
 using Quamelor.BaseDALMERA.VersionUtil;
 using Quamelor.MilaLin;
+using Quamelor.MilaLin.Administration;
 using Quamelor.MilaLin.Character;
 using Quamelor.MilaLin.UI;
 using Quamelor.MilaLin.Viewer;
@@ -102,6 +103,7 @@ namespace StandIn.Host
 			{
 				rig.Cam = Own(rig, rig.Cam, "Cam");
 				rig.Cam.gameObject.tag = "MainCamera";
+				rig.CamOffset = new Vector3(0f, 300f, -600f);
 			});
 			CameraRig_ThirdPerson orbit = Add<CameraRig_ThirdPerson>("CharacterOrbit", character.transform, rig => rig.Cam = Own(rig, rig.Cam, "Cam"));
 			CameraRig_FirstPerson_Teleport vista = Add<CameraRig_FirstPerson_Teleport>("CharacterVista", character.transform, rig => rig.Cam = Own(rig, rig.Cam, "Cam"));
@@ -357,12 +359,36 @@ namespace StandIn.Host
 				roam.ProjectParent = Own(roam, roam.ProjectParent, Root("Projects").transform);
 				roam.PinPrefab = Own(roam, roam.PinPrefab, PinPrefab());
 			});
+			AddButton(RegionMap.Instance.transform, "Return", "Karte", RegionMap.Instance.OnClickReturnToRegionMap);
+			BuildSearch();
 			Add<AppLinkHelper>("AppLinkHelper");
 			Add<DemoMode>("DemoMode", null, demo =>
 			{
 				AddText(demo.DemoTexture.transform, "Text", "DEMO");
 				demo.DemoTexture.SetActive(false);
 				demo.DemoPopup.SetActive(false);
+			});
+		}
+
+		/// <summary>
+		/// The project search: its field (a search on each change) and the list of the keywords and
+		/// projects found.
+		/// </summary>
+		static void BuildSearch()
+		{
+			Add<SearchList>("SearchList", null, search =>
+			{
+				search.Parent.SetParent(search.SearchPanel.transform, false);
+				search.SearchField.transform.SetParent(search.SearchPanel.transform, false);
+				InputField input = search.SearchField.SearchInput;
+				input.placeholder = AddText(input.transform, "Placeholder", "Projekt suchen");
+				UnityEventTools.AddVoidPersistentListener(input.onValueChanged, search.SearchField.OnType);
+
+				GameObject entry = Prefab("SearchResultEntry");
+				SearchResultEntry component = entry.AddComponent<SearchResultEntry>();
+				component.Title = Own(component, component.Title, "Title");
+				UnityEventTools.AddPersistentListener(entry.AddComponent<Button>().onClick, component.OnClick);
+				search.EntryPrefab = Own(search, search.EntryPrefab, entry);
 			});
 		}
 
@@ -380,7 +406,7 @@ namespace StandIn.Host
 			modelRenderer.sharedMaterials = new[] { NewMaterial("PinBody"), NewMaterial("PinThumb") };
 			GameObject hit = Child(model.transform, "Hit");
 			hit.layer = (int)Quamelor.BaseDALMERA.UI.BaseIgLayers.ProjectPin;
-			hit.AddComponent<Collider>();
+			hit.AddComponent<BoxCollider>();
 			Animator building = Child(model.transform, "Building").AddComponent<Animator>();
 			Animator route = Child(model.transform, "Route").AddComponent<Animator>();
 			Transform box = Child(pinTrans, "ProjBox").transform;

@@ -4,9 +4,9 @@ using UnityEngine;
 namespace Quamelor.BaseDALMERA.UI
 {
 	/// <summary>
-	/// Shows an info: its name, description, facts and links (a link is opened by the scene's link
-	/// helper, else as a web address). It stays closed until an info is shown; its close button
-	/// closes it.
+	/// Shows an info: its name, the first image of its slide show (as soon as it is loaded),
+	/// description, facts and links (a link is opened by the scene's link helper, else as a web
+	/// address). It stays closed until an info is shown; its close button closes it.
 	/// </summary>
 	public class InfoPanel : BaseListPanel
 	{
@@ -19,6 +19,16 @@ namespace Quamelor.BaseDALMERA.UI
 			StartList( info.DisplayName );
 			ListPanelSpawner spawner = GetSpawner( ListPanelAreaType.Body_Default );
 			spawner.AddTitle( info.DisplayName );
+			ListDisplay slides = spawner.AddText( string.Empty );
+			slides.name = "Images";
+			slides.SetTexture( info.GetSlideShow().GetFirstImage() );
+			info.GetSlideShow().EnterRefreshCallback( delegate
+			{
+				if( ShownInfo == info && slides != null )
+				{
+					slides.SetTexture( info.GetSlideShow().GetFirstImage() );
+				}
+			} );
 			if( !string.IsNullOrEmpty( info.Description ) )
 			{
 				spawner.AddText( info.Description );

@@ -10,17 +10,23 @@ namespace Quamelor.BaseDALMERA.UI
 	public class ListSpawner_Collection : ListSpawner
 	{
 		/// <summary>
-		/// A button for each image location of the navigator's tour, by the name of its info; a
-		/// click takes the navigator there. The current location is shown selected.
+		/// A button for each image location of the navigator's tour, by the name of its info (else
+		/// its own name, else its image's file name); a click takes the navigator there. The
+		/// current location is shown selected.
 		/// </summary>
 		public void AddRenderer_ImageLocation( ImageTourNavigator navigator )
 		{
 			ImageTourData tour = navigator.GetTourData();
-			foreach( ImageLocationData location in tour.Locations.Values )
+			foreach( var entry in tour.Locations )
 			{
-				Id<ImageLocationId> locationId = location.Id;
+				Id<ImageLocationId> locationId = entry.Key;
+				ImageLocationData location = entry.Value;
 				InfoData info = location.GetInfo();
-				string label = info != null ? info.DisplayName : location.name;
+				string label = info != null && !string.IsNullOrEmpty( info.DisplayName ) ? info.DisplayName : location.name;
+				if( string.IsNullOrEmpty( label ) && location.GetGeometry() != null )
+				{
+					label = System.IO.Path.GetFileNameWithoutExtension( location.GetGeometry().GetFileName() );
+				}
 				AddButton( "\uF03E", label, delegate { navigator.SetCurrentLocation( locationId ); }, null, 0f, DefaultFontSize, locationId == navigator.GetCurrentLocationId() );
 			}
 		}

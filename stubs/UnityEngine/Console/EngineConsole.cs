@@ -8,6 +8,8 @@
 //   call <Type>.<Method> [args] invokes a public method of the scene's component of that type
 //   wait <seconds>              runs frames
 //   key <KeyCode>               presses a key for the next frame (e.g. key Escape)
+//   tap <path>                  clicks the scene object (its collider's centre, else its position)
+//                               through the camera the app looks through, if it is in view
 //   quit                        ends the run, as does the end of the input
 using System;
 using System.Collections;
@@ -102,6 +104,9 @@ namespace UnityEngine
 						float seconds = float.Parse(argument, CultureInfo.InvariantCulture);
 						EngineLoop.RunFor(seconds);
 						Output.WriteLine("waited " + argument + " s");
+						break;
+					case "tap":
+						Tap(Unescape(argument));
 						break;
 					case "key":
 						UnityEngine.Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
@@ -485,6 +490,31 @@ namespace UnityEngine
 			string path = name.Substring(0, slash);
 			string label = name.Substring(slash + 1);
 			return shown.FirstOrDefault(c => byLabel(c.gameObject, label) && c.GetComponentsInParent<Transform>().Any(t => t != c.transform && PathMatches(t.gameObject, path)));
+		}
+
+		/// <summary>Clicks the left mouse button where the object is seen on the screen.</summary>
+		void Tap(string name)
+		{
+			GameObject target = Shown().FirstOrDefault(go => PathMatches(go, name));
+			if (target == null)
+			{
+				Output.WriteLine("no object " + Quote(name));
+				return;
+			}
+			Camera camera = Camera.main;
+			if (camera == null || !camera.enabled)
+			{
+				camera = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
+			}
+			Collider collider = target.GetComponent<Collider>();
+			Vector3 point = camera == null ? Vector3.zero : camera.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
+			if (camera == null || point.z <= 0f || point.x < 0f || point.y < 0f || point.x > Screen.width || point.y > Screen.height)
+			{
+				Output.WriteLine(PathOf(target) + " is not in view");
+				return;
+			}
+			UnityEngine.Input.Click(point);
+			Output.WriteLine("tapped " + PathOf(target) + " at " + Mathf.RoundToInt(point.x) + ", " + Mathf.RoundToInt(point.y));
 		}
 	}
 }

@@ -5,6 +5,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Bounds bounds { get; set; }
+		public virtual Bounds bounds { get; set; }
 	}
 }

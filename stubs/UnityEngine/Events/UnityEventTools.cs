@@ -1,6 +1,7 @@
 // Stand-in for the Unity editor's UnityEventTools (stubs/UnityEngine): wires a persistent call, as
 // the inspector does when a scene or prefab is built. The call's target must be a Unity object.
 using System;
+using System.Reflection;
 using UnityEngine.Events;
 
 namespace UnityEditor.Events
@@ -46,6 +47,32 @@ namespace UnityEditor.Events
 			}
 			UnityAction withArgument = () => call(argument);
 			unityEvent.AddPersistent(withArgument);
+		}
+
+		/// <summary>A persistent call without argument on an event of any kind (the event's argument is not passed).</summary>
+		public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call)
+		{
+			if (!(call.Target is UnityEngine.Object))
+			{
+				throw new ArgumentException("Could not register callback " + call.Method.Name + ": the target must be a UnityEngine.Object.");
+			}
+			Type eventType = unityEvent.GetType();
+			while (eventType != null && !(eventType.IsGenericType && eventType.GetGenericTypeDefinition() == typeof(UnityEvent<>)))
+			{
+				eventType = eventType.BaseType;
+			}
+			if (eventType == null)
+			{
+				unityEvent.AddPersistent(call);
+				return;
+			}
+			MethodInfo ignore = typeof(UnityEventTools).GetMethod(nameof(IgnoreArgument), BindingFlags.NonPublic | BindingFlags.Static).MakeGenericMethod(eventType.GetGenericArguments());
+			unityEvent.AddPersistent((Delegate)ignore.Invoke(null, new object[] { call }));
+		}
+
+		static UnityAction<T0> IgnoreArgument<T0>(UnityAction call)
+		{
+			return argument => call();
 		}
 	}
 }

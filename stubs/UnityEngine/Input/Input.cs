@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's Input (stubs/UnityEngine/Input): there is no mouse, touch screen
 // or controller, so buttons are up and axes at rest. A key is pressed from the console (its `key`
-// command, through Press): it is down for the next frame.
+// command, through Press): it is down for the next frame. The console's `tap` clicks the left
+// mouse button at a screen point (through Click): down for the next frame, up in the one after.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,7 +12,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition
 		{
-			get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); }
+			get { return PointerPosition ?? new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); }
 		}
 
 		public static int touchCount
@@ -57,17 +58,17 @@ namespace UnityEngine
 
 		public static bool GetMouseButton(int button)
 		{
-			return false;
+			return button == 0 && ClickFrame == Time.frameCount;
 		}
 
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && ClickFrame == Time.frameCount;
 		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
-			return false;
+			return button == 0 && ClickFrame == Time.frameCount - 1;
 		}
 
 		public static float GetAxis(string axisName)
@@ -88,6 +89,17 @@ namespace UnityEngine
 		public static Touch GetTouch(int index)
 		{
 			throw new UnityException("Index out of bounds: there are no touches.");
+		}
+
+		static Vector3? PointerPosition;
+		static int ClickFrame = -1;
+
+		/// <summary>Engine side (the console): the pointer moves to the screen point (pixels) and the left
+		/// button goes down there in the next frame, up in the one after.</summary>
+		public static void Click(Vector2 position)
+		{
+			PointerPosition = new Vector3(position.x, position.y, 0f);
+			ClickFrame = Time.frameCount + 1;
 		}
 	}
 }

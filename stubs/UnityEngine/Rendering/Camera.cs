@@ -37,5 +37,21 @@ namespace UnityEngine
 			Vector3 direction = transform.rotation * new Vector3(x, y, 1f);
 			return new Ray(transform.position, direction.normalized);
 		}
+
+		/// <summary>The screen point (pixels) of a world position; z is its distance in front of the camera
+		/// (negative behind it).</summary>
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			float aspect = pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight;
+			float tan = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			if (local.z == 0f)
+			{
+				return new Vector3(pixelWidth / 2f, pixelHeight / 2f, 0f);
+			}
+			float x = (local.x / local.z / (tan * aspect) + 1f) * 0.5f * pixelWidth;
+			float y = (local.y / local.z / tan + 1f) * 0.5f * pixelHeight;
+			return new Vector3(x, y, local.z);
+		}
 	}
 }
