@@ -352,6 +352,11 @@ namespace StandIn.Host
 
 		//  WORLD
 
+		/// <summary>
+		/// The world: the project pins under their manager, the button that returns to the region
+		/// map, the project search, the link helper that opens project links (those of the info
+		/// panel) and the demo notice's watermark.
+		/// </summary>
 		static void BuildWorld()
 		{
 			Add<FreeRoamManager>("FreeRoamManager", null, roam =>
