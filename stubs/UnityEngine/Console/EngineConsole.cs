@@ -2,13 +2,16 @@
 // reads one command a line and prints what the screen shows. Frames run between commands.
 //   tree                        the active hierarchy with each Text, InputField, Button, Toggle,
 //                               Dropdown, Slider
-//   click <label or path>       invokes that Button's onClick (a Toggle flips)
+//   click <label or path>       invokes that Button's onClick (a Toggle flips); <path>/<label>: the
+//                               labelled one below the object that the path names
 //   type <path or placeholder> <text>   sets an InputField (onValueChanged, then onEndEdit) or
 //                               picks a Dropdown option by its label or index, or moves a
 //                               Slider (by path or label) to a value
 //   call <Type>.<Method> [args] invokes a public method of the scene's component of that type
 //   wait <seconds>              runs frames
 //   key <KeyCode>               presses a key for the next frame (e.g. key Escape)
+//   tap <path>                  clicks the scene object (its collider's centre, else its position)
+//                               through the camera the app looks through, if it is in view
 //   quit                        ends the run, as does the end of the input
 using System;
 using System.Collections;
@@ -103,6 +106,9 @@ namespace UnityEngine
 						float seconds = float.Parse(argument, CultureInfo.InvariantCulture);
 						EngineLoop.RunFor(seconds);
 						Output.WriteLine("waited " + argument + " s");
+						break;
+					case "tap":
+						Tap(Unescape(argument));
 						break;
 					case "key":
 						UnityEngine.Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), argument, true));
@@ -306,7 +312,7 @@ namespace UnityEngine
 		static T Find<T>(string name, Func<GameObject, string, bool> byLabel) where T : Component
 		{
 			List<T> shown = Shown().Select(go => go.GetComponent<T>()).Where(c => c != null).ToList();
-			return shown.FirstOrDefault(c => PathMatches(c.gameObject, name)) ?? shown.FirstOrDefault(c => byLabel(c.gameObject, name));
+			return shown.FirstOrDefault(c => PathMatches(c.gameObject, name)) ?? shown.FirstOrDefault(c => byLabel(c.gameObject, name)) ?? LabelledBelow(shown, name, byLabel);
 		}
 
 		//  COMMANDS
@@ -496,6 +502,45 @@ namespace UnityEngine
 				words.Add(word.ToString());
 			}
 			return words;
+		}
+
+		/// <summary>"path/label": the first shown component named by the label below an object that the
+		/// path names (a tool of one panel where another panel has a button of the same label).</summary>
+		static T LabelledBelow<T>(List<T> shown, string name, Func<GameObject, string, bool> byLabel) where T : Component
+		{
+			int slash = name.LastIndexOf('/');
+			if (slash <= 0)
+			{
+				return null;
+			}
+			string path = name.Substring(0, slash);
+			string label = name.Substring(slash + 1);
+			return shown.FirstOrDefault(c => byLabel(c.gameObject, label) && c.GetComponentsInParent<Transform>().Any(t => t != c.transform && PathMatches(t.gameObject, path)));
+		}
+
+		/// <summary>Clicks the left mouse button where the object is seen on the screen.</summary>
+		void Tap(string name)
+		{
+			GameObject target = Shown().FirstOrDefault(go => PathMatches(go, name));
+			if (target == null)
+			{
+				Output.WriteLine("no object " + Quote(name));
+				return;
+			}
+			Camera camera = Camera.main;
+			if (camera == null || !camera.enabled)
+			{
+				camera = Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled);
+			}
+			Collider collider = target.GetComponent<Collider>();
+			Vector3 point = camera == null ? Vector3.zero : camera.WorldToScreenPoint(collider != null ? collider.bounds.center : target.transform.position);
+			if (camera == null || point.z <= 0f || point.x < 0f || point.y < 0f || point.x > Screen.width || point.y > Screen.height)
+			{
+				Output.WriteLine(PathOf(target) + " is not in view");
+				return;
+			}
+			UnityEngine.Input.Click(point);
+			Output.WriteLine("tapped " + PathOf(target) + " at " + Mathf.RoundToInt(point.x) + ", " + Mathf.RoundToInt(point.y));
 		}
 	}
 }
