@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Text;
-using System.Threading.Tasks;
 using Prirevo;
 using Prirevo.UI;
 using Quamelor.BaseDALMERA.Data;
@@ -130,44 +127,21 @@ namespace Quamelor.Tests
 		public void SearchRefusesAnEmptyInput()
 		{
 			using (new TestScene())
-			using (HttpListener server = new HttpListener())
 			{
-				System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-				probe.Stop();
-				server.Prefixes.Add("http://127.0.0.1:" + port + "/");
-				server.Start();
-				Task.Run(() =>
-				{
-					while (server.IsListening)
-					{
-						HttpListenerContext context = server.GetContext();
-						byte[] body = Encoding.UTF8.GetBytes("{\"data\":[{\"id\":\"7\",\"name\":\"Haus am See\",\"description\":\"\"}]}");
-						context.Response.OutputStream.Write(body, 0, body.Length);
-						context.Response.Close();
-					}
-				});
-				Environment.SetEnvironmentVariable("UNITY_HOSTS", Core.GetServerPath() + "=http://127.0.0.1:" + port);
-				try
-				{
-					ProjectSearchField search = new GameObject("Search").AddComponent<ProjectSearchField>();
-					search.SearchInput.onValueChanged.AddListener(value => search.OnType());
-					int cleared = 0;
-					JSONNode found = null;
-					search.SetUp(() => cleared++, result => found = result);
+				Backend.Start();
+				Backend.LogIn();
+				ProjectSearchField search = new GameObject("Search").AddComponent<ProjectSearchField>();
+				search.SearchInput.onValueChanged.AddListener(value => search.OnType());
+				int cleared = 0;
+				JSONNode found = null;
+				search.SetUp(() => cleared++, result => found = result);
 
-					InterfaceScene.Console("type SearchInput See", "wait 1");
-					Assert.Equal("Haus am See", (string)found["Projects"]["7"]["name"]);
-					found = null;
-					InterfaceScene.Console("type SearchInput", "wait 1");
-					Assert.Equal(2, cleared);
-					Assert.Null(found);
-				}
-				finally
-				{
-					Environment.SetEnvironmentVariable("UNITY_HOSTS", null);
-				}
+				InterfaceScene.Console("type SearchInput Seeb", "wait 1");
+				Assert.Equal("Seeblick", (string)found["Projects"]["1"]["name"]);
+				found = null;
+				InterfaceScene.Console("type SearchInput", "wait 1");
+				Assert.Equal(2, cleared);
+				Assert.Null(found);
 			}
 		}
 	}
