@@ -48,7 +48,7 @@ namespace StandIn.Host
 		/// <summary>The client's fixed server addresses, rewritten to the server at that address.</summary>
 		public static void PointAt(string url)
 		{
-			Environment.SetEnvironmentVariable("UNITY_HOSTS", "http://api.staging.example=" + url + ";http://web.staging.example=" + url);
+			Environment.SetEnvironmentVariable("UNITY_HOSTS", "http://api.staging.example=" + url + ";http://web.staging.example=" + url + ";https://www.mtextur.com=" + url);
 		}
 
 		//  SCENE
@@ -71,6 +71,7 @@ namespace StandIn.Host
 			BuildWorld();
 			BuildTools();
 			BuildCollaboration();
+			BuildMaterials();
 		}
 
 		static void LoadScene(int index)

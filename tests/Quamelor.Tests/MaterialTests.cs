@@ -94,6 +94,41 @@ namespace Quamelor.Tests
 			return EngineConsole.Tree().Contains(text);
 		}
 
+		// E1, E2, E3 from the start: the material tool of the entered project lists the slots of
+		// the entered model; a slot chosen, a type's material picked in the browser is downloaded
+		// and goes on that slot; back in the tab it is the slot's material in the browser's
+		// library; favoured, the favourites hold it; reset gives the slot its own material again;
+		// favoured again, it leaves the favourites.
+		[Fact]
+		public void MaterialToolDownloadsAssignsFavoursAndResets()
+		{
+			using (AppScene app = WorldTests.LoggedIn(Backend.Anna, Backend.AnnaPassword))
+			{
+				WorldTests.Enter(app, "Seeblick");
+				// The stand-in bundle's models are blank: the entered one gets a facade with two slots.
+				GameObject model = ProjectFocus.Instance.GetFocussedProject().GetModelControllers()[0].ModelGeometry.SpawnedObject;
+				Part(model, "Fassade", "Wand", "Sockel");
+				Renderer facade = model.GetComponentInChildren<Renderer>();
+				Assert.Contains("Dropdown  [Dropdown \"Keine Auswahl\" of \"Keine Auswahl|Wand|Sockel\"]", app.Console("click Konfigurieren", "click Material", "tree"));
+
+				Console(() => Slots(facade)[1] == "101", "type Dropdown Sockel", "click Material finden", "wait 0.5", "click Putz", "wait 0.5", "click Kalkputz weiß");
+				Assert.Equal(new[] { "Wand", "101" }, Slots(facade));
+				Console(() => Shows("Label  \"101\""), "click weiter");
+				Assert.Contains("Dropdown2  [Dropdown \"mtextur\"", EngineConsole.Tree());
+
+				string shown = app.Console("click ImageButton 2/Favor", "type Dropdown2 Favoriten", "tree");
+				Assert.Contains("Dropdown2  [Dropdown \"Favoriten\"", shown);
+				Assert.Contains("ImageButton 2", shown);
+
+				shown = app.Console("click Body/Button", "tree");
+				Assert.Equal(new[] { "Wand", "Sockel" }, Slots(facade));
+				Assert.Contains("Label  \"Originalmaterial\"", shown);
+				app.Console("click ImageButton 2/Favor");
+				Assert.DoesNotContain("ImageButton", EngineConsole.Tree());
+				Assert.False(app.Logged("Exception"));
+			}
+		}
+
 		// E1: the browser lists the types; a type's materials page forward and back (13 plaster
 		// materials: 2 pages) and filter by colour; back to the types, to the manufacturers and
 		// their materials; a material's info shows its facts and opens its links.
@@ -145,16 +180,16 @@ namespace Quamelor.Tests
 			}
 		}
 
-		// E2: a material downloaded in the browser is made from its textures (tiled by its
-		// shape, its bump map turned into a normal map), joins the browser's library and goes on
-		// the selected slot only. A material whose bump map cannot be had is still applied.
+		// E2: a material typed in by its id is made from its textures (tiled by its shape, its
+		// bump map turned into a normal map) and goes on the selected slot only. A material whose
+		// bump map cannot be had is still applied; both join the browser's library.
 		[Fact]
-		public void DownloadedMaterialGoesOnTheSelectedSlots()
+		public void TypedInMaterialIsTiledAndGetsANormalMap()
 		{
 			using (new TestScene())
 			{
 				Renderer[] parts = OpenMaterialTab();
-				Console(() => Slots(parts[0])[1] == "101", "type Dropdown Sockel", "click Material finden", "wait 0.5", "click Putz", "wait 0.5", "click Kalkputz weiß");
+				Console(() => Slots(parts[0])[1] == "101", "type Dropdown Sockel", "click Material finden", "wait 0.5", "type mtextur ID 101");
 				Assert.Equal(new[] { "Wand", "101" }, Slots(parts[0]));
 				Assert.Equal(new[] { "Boden" }, Slots(parts[1]));
 				Material applied = parts[0].sharedMaterials[1];
@@ -163,21 +198,18 @@ namespace Quamelor.Tests
 				Assert.True(applied.IsKeywordEnabled("_NORMALMAP"));
 				Assert.Equal(new Color(0.5f, 0.5f, 1f, 1f), ((Texture2D)applied.GetTexture("_BumpMap")).GetPixel(3, 3));
 
-				Console(() => Shows("Label  \"101\""), "click weiter");
-				Assert.Contains("Dropdown2  [Dropdown \"mtextur\"", EngineConsole.Tree());
-
-				// Typed in by its id; the bump map's medium file is missing on the server.
-				Console(() => Slots(parts[0])[1] == "113", "click Material finden", "wait 0.5", "type mtextur ID 113");
+				// The bump map's medium file is missing on the server.
+				Console(() => Slots(parts[0])[1] == "113", "type mtextur ID 113");
 				Assert.True(parts[0].sharedMaterials[1].GetTexture("_BumpMap") is Texture2D);
 				Console(() => Shows("Label  \"113\"") && Shows("ImageButton 3"), "click abbrechen");
 			}
 		}
 
 		// E3: slots are chosen from the list (and highlighted) or by their material; a material of
-		// the active library goes on the chosen slots; favourites form their own library; reset
-		// gives the slots their own materials again; closing ends the selection.
+		// another library goes on the chosen slots; closing ends the selection and keeps what was
+		// assigned.
 		[Fact]
-		public void AssignerSelectsAssignsFavoursResetsAndSwitchesLibraries()
+		public void AssignerSelectsSlotsByListOrMaterialAndSwitchesLibraries()
 		{
 			using (new TestScene())
 			{
@@ -195,29 +227,16 @@ namespace Quamelor.Tests
 				Assert.Equal(new[] { "klinker", "glas" }, Slots(parts[0]));
 				Assert.Equal(new[] { "klinker" }, Slots(parts[1]));
 
-				InterfaceScene.Console("click ImageButton 2/Favor", "type Dropdown2 Favoriten");
-				tree = EngineConsole.Tree();
-				Assert.Contains("ImageButton 2", tree);
-				Assert.DoesNotContain("ImageButton 3", tree);
-
 				InterfaceScene.Console("click ImageButton 2/Select");
 				tree = EngineConsole.Tree();
 				Assert.Contains("Dropdown  [Dropdown \"2 Flächen ausgewählt\"", tree);
 				Assert.Contains("Label  \"klinker\"", tree);
 
-				InterfaceScene.Console("click Body/Button");
-				Assert.Equal(new[] { "Wand", "glas" }, Slots(parts[0]));
-				Assert.Equal(new[] { "Boden" }, Slots(parts[1]));
-				Assert.Contains("Label  \"Originalmaterial\"", EngineConsole.Tree());
-
-				InterfaceScene.Console("click ImageButton 2/Favor");
-				Assert.DoesNotContain("ImageButton", EngineConsole.Tree());
-
 				InterfaceScene.Console("click ToolConfigPanel/Content/Close");
 				EngineLoop.Update();
 				Assert.Null(parts[0].transform.Find(PaintHighlight.OverlayName));
 				Assert.DoesNotContain("Auswahl:", EngineConsole.Tree());
-				Assert.Equal(new[] { "Wand", "glas" }, Slots(parts[0]));
+				Assert.Equal(new[] { "klinker", "glas" }, Slots(parts[0]));
 			}
 		}
 
