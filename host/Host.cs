@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using Prirevo.ProjectUtil;
 using Quamelor.BaseDALMERA.CameraUtil;
 using Quamelor.BaseDALMERA.Character;
+using Quamelor.BaseDALMERA.Interface.Style;
 using Quamelor.BaseDALMERA.VersionUtil;
 using Quamelor.MilaLin;
 using Quamelor.MilaLin.Administration;
@@ -279,14 +280,47 @@ namespace StandIn.Host
 			Add<ViewerNodeMovement>("ViewerNodeMovement");
 			Add<ToolHierarchy>("ToolHierarchy");
 			Add<ViewerReminders>("ViewerReminders");
-			Add<ReminderGroup>("ReminderGroup", null, group =>
+			AppStyleVariable style = GetDefaultStyle();
+			ReminderGroup reminders = Add<ReminderGroup>("ReminderGroup", null, group =>
 			{
 				GameObject tab = Prefab("ReminderTab");
 				tab.AddComponent<Button>();
 				tab.AddComponent<Quamelor.BaseDALMERA.UI.ListButton>();
-				tab.AddComponent<ReminderTab>();
+				ReminderTab reminder = tab.AddComponent<ReminderTab>();
+				reminder.ColorSuccess = style.ColorAssignments[0].Type;
+				reminder.ColorWarning = style.ColorAssignments[1].Type;
+				reminder.ColorCritical = style.ColorAssignments[2].Type;
 				group.Spawner.EntryPrefab = tab;
 			});
+			Add<Quamelor.Packages.InterfaceDALMERA.ViewerInterface.ViewerInterface>("ViewerInterface", null, viewer =>
+			{
+				viewer.DefaultStyle = style;
+				viewer.ReminderGroup = Own(viewer, viewer.ReminderGroup, reminders);
+			});
+		}
+
+		static AppStyleVariable DefaultStyle;
+
+		/// <summary>
+		/// The viewer interface's default style, an asset (made once, as an asset outlives a scene
+		/// load): the colours of the reminder tabs' states success, warning and critical.
+		/// </summary>
+		static AppStyleVariable GetDefaultStyle()
+		{
+			if (DefaultStyle == null)
+			{
+				DefaultStyle = ScriptableObject.CreateInstance<AppStyleVariable>();
+				DefaultStyle.name = "DefaultStyle";
+				string[] types = { "Success", "Warning", "Critical" };
+				Color[] colors = { Color.green, Color.yellow, Color.red };
+				for (int i = 0; i < types.Length; i++)
+				{
+					ColorType type = ScriptableObject.CreateInstance<ColorType>();
+					type.name = types[i];
+					DefaultStyle.ColorAssignments.Add(new ColorAssignment(type, colors[i]));
+				}
+			}
+			return DefaultStyle;
 		}
 
 		/// <summary>

@@ -25,6 +25,8 @@ namespace Quamelor.Tests
 			Scene = new TestScene();
 			Backend.Start();
 			Debug.LogWritten += Watch;
+			// A program starts with no active style; an earlier test's stays in the static field.
+			Quamelor.BaseDALMERA.Interface.Style.AppStyleVariable.SetActiveStyle(null, false);
 			beforeStart?.Invoke();
 			Host.BuildScene();
 			if (untilStarted)

@@ -12,6 +12,7 @@ using Quamelor.BaseDALMERA.UI;
 using Quamelor.MilaLin.Character;
 using Quamelor.MilaLin.UI;
 using Quamelor.MilaLin.World;
+using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 using UnityEngine;
 using UnityEngine.UI;
@@ -167,7 +168,9 @@ namespace Quamelor.Tests
 
 		// B6: entering a project whose subscription is not active shows the demo notice and the
 		// watermark; purchase opens the project's checkout in the portal, the other link the
-		// prices. An admin enters such a project without a notice.
+		// prices. An admin enters such a project without a notice. D7: the approval version of a
+		// project under approval tells that the approval runs; its reminder tab shows the success
+		// colour of the viewer interface's default style.
 		[Fact]
 		public void DemoNoticeForAnInactiveSubscriptionButNotForAnAdmin()
 		{
@@ -190,6 +193,12 @@ namespace Quamelor.Tests
 				Enter(app, "Bahnhofplatz");
 				Assert.DoesNotContain("Demoprojekt", app.Console("tree"));
 				Assert.False(DemoMode.WorldReference.GetDemoModeEnabled());
+
+				app.Console("click Projekt verlassen", "click bestätigen");
+				Assert.True(EngineLoop.RunUntil(() => ViewerNodeMovement.Instance.GetActiveNodeType() == UiNodeType.World && BaseLoadingScreen.Instance.GetScreenCount() == 0, 10f));
+				Enter(app, "Altstadthof", "Bewilligung öffnen");
+				Assert.Contains("Title  \"Bewilligung läuft\"", app.Console("tree"));
+				Assert.Equal(Color.green, ReminderGroup.Instance.Spawner.GetComponentInChildren<ReminderTab>().StatePanel.color);
 			}
 		}
 	}
