@@ -228,14 +228,15 @@ namespace StandIn.Server
 
 		/// <summary>
 		/// The requests of a table for "leader/{id}" (the open ones of the groups it leads, which
-		/// the leader is to answer), "group/{id}", "project/{id}" or "account/{id}".
+		/// the leader is to answer; the public group's are answered by the admins through its
+		/// group's list), "group/{id}" (its open ones), "project/{id}" or "account/{id}".
 		/// </summary>
 		public JsonArray Requests(string table, string owner, long id)
 		{
 			IEnumerable<JsonObject> rows = Table(table).Where(r => owner switch
 			{
-				"leader" => Long(Find("groups", Long(r["groupId"]))?["leaderId"]) == id && Text(r["status"]) == "PENDING",
-				"group" => Long(r["groupId"]) == id,
+				"leader" => Long(Find("groups", Long(r["groupId"]))?["leaderId"]) == id && Text(r["status"]) == "PENDING" && Text(Find("groups", Long(r["groupId"]))?["isPublic"]) != "true",
+				"group" => Long(r["groupId"]) == id && Text(r["status"]) == "PENDING",
 				"project" => Long(r["projectId"]) == id,
 				"account" => Long(r["accountId"]) == id,
 				_ => false

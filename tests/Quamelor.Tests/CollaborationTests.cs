@@ -89,14 +89,18 @@ namespace Quamelor.Tests
 
 		// F1: the group leader's share and approval requests, opened from the message after the
 		// start: viewing one enters the project, accepting shares it with the group, rejecting the
-		// last one closes the window and clears the message.
+		// last one closes the window and clears the message. On a later start with the same data
+		// folder the request's project is viewed again. The admin answers the public group's
+		// request, listed once, and it leaves the window.
 		[Fact]
 		public void LeaderViewsAcceptsAndRejectsRequestsInTheSharingWindow()
 		{
+			const string entry = "SharingResponseWindow/Panel/ResponseParent/SharingResponseEntry(Clone)/";
+			const string open = "click MessageWindow/Panel/MessageEntryParent/MessageEntry(Clone)";
 			(AppScene app, Store store) = StartAs(Backend.Anna, Backend.AnnaPassword);
+			string dataRoot = Application.DataRoot;
 			using (app)
 			{
-				const string entry = "SharingResponseWindow/Panel/ResponseParent/SharingResponseEntry(Clone)/";
 				string shown = app.Console("click MessageWindow/Panel/MessageEntryParent/MessageEntry(Clone)", "click Anfragen ansehen", "wait 1", "tree");
 				Assert.Contains("Title  \"Projekt aufnehmen\"\n        Description  \"Projekt: Bahnhofplatz\\nGruppe: Planungsteam Seeblick\"", shown);
 				Assert.Contains("Title  \"Projekt aktualisieren\"\n        Description  \"Projekt: Altstadthof\\nGruppe: Planungsteam Seeblick\"", shown);
@@ -117,6 +121,21 @@ namespace Quamelor.Tests
 				Assert.False(SharingResponseWindow.WorldReference.Panel.activeSelf);
 				Assert.False(MessageWindow.Instance.GetHasAnyMessages());
 				Assert.DoesNotContain("MessageEntry(Clone)", shown);
+			}
+			using (app = new AppScene(() => Application.DataRoot = dataRoot))
+			{
+				app.Console(open, "click Anfragen ansehen", "wait 1", "click " + entry + "View");
+				Assert.True(EngineLoop.RunUntil(() => ProjectFocus.Instance.GetHasFocussedProject(), 30f), string.Join("\n", app.Log));
+				Assert.Equal(new Id<ProjectId>(3), ProjectFocus.Instance.GetFocussedProjectId());
+			}
+			(app, store) = StartAs(Backend.Admin, Backend.AdminPassword);
+			using (app)
+			{
+				string shown = app.Console(open, "click Anfragen ansehen", "wait 1", "tree");
+				Assert.Single(shown.Split("Projekt: Altstadthof\\nGruppe: Public").Skip(1));
+				shown = app.Console("click " + entry + "Accept", "wait 1", "tree");
+				Assert.Equal("ACCEPTED", Store.Text(store.Find("sharerequests", 2)["status"]));
+				Assert.DoesNotContain("Gruppe: Public", shown);
 			}
 		}
 

@@ -1,7 +1,9 @@
 using System.Collections;
 using System.Linq;
 using Quamelor.ArchDALMERA.Project;
+using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
+using Quamelor.BaseDALMERA.Data;
 using UnityEngine;
 using Xunit;
 
@@ -66,25 +68,26 @@ namespace Quamelor.Tests
 			}
 		}
 
+		// C8: on the region map the project's preview is its tinted OBJ; tapped, it lights up as
+		// hovered and opens the project's info.
 		[Fact]
 		public void ThePreviewModelIsTheTintedObjAndHoverLightsItUp()
 		{
-			using (new TestScene())
+			using (AppScene app = new AppScene())
 			{
-				ProjectInstance instance = SampleProject.Load(ProjectDataAccessLevel.Preview);
+				ProjectInstance instance = ProjectSpawner.FindProject(new Id<ProjectId>(1), ProjectVersionType.Live);
 				PreviewGeometry preview = instance.GetProjectController().PreviewGeometry;
 
 				MeshFilter box = preview.SpawnedObject.GetComponentInChildren<MeshFilter>();
 				Assert.Equal(8, box.sharedMesh.vertexCount);
 				Assert.Equal(36, box.sharedMesh.triangles.Length);
 				Assert.Equal(new Vector3(10f, 6f, 4f), box.sharedMesh.bounds.size);
-				Color tint = ColorHelper.RainbowLerp(0.3f);
-				Assert.Equal(tint, box.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
+				Assert.Equal(ColorHelper.RainbowLerp(0.3f), box.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
 
-				preview.OnUnHover(true);
+				app.Console("click Projekte", "click Alle Projekte", "click Seeblick", "wait 0.5", "click InfoPanel/Content/Close");
+				string shown = app.Console("tap Projects/1_Project_Live/Scene/Project/Geometry/PreviewModel/Preview", "wait 0.5", "tree");
 				Assert.Equal(Color.white, box.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
-				preview.OnUnHover(false);
-				Assert.Equal(tint, box.GetComponent<Renderer>().sharedMaterial.GetColor("_Color"));
+				Assert.Contains("Title  \"Seeblick\"", shown);
 			}
 		}
 

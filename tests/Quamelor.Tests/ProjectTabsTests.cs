@@ -70,13 +70,15 @@ namespace Quamelor.Tests
 			}
 		}
 
-		// C6: the images tab shows the tour of the entered model in the vertical panel; an image
-		// picked there becomes the tour's place; hiding closes the panel.
+		// C6: the images tab shows the tour of the entered model in the vertical panel, also when
+		// the public user enters the project whose preview was shown before; an image picked there
+		// becomes the tour's place; hiding closes the panel.
 		[Fact]
 		public void ImagesTabShowsAndNavigatesTheTour()
 		{
-			using (AppScene app = EnterSeeblick())
+			using (AppScene app = new AppScene())
 			{
+				WorldTests.Enter(app, "Seeblick", "Betreten", "Alle Projekte");
 				string shown = app.Console("click Bilder", "tree");
 				Assert.Contains("Label  \"Img0000\"", shown);
 				Assert.Contains("Label  \"Img0001\"", shown);

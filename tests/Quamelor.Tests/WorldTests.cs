@@ -35,10 +35,18 @@ namespace Quamelor.Tests
 			});
 		}
 
-		/// <summary>Opens the project from the owner's list and enters it through its info's link.</summary>
-		public static void Enter(AppScene app, string name, string link = "Betreten")
+		/// <summary>Logs in through the region map's account panel, until the start's lists have followed.</summary>
+		public static void LogIn(AppScene app, string user, string password)
 		{
-			app.Console("click Projekte", "click Eigene Projekte", "click " + name, "wait 0.3", "click " + link);
+			app.Console("click anmelden", "type E-Mail " + user, "type Passwort " + password, "click ja", "wait 1", "click speichern");
+			Assert.True(EngineLoop.RunUntil(() => BaseLoadingScreen.Instance.GetScreenCount() == 0, 10f));
+			Assert.Equal(user, Account.GetLoggedInUserMail());
+		}
+
+		/// <summary>Opens the project from a list (the owner's) and enters it through its info's link.</summary>
+		public static void Enter(AppScene app, string name, string link = "Betreten", string list = "Eigene Projekte")
+		{
+			app.Console("click Projekte", "click " + list, "click " + name, "wait 0.3", "click " + link);
 			Assert.True(EngineLoop.RunUntil(() => ProjectFocus.Instance.GetHasFocussedProject() && ViewerNodeMovement.Instance.GetActiveNodeType() != UiNodeType.World && BaseLoadingScreen.Instance.GetScreenCount() == 0, 30f), "not entered:\n" + string.Join("\n", app.Log));
 		}
 
@@ -130,14 +138,16 @@ namespace Quamelor.Tests
 			}
 		}
 
-		// B5, C10, G6: the project's link enters it: its files come into the cache, it is loaded
-		// and focused, the map closes, the view orbits it; the character is switched to flying;
-		// leaving returns to the world. The update's link enters that version.
+		// B5, C10, G6: after a login through the panel, the project's link enters it: its files
+		// come into the cache, it is loaded and focused, the map closes, the view orbits it; the
+		// character is switched to flying; leaving returns to the world. The update's link enters
+		// that version, after a logout and another login too.
 		[Fact]
 		public void EntersAProjectThroughItsLinkAndLeavesIt()
 		{
-			using (AppScene app = LoggedIn(Backend.Anna, Backend.AnnaPassword))
+			using (AppScene app = new AppScene(() => File.WriteAllText(PathsLocal.GetRootQuamelor() + "/setup.done", "")))
 			{
+				LogIn(app, Backend.Anna, Backend.AnnaPassword);
 				Enter(app, "Seeblick");
 				string live = PathsLocal.GetCACHE() + "/Projects/1/AR/Live";
 				Assert.True(File.Exists(live + "/ModelData.json"));
@@ -162,6 +172,12 @@ namespace Quamelor.Tests
 
 				Enter(app, "Seeblick", "Update prüfen");
 				Assert.Equal(ProjectVersionType.Update, ProjectFocus.Instance.GetFocussedProjectMetadata().Version);
+
+				app.Console("click Projekt verlassen", "click bestätigen", "wait 1", "click Benutzerkonto", "click abmelden", "wait 1", "click speichern", "click Karte");
+				Assert.True(Account.GetIsPublicUser());
+				LogIn(app, Backend.Anna, Backend.AnnaPassword);
+				Enter(app, "Altstadthof", "Bewilligung öffnen", "Planungsteam Seeblick");
+				Assert.Equal(ProjectVersionType.Approval, ProjectFocus.Instance.GetFocussedProjectMetadata().Version);
 				Assert.False(app.Logged("Exception"));
 			}
 		}

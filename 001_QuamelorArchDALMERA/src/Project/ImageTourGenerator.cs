@@ -351,7 +351,9 @@ namespace Quamelor.ArchDALMERA.Project
         "Quamelor.ArchDALMERA.Project.ImageTourGenerator::OnApplyData",
         VerbosityLevel.DEBUG
       );
-      // Images must be in the database before the tour reads their geometry.
+      // Images must be in the database before the tour reads their geometry; they come into the
+      // cache with the full data, so the import waits until that may be loaded.
+      yield return new WaitUntil(() => ProjectController.ProjectInstance.ComponentStateMachine.CheckStatesAllowLoading(new ProjectStates[] { ProjectStates.FullDataMayBeLoaded }));
       yield return Load();
       RefreshGeneratedTour();
     }

@@ -8,9 +8,9 @@ namespace Quamelor.BaseDALMERA.OBJ
 {
 	/// <summary>
 	/// Reads a Wavefront OBJ file (v, vt, vn, f, o and g lines) into one object with a child per
-	/// object or group, each with a mesh and the given material. Faces with more than three corners
-	/// are split into triangles around their first corner. The x axis is mirrored, from the file's
-	/// right-handed space into the left-handed scene.
+	/// object or group, each with a mesh, the given material and a box collider around it. Faces
+	/// with more than three corners are split into triangles around their first corner. The x axis
+	/// is mirrored, from the file's right-handed space into the left-handed scene.
 	/// </summary>
 	public static class SimpleOBJ
 	{
@@ -74,8 +74,13 @@ namespace Quamelor.BaseDALMERA.OBJ
 			{
 				GameObject child = new GameObject( part.Key );
 				child.transform.SetParent( root.transform, false );
-				child.AddComponent<MeshFilter>().sharedMesh = BuildMesh( part.Key, part.Value, positions, uvs, normals, recalculateNormals );
+				Mesh mesh = BuildMesh( part.Key, part.Value, positions, uvs, normals, recalculateNormals );
+				child.AddComponent<MeshFilter>().sharedMesh = mesh;
 				child.AddComponent<MeshRenderer>().sharedMaterial = material;
+				// A box around the part, so that a ray (the pointer's hover and click) can hit it.
+				BoxCollider box = child.AddComponent<BoxCollider>();
+				box.center = mesh.bounds.center;
+				box.size = mesh.bounds.size;
 			}
 			return root;
 		}

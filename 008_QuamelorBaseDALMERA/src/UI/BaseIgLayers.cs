@@ -10,6 +10,6 @@ namespace Quamelor.BaseDALMERA.UI
 		PopupIcon = 8,
 		SectionIcon = 9,
 		ProjectPin = 11,
-		ProjectPreviewGeometry = 12
+		ProjectPreviewGeometry = 14
 	}
 }

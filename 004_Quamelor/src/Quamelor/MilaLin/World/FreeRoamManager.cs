@@ -22,6 +22,7 @@ namespace Quamelor.MilaLin.World
     public class FreeRoamManager : MonoBehaviour
     {
         private List<Id<ProjectId>> LocalProjects = new List<Id<ProjectId>>();
+        private List<Id<ProjectId>> RemovingProjects = new List<Id<ProjectId>>();
         private static FreeRoamManager _inst;
         [Header("Connections")]
         public Transform ProjectParent;
@@ -65,6 +66,9 @@ namespace Quamelor.MilaLin.World
             if (GeoPlacement.GetGeoMapIsOn())
             {
                 LocalProjects = ProjectIndex.Instance.GetAllAccessibleProjects();
+                // A project cached on an earlier start (a request's project that was viewed) raises
+                // no added event, so the cache's projects get pins as well.
+                LocalProjects.AddRange(ProjectCache.Instance.GetCachedProjects());
 
                 yield return StartCoroutine(RefreshPins());
             }
@@ -100,6 +104,9 @@ namespace Quamelor.MilaLin.World
         {
             DBug.Log(projectId.ToString(), "Quamelor.MilaLin.FreeRoamManager::AddProject", VerbosityLevel.VERBOSE);
             BaseLoadingScreen.Instance.StartLoading("lädt", "FreeRoamManager::AddProject");
+            // A removal of the same id that still runs ends first, so its pin does not stand in
+            // for the new one and its id is not dropped afterwards.
+            yield return new WaitWhile(() => RemovingProjects.Contains(projectId));
 
             // Keeps ids unique in LocalProjects so a repeated add event does not list a project
             // twice.
@@ -121,9 +128,11 @@ namespace Quamelor.MilaLin.World
 
             // The pin is destroyed first, and only then is the id dropped. RemoveAll removes every
             // copy of it.
+            RemovingProjects.Add(projectId);
             yield return StartCoroutine(DestroyPin(projectId));
 
             LocalProjects.RemoveAll((Id<ProjectId> id) => { return id == projectId; });
+            RemovingProjects.Remove(projectId);
 
             BaseLoadingScreen.Instance.StopLoading("FreeRoamManager::RemoveProject");
         }

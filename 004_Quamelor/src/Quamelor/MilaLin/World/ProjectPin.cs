@@ -262,6 +262,13 @@ namespace Quamelor.MilaLin.World
             // Reloading metadata also reruns RefreshVersions, so access rights that changed since
             // setup are picked up here.
             SetProjectMetadata(ProjectMetadata.LoadFromCache(projectId, LocalPathManager.GetLocalCache()));
+            foreach (ProjectVersionType version in ProjectVersions)
+            {
+                if (!ProjectInstances.ContainsKey(version))
+                {
+                    StartCoroutine(SpawnProjectInstance(ProjectMetadata.ToProjectInstanceMetadata(version)));
+                }
+            }
 
             LoadProjectImages();
         }
