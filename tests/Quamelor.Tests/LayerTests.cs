@@ -39,7 +39,7 @@ namespace Quamelor.Tests
 		{
 			using (new TestScene())
 			{
-				SampleProject.Stage(false);
+				SampleProject.Stage();
 				ProjectDatabase db = ModelDatabaseConverter.LoadFromModelDatabase(Quamelor.BaseDALMERA.PathsLocal.GetCACHE(), SampleProject.Metadata());
 				ProjectLayerConfiguration configuration = new ProjectLayerConfiguration(db);
 				IdList<ConnectionId> layers = db.LayerConnections.Keys;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Quamelor.ArchDALMERA.Project;
-using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA;
 using Quamelor.BaseDALMERA.JSON;
 using Quamelor.BaseDALMERA.Painter;
@@ -31,13 +29,8 @@ namespace Quamelor.Tests
 			GlobalMaterials.Instance.AddBrowser(WebMaterialBrowser_UI.Instance);
 			WebMaterialBrowser_UI.Instance.SetUp(EditorInterface.Instance.ToolAdmin.ToolConfigPanel);
 
-			ProjectInstanceMetadata metadata = SampleProject.Stage();
-			File.AppendAllLines(PathsLocal.GetCACHE() + ProjectPath.GetModelBundle(metadata), new[] { "assets/materials/klinker.mat", "assets/materials/glas.mat" });
-			ProjectInstance project = SampleProject.Spawn(metadata);
+			ProjectInstance project = SampleProject.Spawn(SampleProject.Stage());
 			Assert.True(SampleProject.Run(project.Load(ProjectDataAccessLevel.Full)));
-			GameObject model = BundleLoader.GetBundle("model").LoadAsset<GameObject>("model01");
-			Part(model, "Fassade", "Wand", "Sockel");
-			Part(model, "Boden", "Boden");
 			Assert.True(SampleProject.Run(project.GetProjectController().ModelToggler.EnterModel(project.GetModelControllers()[1])));
 
 			ProjectPainter painter = project.GetProjectController().ProjectPainter;
@@ -47,13 +40,6 @@ namespace Quamelor.Tests
 			GameObject spawned = project.GetModelControllers()[1].ModelGeometry.SpawnedObject;
 			Renderer[] renderers = spawned.GetComponentsInChildren<Renderer>();
 			return new[] { renderers.Single(r => r.name == "Fassade"), renderers.Single(r => r.name == "Boden") };
-		}
-
-		static void Part(GameObject model, string name, params string[] materials)
-		{
-			GameObject part = new GameObject(name);
-			part.transform.SetParent(model.transform, false);
-			part.AddComponent<MeshRenderer>().sharedMaterials = materials.Select(m => new Material(Shader.Find("Standard")) { name = m }).ToArray();
 		}
 
 		/// <summary>The assigner's material button: the material, its select and its favourite button.</summary>
@@ -95,7 +81,7 @@ namespace Quamelor.Tests
 		}
 
 		// E1, E2, E3 from the start: the material tool of the entered project lists the slots of
-		// the entered model; a slot chosen, a type's material picked in the browser is downloaded
+		// the entered model and its layers as the bundle gives them; a slot chosen, a type's material picked in the browser is downloaded
 		// and goes on that slot; back in the tab it is the slot's material in the browser's
 		// library; favoured, the favourites hold it; reset gives the slot its own material again;
 		// favoured again, it leaves the favourites.
@@ -105,11 +91,9 @@ namespace Quamelor.Tests
 			using (AppScene app = WorldTests.LoggedIn(Backend.Anna, Backend.AnnaPassword))
 			{
 				WorldTests.Enter(app, "Seeblick");
-				// The stand-in bundle's models are blank: the entered one gets a facade with two slots.
 				GameObject model = ProjectFocus.Instance.GetFocussedProject().GetModelControllers()[0].ModelGeometry.SpawnedObject;
-				Part(model, "Fassade", "Wand", "Sockel");
 				Renderer facade = model.GetComponentInChildren<Renderer>();
-				Assert.Contains("Dropdown  [Dropdown \"Keine Auswahl\" of \"Keine Auswahl|Wand|Sockel\"]", app.Console("click Konfigurieren", "click Material", "tree"));
+				Assert.Contains("Dropdown  [Dropdown \"Keine Auswahl\" of \"Keine Auswahl|Wand|Sockel|Ziegel|Holz\"]", app.Console("click Konfigurieren", "click Material", "tree"));
 
 				Console(() => Slots(facade)[1] == "101", "type Dropdown Sockel", "click Material finden", "wait 0.5", "click Putz", "wait 0.5", "click Kalkputz weiß");
 				Assert.Equal(new[] { "Wand", "101" }, Slots(facade));

@@ -21,7 +21,7 @@ namespace Quamelor.Tests
 		{
 			using (new TestScene())
 			{
-				SampleProject.Stage(false);
+				SampleProject.Stage();
 				ProjectDatabase db = Convert();
 
 				Assert.Equal(new[] { "Bestand", "Neubau" }, db.ModelConnections.Values.Select(m => db.Infos.GetId(m.InfoId).DisplayName));
@@ -49,7 +49,7 @@ namespace Quamelor.Tests
 		{
 			using (new TestScene())
 			{
-				SampleProject.Stage(false);
+				SampleProject.Stage();
 				ProjectDatabase db = Convert();
 
 				MeshPlaceablePosition vista = db.VistaPositions.MeshPositions.Values.Last();
@@ -68,7 +68,7 @@ namespace Quamelor.Tests
 				Assert.NotNull(missing);
 				Assert.Equal(0, missing.ModelConnections.Count);
 
-				SampleProject.Stage(false);
+				SampleProject.Stage();
 				File.WriteAllText(SampleProject.ProjectFolder + "/ModelData.json", "{ \"Models\": [ { \"Name\": ");
 				ProjectDatabase broken = Convert();
 				Assert.Equal(0, broken.ModelConnections.Count);

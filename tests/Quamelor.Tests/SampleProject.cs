@@ -48,16 +48,10 @@ namespace Quamelor.Tests
 			get { return PathsLocal.GetCACHE() + ProjectPath.GetProject(Metadata()); }
 		}
 
-		/// <summary>Copies the seeded files into the cache; with a model bundle naming the model and layer prefabs.</summary>
-		public static ProjectInstanceMetadata Stage(bool withBundle = true)
+		/// <summary>Copies the seeded files, the model bundle among them, into the cache.</summary>
+		public static ProjectInstanceMetadata Stage()
 		{
 			FileHelper.CopyDirectory(SeedFolder, ProjectFolder);
-			if (withBundle)
-			{
-				string bundle = PathsLocal.GetCACHE() + ProjectPath.GetModelBundle(Metadata());
-				Directory.CreateDirectory(Path.GetDirectoryName(bundle));
-				File.WriteAllLines(bundle, new[] { "UnityFS", "assets/prefabs/model00.prefab", "assets/prefabs/model01.prefab", "assets/prefabs/layer0000.prefab", "assets/prefabs/layer0001.prefab", "assets/prefabs/layer0002.prefab", "assets/prefabs/layer0100.prefab" });
-			}
 			return Metadata();
 		}
 
@@ -84,9 +78,9 @@ namespace Quamelor.Tests
 		}
 
 		/// <summary>Stages, spawns and loads the sample project to the level; then runs frames until the entered model has its geometry.</summary>
-		public static ProjectInstance Load(ProjectDataAccessLevel level = ProjectDataAccessLevel.Full, bool withBundle = true)
+		public static ProjectInstance Load(ProjectDataAccessLevel level = ProjectDataAccessLevel.Full)
 		{
-			ProjectInstance instance = Spawn(Stage(withBundle));
+			ProjectInstance instance = Spawn(Stage());
 			if (!Run(instance.Load(level)))
 			{
 				throw new TimeoutException("Project didn't load to " + level);

@@ -1,8 +1,11 @@
 // Stand-in for the Unity engine's AssetBundle (stubs/UnityEngine): a bundle file is a text file
-// whose first line is "UnityFS" and whose other lines name its assets (e.g.
-// "assets/prefabs/model00.prefab"). Loading an asset gives a blank object of that name: a prefab
-// is a blank GameObject kept under an inactive holder, so that it is out of the scene until it is
-// instantiated.
+// whose first line starts with "UnityFS" and whose other lines name its assets, one a line (e.g.
+// "assets/prefabs/model00.prefab"). A prefab's line may go on with its parts, each after a "|" as
+// the part's name, ":" and the names of its materials split by ",":
+//   assets/prefabs/model00.prefab | Fassade: Wand, Sockel | Dach: Ziegel
+// Loading an asset gives a blank object of that name: a prefab is a GameObject kept under an
+// inactive holder, so that it is out of the scene until it is instantiated, with a child object
+// for each part holding a MeshRenderer whose materials are blank ones of those names.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -14,6 +17,7 @@ namespace UnityEngine
 		const string Signature = "UnityFS";
 
 		readonly List<string> AssetNames = new List<string>();
+		readonly Dictionary<string, string[]> Parts = new Dictionary<string, string[]>();
 		readonly Dictionary<string, Object> Loaded = new Dictionary<string, Object>();
 		GameObject PrefabHolder;
 
@@ -32,7 +36,12 @@ namespace UnityEngine
 			}
 			AssetBundle bundle = new AssetBundle();
 			bundle.name = Path.GetFileName(path);
-			bundle.AssetNames.AddRange(lines.Skip(1).Select(l => l.Trim().ToLowerInvariant()).Where(l => l != ""));
+			foreach (string[] fields in lines.Skip(1).Select(l => l.Split('|')).Where(f => f[0].Trim() != ""))
+			{
+				string assetName = fields[0].Trim().ToLowerInvariant();
+				bundle.AssetNames.Add(assetName);
+				bundle.Parts[assetName] = fields.Skip(1).ToArray();
+			}
 			LoadedBundles.Add(bundle);
 			return bundle;
 		}
@@ -153,6 +162,12 @@ namespace UnityEngine
 				}
 				GameObject prefab = new GameObject(assetTitle);
 				prefab.transform.SetParent(PrefabHolder.transform, false);
+				foreach (string[] part in Parts[assetName].Select(p => p.Split(':')))
+				{
+					GameObject child = new GameObject(part[0].Trim());
+					child.transform.SetParent(prefab.transform, false);
+					child.AddComponent<MeshRenderer>().sharedMaterials = part.Skip(1).SelectMany(m => m.Split(',')).Select(m => new Material(Shader.Find("Standard")) { name = m.Trim() }).ToArray();
+				}
 				return prefab;
 			}
 			if (type == typeof(Material) || (type == typeof(Object) && IsOfType(assetName, typeof(Material))))
