@@ -71,6 +71,7 @@ namespace StandIn.Host
 			BuildInterface();
 			BuildWorld();
 			BuildTools();
+			BuildAddProject();
 			BuildCollaboration();
 			BuildMaterials();
 		}
@@ -178,8 +179,8 @@ namespace StandIn.Host
 
 		/// <summary>
 		/// The settings: convention mode and advanced tools (icons show on and off), model icons,
-		/// the tool modes with their panels and help, the lock of the model buttons, quality and
-		/// world scale.
+		/// the tool modes with their panels and help, the lock of the models tab (its icon hidden
+		/// until the lock changes), quality and world scale.
 		/// </summary>
 		static void BuildSettings()
 		{
@@ -204,7 +205,7 @@ namespace StandIn.Host
 			{
 				icons.Btn = AddButton(icons.transform, "ModelIcons", "Modell-Icons", icons.ToggleModelIconVisibility);
 			});
-			Add<ToolMode>("ToolMode", settings.transform, mode =>
+			ToolMode toolMode = Add<ToolMode>("ToolMode", settings.transform, mode =>
 			{
 				string[] labels = { "Übersicht", "Modelle", "Ebenen", "Sonne", "Einstellungen" };
 				GameObject[] panels = { mode.OverviewPanel, mode.ModelPanel, mode.LayerPanel, mode.SunPanel, mode.SettingsPanel };
@@ -217,7 +218,12 @@ namespace StandIn.Host
 				}
 				AddButton(mode.transform, "Help", "Hilfe", mode.ToggleHelp);
 			});
-			Add<ButtonLock>("ButtonLock", settings.transform);
+			Add<ButtonLock>("ButtonLock", settings.transform, buttonLock =>
+			{
+				buttonLock.ButtonsToLock = new[] { toolMode.transform.Find("Tab1").GetComponent<Button>() };
+				AddText(buttonLock.LockIcon.transform, "Icon", "\uF023");
+				buttonLock.LockIcon.SetActive(false);
+			});
 			Add<QualityManager>("QualityManager", settings.transform);
 			Add<WorldScaleManager>("WorldScaleManager", settings.transform);
 		}
@@ -259,6 +265,7 @@ namespace StandIn.Host
 			AppLoginInterface login = Add<AppLoginInterface>("AppLoginInterface");
 			Add<Quamelor.BaseDALMERA.Tools.Screenshot_UI>("Screenshot_UI");
 			Add<FullscreenButton>("FullscreenButton", null, button => AddButton(button.transform, "Window", "Fenster / Vollbild", button.OnClickMaxiMinimize));
+			Add<OptionMenuButton>("OptionMenuButton", null, button => AddButton(button.transform, "Options", "Optionen", button.OnClickOpenOptionMenu));
 			BuildBrandedButtons();
 			BuildMessages();
 			Add<RegionMap>("RegionMap", null, map =>
@@ -293,10 +300,32 @@ namespace StandIn.Host
 				reminder.ColorCritical = style.ColorAssignments[2].Type;
 				group.Spawner.EntryPrefab = tab;
 			});
-			Add<Quamelor.Packages.InterfaceDALMERA.ViewerInterface.ViewerInterface>("ViewerInterface", null, viewer =>
+			Quamelor.Packages.InterfaceDALMERA.ViewerInterface.ViewerInterface viewerInterface = Add<Quamelor.Packages.InterfaceDALMERA.ViewerInterface.ViewerInterface>("ViewerInterface", null, viewer =>
 			{
 				viewer.DefaultStyle = style;
 				viewer.ReminderGroup = Own(viewer, viewer.ReminderGroup, reminders);
+			});
+			BuildPanelContext(viewerInterface);
+		}
+
+		/// <summary>
+		/// The titles of the viewer interface's layers, which the panel context fills in: the quick
+		/// tool layer's title, icon and configuration title; the big tool layer's title, icon and
+		/// the titles of its places and its configuration.
+		/// </summary>
+		static void BuildPanelContext(Quamelor.Packages.InterfaceDALMERA.ViewerInterface.ViewerInterface viewer)
+		{
+			Transform quick = viewer.PanelRight.QuickToolLayer.transform;
+			Transform big = viewer.BigToolLayer.transform;
+			Add<Quamelor.Packages.InterfaceDALMERA.ViewerInterface.ViewerInterface_PanelContext>("PanelContext", viewer.transform, context =>
+			{
+				context.QuickToolLayer_Title_Text = Own(context, context.QuickToolLayer_Title_Text, AddText(quick, "Title", ""));
+				context.QuickToolLayer_Icon_Text = Own(context, context.QuickToolLayer_Icon_Text, AddText(quick, "Icon", ""));
+				context.QuickToolLayer_Configuration_Title_Text = Own(context, context.QuickToolLayer_Configuration_Title_Text, AddText(quick, "ConfigurationTitle", ""));
+				context.BigToolLayer_Title_Text = Own(context, context.BigToolLayer_Title_Text, AddText(big, "Title", ""));
+				context.BigToolLayer_Icon_Text = Own(context, context.BigToolLayer_Icon_Text, AddText(big, "Icon", ""));
+				context.BigToolLayer_Places_Title_Text = Own(context, context.BigToolLayer_Places_Title_Text, AddText(big, "PlacesTitle", ""));
+				context.BigToolLayer_Configuration_Title_Text = Own(context, context.BigToolLayer_Configuration_Title_Text, AddText(big, "ConfigurationTitle", ""));
 			});
 		}
 
@@ -410,6 +439,41 @@ namespace StandIn.Host
 				AddText(demo.DemoTexture.transform, "Text", "DEMO");
 				demo.DemoTexture.SetActive(false);
 				demo.DemoPopup.SetActive(false);
+			});
+		}
+
+		/// <summary>
+		/// The add-project panel, opened from the region map: its buttons search, scan a QR code
+		/// (the scanner's), show the advanced ways, log in, create a project and load the examples;
+		/// the panel shows those that suit the sub-app, camera, login and admin rights.
+		/// </summary>
+		static void BuildAddProject()
+		{
+			AppSwitch appSwitch = AppSwitch.WorldReference;
+			AppLoginInterface login = UnityEngine.Object.FindObjectOfType<AppLoginInterface>();
+			GameObject search = UnityEngine.Object.FindObjectOfType<SearchList>().SearchPanel;
+			Add<AddProjectPanel>("AddProjectPanel", null, panel =>
+			{
+				Transform buttons = panel.Panel.transform;
+				Button bySearch = AddButton(buttons, "Search", "Suchen", null);
+				UnityEventTools.AddBoolPersistentListener(bySearch.onClick, search.SetActive, true);
+				panel.AddProjectBySearchButton = Own(panel, panel.AddProjectBySearchButton, bySearch.gameObject);
+				panel.AddProjectByQRButton = Own(panel, panel.AddProjectByQRButton, AddButton(buttons, "QR", "QR-Code scannen", QRScanner.WorldReference.StartScanner).gameObject);
+				Button advanced = AddButton(buttons, "Advanced", "Weitere Möglichkeiten", null);
+				UnityEventTools.AddBoolPersistentListener(advanced.onClick, panel.OnClickShowAdvanced, true);
+				panel.AddProjectAdvancedButton = Own(panel, panel.AddProjectAdvancedButton, advanced.gameObject);
+				Button byAccount = AddButton(buttons, "Account", "Mit Benutzerkonto", panel.OnClickOpenLogin);
+				UnityEventTools.AddPersistentListener(byAccount.onClick, login.OpenAccountPanel);
+				panel.AddProjectByAccountButton = Own(panel, panel.AddProjectByAccountButton, byAccount.gameObject);
+				Button byCreation = AddButton(buttons, "Creation", "Projekt erstellen", appSwitch.OnClickCreateProject);
+				UnityEventTools.AddPersistentListener(byCreation.onClick, appSwitch.OnClickOpenLandingPageCreator);
+				panel.AddProjectByCreationButton = Own(panel, panel.AddProjectByCreationButton, byCreation.gameObject);
+				panel.AddProjectExamplesButton = Own(panel, panel.AddProjectExamplesButton, AddButton(buttons, "Examples", "Beispielprojekte", panel.OnClickLoadDemos).gameObject);
+				Button close = AddButton(buttons, "Close", "schliessen", null);
+				UnityEventTools.AddBoolPersistentListener(close.onClick, panel.OnClickOpenCloseAddProject, false);
+				Button open = AddButton(RegionMap.Instance.Panel.transform, "AddProject", "Projekt hinzufügen", null);
+				UnityEventTools.AddBoolPersistentListener(open.onClick, panel.OnClickOpenCloseAddProject, true);
+				panel.Panel.SetActive(false);
 			});
 		}
 

@@ -65,16 +65,19 @@ namespace StandIn.Host
 			});
 		}
 
-		/// <summary>The QR scanner: its button, and its panel with the camera's picture (640 x 480).</summary>
+		/// <summary>
+		/// The QR scanner (the add-project panel starts it): its panel with the camera's picture
+		/// (640 x 480) and the button that stops it.
+		/// </summary>
 		static void BuildQRScanner()
 		{
 			Add<QRScanner>("QRScanner", null, scanner =>
 			{
-				AddButton(scanner.transform, "Scan", "QR-Code scannen", scanner.ToggleScanner);
 				AddText(scanner.Panel.transform, "Text", "Halten Sie den QR-Code vor die Kamera");
 				RectTransform picture = Child(scanner.Panel.transform, "Img").AddComponent<RectTransform>();
 				picture.sizeDelta = new Vector2(640f, 480f);
 				scanner.Img = Own(scanner, scanner.Img, picture.gameObject.AddComponent<RawImage>());
+				AddButton(scanner.Panel.transform, "Stop", "abbrechen", scanner.StopScanner);
 				scanner.Panel.SetActive(false);
 			});
 		}

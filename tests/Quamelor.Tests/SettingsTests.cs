@@ -8,7 +8,8 @@ namespace Quamelor.Tests
 	{
 		// G5: the settings toggles switch and keep their state, their icons show it; the advanced
 		// tools and their help show, the model icons' button takes the brand's active colour, the
-		// tool modes show one panel at a time.
+		// tool modes show one panel at a time; held, the lock locks the models tab and shows its
+		// icon.
 		[Fact]
 		public void TogglesTheSettings()
 		{
@@ -33,6 +34,11 @@ namespace Quamelor.Tests
 				shown = app.Console("click Sonne", "tree");
 				Assert.Contains("SunPanel\n      Text  \"Sonne\"", shown);
 				Assert.DoesNotContain("OverviewPanel", shown);
+
+				Assert.DoesNotContain("LockIcon", shown);
+				shown = app.Console("call ButtonLock.ButtonDown", "wait 5.2", "tree");
+				Assert.Contains("Tab1  [Button, disabled]", shown);
+				Assert.Contains("LockIcon\n      Icon  \"\\uF023\"", shown);
 			}
 		}
 	}

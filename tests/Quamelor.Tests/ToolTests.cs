@@ -131,8 +131,10 @@ namespace Quamelor.Tests
 			}
 		}
 
-		// G4: the webcam (the setting UNITY_WEBCAM_IMAGE) sees a QR code; the scanner decodes it
-		// to its text and stops.
+		// G4: the webcam (the setting UNITY_WEBCAM_IMAGE) sees a QR code; the add-project panel
+		// (B8: in the ArchViewer sub-app it offers search, the scan where there is a webcam, and
+		// more ways: logging in for a public user, the examples) starts the scanner, which
+		// decodes the code to its text and stops.
 		[Fact]
 		public void DecodesAQrCodeFromTheWebcam()
 		{
@@ -150,9 +152,13 @@ namespace Quamelor.Tests
 			Environment.SetEnvironmentVariable(WebCamTexture.Setting, image);
 			try
 			{
-				using (AppScene app = new AppScene())
+				using (AppScene app = new AppScene(() => StandIn.Host.Host.SubApp = SubAppType.ArchViewer))
 				{
-					app.Console("call QRScanner.SetUp", "click QR-Code scannen");
+					string shown = app.Console("click Projekt hinzufügen", "tree");
+					Assert.Matches("Search  \\[Button\\]\n\\s+Label  \"Suchen\"\n\\s+QR  \\[Button\\]\n\\s+Label  \"QR-Code scannen\"\n\\s+Advanced", shown);
+					shown = app.Console("click Weitere Möglichkeiten", "tree");
+					Assert.Matches("QR-Code scannen\"\n\\s+Account  \\[Button\\]\n\\s+Label  \"Mit Benutzerkonto\"\n\\s+Examples  \\[Button\\]\n\\s+Label  \"Beispielprojekte\"\n\\s+Close", shown);
+					app.Console("click QR-Code scannen");
 					Assert.True(EngineLoop.RunUntil(() => QRScanner.WorldReference.GetScanResult().Length > 0, 5f));
 					Assert.Equal((300, 200), (QRScanner.WorldReference.Img.texture.width, QRScanner.WorldReference.Img.texture.height));
 					Assert.Equal("quamelor://project/1", QRScanner.WorldReference.GetScanResult());

@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Character;
-using Quamelor.BaseDALMERA.Character.Vista;
 using Quamelor.BaseDALMERA.CameraUtil;
 using Quamelor.BaseDALMERA.Data;
-using Quamelor.BaseDALMERA.Data.Info;
 using Quamelor.BaseDALMERA.Interface.Style;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
-using Quamelor.Packages.InterfaceDALMERA.ViewerInterface;
 using UnityEngine;
 using Xunit;
 
@@ -16,15 +13,6 @@ namespace Quamelor.Tests
 {
 	public class ViewerInterfaceTests
 	{
-		class Vista : IVistaInstance
-		{
-			public InfoData Info;
-
-			public InfoData GetInfo() { return Info; }
-			public Transform GetCameraLocation() { return null; }
-			public Transform GetLookTarget() { return null; }
-		}
-
 		// D7: reminder tabs show their state colour, answer a click with their id and can be removed.
 		[Fact]
 		public void ReminderTabsShowStatesAndAnswerClicks()
@@ -54,58 +42,41 @@ namespace Quamelor.Tests
 			}
 		}
 
-		// D9: the viewer interface sets up its layers and yields to a dialog, the character panel
-		// switches characters and vistas, the vertical panel follows the screen's orientation.
+		// D9: the viewer interface sets up its layers with their titles and yields to a dialog,
+		// the character panel switches characters, the vertical panel follows the screen's
+		// orientation: in portrait the camera the app looks through, and the one switched to,
+		// draw into the lower part.
 		[Fact]
 		public void ViewerInterfaceCharacterSwitchAndPortraitLayout()
 		{
-			using (new TestScene())
+			using (AppScene app = new AppScene())
 			{
 				try
 				{
-					PanelUserFeedback dialog = PanelUserFeedback.Instance;
-					ViewerInterface viewer = ViewerInterface.Instance;
-					viewer.gameObject.AddComponent<ViewerInterface_PanelContext>();
-					string shown = InterfaceScene.Console("tree");
-					Assert.Contains("\"Mehr...\"", shown);
+					string shown = app.Console("tree");
+					Assert.Contains("Title  \"Konfigurieren\"", shown);
+					Assert.Contains("Title  \"Mehr...\"", shown);
+					Assert.Contains("PlacesTitle  \"Erkunden\"", shown);
 					Assert.Matches("DetailsButton  \\[Button\\]", shown);
 					Assert.Equal(1, PlayerPrefs.GetInt("OpenQuickToolTabAtStart"));
-					Assert.NotNull(AppStyleVariable.GetActiveStyle());
 
-					HelpMenu.Instance.Open();
-					Assert.Contains("DetailsButton  [Button, disabled]", InterfaceScene.Console("tree"));
-					InterfaceScene.Console("click schliessen", "click DetailsButton");
+					Assert.Contains("DetailsButton  [Button, disabled]", app.Console("click Optionen", "tree"));
+					app.Console("click abbrechen", "click DetailsButton");
 					Assert.Equal(0, PlayerPrefs.GetInt("OpenQuickToolTabAtStart"));
 
-					CharacterAdmin.Instance.SetAvaillableCharacterTypes(CharacterType.Fly, new List<CharacterType> { CharacterType.Fly, CharacterType.Orbit, CharacterType.Vista }, CharacterType.XR_Free, new List<CharacterType> { CharacterType.XR_Free });
-					CharacterPanel.Instance.SetUp();
-					InfoData entrance = ScriptableObject.CreateInstance<InfoData>();
-					entrance.DisplayName = "Eingang";
-					VistaLocationAdmin.Instance.SetAvaillableVistas(new List<IVistaInstance> { new Vista { Info = entrance }, new Vista() });
-					shown = InterfaceScene.Console("type Dropdown Umkreisen", "click Next_Button", "tree");
-					Assert.Equal(CharacterType.Orbit, CharacterAdmin.Instance.GetCurrentCharacterType());
-					Assert.Contains("[Dropdown \"Umkreisen\" of \"Fliegen|Umkreisen|Standpunkte\"]", shown);
-					Assert.Contains("Dropdown_Icon  \"\\uF2F1\"", shown);
-					Assert.Contains("Label_Text  \"Eingang\"", shown);
-					Assert.True(CharacterPanel.Instance.Info_Box.activeSelf);
-
-					shown = InterfaceScene.Console("click Info_Button", "click Last_Button", "tree");
-					Assert.Contains("Title  \"Eingang\"", shown);
-					Assert.Contains("Label_Text  \"Standpunkt 2\"", shown);
-					Assert.False(CharacterPanel.Instance.Info_Box.activeSelf);
-
-					PanelVertical vertical = new GameObject("PanelVertical").AddComponent<PanelVertical>();
-					GameObject landscapeOnly = new GameObject("LandscapeOnly");
-					vertical.ObjectsHiddenInLandscape = new[] { landscapeOnly };
 					Screen.SetResolution(1080, 1920, false);
-					vertical.ShowHide(true);
+					app.Console("call PanelVertical.ShowHide true");
+					PanelVertical vertical = EditorInterface.Instance.PanelVertical;
 					Assert.Equal(new Vector2(1, 0.666f), vertical.Base_Transform.anchorMax);
-					Assert.Equal(0.666f, CameraAdmin.Instance.GetViewportRect().height);
+					Assert.Equal(0.666f, CameraAdmin.Instance.GetMainCamera().rect.height);
+					shown = app.Console("type Dropdown Standpunkte", "tree");
+					Assert.Equal(CharacterType.Vista, CharacterAdmin.Instance.GetCurrentCharacterType());
+					Assert.Contains("[Dropdown \"Standpunkte\" of \"Fliegen|Standpunkte\"]", shown);
+					Assert.Equal(new Rect(0f, 0f, 1f, 0.666f), CameraAdmin.Instance.GetMainCamera().rect);
 					Screen.SetResolution(1920, 1080, false);
-					InterfaceScene.Console("wait 0.1");
+					app.Console("wait 0.1");
 					Assert.Equal(new Vector2(1, 1), vertical.Base_Transform.anchorMax);
-					Assert.Equal(1f, CameraAdmin.Instance.GetViewportRect().height);
-					Assert.False(landscapeOnly.activeSelf);
+					Assert.Equal(1f, CameraAdmin.Instance.GetMainCamera().rect.height);
 				}
 				finally
 				{

@@ -44,9 +44,16 @@ namespace Quamelor.BaseDALMERA.CameraUtil
 			return MainCamera;
 		}
 
+		/// <summary>
+		/// The camera switched to draws into the viewport rect.
+		/// </summary>
 		public void SwitchCamera( Camera camera )
 		{
 			MainCamera = camera;
+			if( camera != null )
+			{
+				camera.rect = ViewportRect;
+			}
 			OnCameraSwitchDelegate?.Invoke( camera );
 		}
 
@@ -57,9 +64,16 @@ namespace Quamelor.BaseDALMERA.CameraUtil
 			return ViewportRect;
 		}
 
+		/// <summary>
+		/// The camera the app looks through draws into this part of the screen from now on.
+		/// </summary>
 		public void SetViewportRect( Rect rect )
 		{
 			ViewportRect = rect;
+			if( GetMainCamera() != null )
+			{
+				GetMainCamera().rect = rect;
+			}
 		}
 
 		public static bool GetHasInstance()

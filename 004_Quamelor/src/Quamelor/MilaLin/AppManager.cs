@@ -132,6 +132,7 @@ namespace Quamelor.MilaLin
 			DBug.Log(string.Empty, D.FUNC_NAME);
 
 			( ( Screenshot_UI ) Screenshot_UI.Instance ).SetUp(( ( ToolConfigPanel ) ToolConfigPanel.Instance ));
+			QRScanner.WorldReference.SetUp();
 
 			yield break;
 		}
