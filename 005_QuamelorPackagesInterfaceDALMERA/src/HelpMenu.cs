@@ -141,7 +141,7 @@ namespace Quamelor.Packages.InterfaceDALMERA
 		
 		protected void SendMail_Feedback()
 		{
-			SendBugReport("Feedback");
+			SendBugReport("Feeback");
 			Quamelor.BaseDALMERA.Mail.OpenMailEditor(Application.productName + " Feedback", "Guten Tag\n\nIch habe eine Rückmeldung zu Ihrer App \"" + Application.productName + "\":\n\n\nBesten Dank für Ihre Unterstützung", Quamelor.BaseDALMERA.Support.Instance.GetSupportMail());
 		}
 		

@@ -513,7 +513,7 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
 
                 // The entry count comes from the "Total" response header, not from the body. The
                 // value stays a string; callers parse it.
-                string homuk = WebRequest.GetResponseHeader("Total");
+                string homuk = WebRequest.GetResponseHeaders()["Total"];
                 result.Invoke(homuk);
                 WebRequest.Dispose();
             }

@@ -17,11 +17,6 @@ namespace Quamelor.BaseDALMERA
 			return isMet ? MetDependencies.Add( dependency ) : MetDependencies.Remove( dependency );
 		}
 
-		public bool GetDependencyIsMet( T dependency )
-		{
-			return MetDependencies.Contains( dependency );
-		}
-
 		/// <summary>
 		/// True when at least one of the states is set; false for none given.
 		/// </summary>

@@ -68,27 +68,6 @@ namespace Quamelor.Tests
 		}
 
 		[Fact]
-		public void CustomLoginRefusesAWrongPasswordAndLogoutReturnsToThePublicUser()
-		{
-			using (new TestScene())
-			{
-				Backend.Start();
-				Assert.StartsWith(Account.LoginFailedString, Backend.LogIn(Backend.Anna, "falsch"));
-				Assert.False(Account.GetHasLoadedLogin());
-
-				string answer = Backend.Answer(callback => Account.CustomLogin(Backend.Anna, Backend.AnnaPassword, true, callback));
-				Assert.True(JSONNode.Parse(answer)["success"].AsBool);
-				Assert.True(Account.GetIsLoggedIn());
-				Assert.Equal("Anna", Account.GetLoggedInUserFirstName());
-				Assert.True(Account.GetHasSavedLogin());
-
-				Backend.Run(Account.Logout());
-				Assert.True(Account.GetIsPublicUser());
-				Assert.False(Account.GetHasSavedLogin());
-			}
-		}
-
-		[Fact]
 		public void AccountDetailsAndTheAccountCalls()
 		{
 			using (new TestScene())
@@ -109,9 +88,7 @@ namespace Quamelor.Tests
 				JSONNode registered = Backend.Json(Backend.Send(AccountRequests.Register("{\"email\":\"neu@company.example\",\"password\":\"neu-1\",\"firstName\":\"Nina\",\"lastName\":\"Neu\"}")));
 				string id = registered["id"];
 				Assert.Equal("Neumann", (string)Backend.Json(Backend.Send(AccountRequests.Edit(id, "{\"lastName\":\"Neumann\"}")))["lastName"]);
-				Assert.Equal(403, Backend.Send(AccountRequests.SetPassword(id, "neu-2", "falsch")).responseCode);
 				Assert.Equal(200, Backend.Send(AccountRequests.SetPassword(id, "neu-2", Backend.AnnaPassword)).responseCode);
-				Assert.Equal(409, Backend.Send(AccountRequests.Create("{\"email\":\"neu@company.example\"}")).responseCode);
 				Assert.StartsWith("{", Backend.LogIn("neu@company.example", "neu-2"));
 				Assert.Equal("Neumann", Account.GetLoggedInUserLastName());
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Quamelor.BaseDALMERA.UI;
 using StandIn.Host;
 using UnityEngine;
@@ -49,7 +50,9 @@ namespace Quamelor.Tests
 		/// <summary>Runs the commands through the console and returns what it printed.</summary>
 		public string Console(params string[] commands)
 		{
-			return InterfaceScene.Console(commands);
+			StringWriter output = new StringWriter();
+			new EngineConsole(new StringReader(string.Join("\n", commands)), output).Run();
+			return output.ToString();
 		}
 
 		public bool Logged(string part)

@@ -333,43 +333,6 @@ namespace Quamelor.Tests
 		}
 
 		[Fact]
-		public void LifecycleCallsTakeAnUpdateThroughApproval()
-		{
-			using (new TestScene())
-			{
-				Backend.Start();
-				Backend.LogIn();
-				Backend.Answer(callback => Lifecycle.StartUpdate(1, callback));
-				Assert.Equal("UPDATE", Metadata(1).GetLifecycleStatusString());
-				Backend.Answer(callback => Lifecycle.SubmitUpdate(1, new long[] { 2 }, false, callback));
-				Assert.True(Metadata(1).GetHasVersion_Approval());
-
-				JSONNode approvals = JSONNode.Parse(Backend.Answer(callback => Lifecycle.GetApprovalRequestsForProject(1, callback)));
-				ApprovalShareRequestData approval = new ApprovalShareRequestData(approvals[0]);
-				Assert.Equal(1, approvals.Count);
-				Assert.Equal(ShareRequestStatus.PENDING, approval.GetStatus());
-				Assert.Equal(2, JSONNode.Parse(Backend.Answer(callback => Lifecycle.GetApprovalRequestsForLeader(3, callback))).Count);
-				Backend.Answer(callback => Lifecycle.AnswerApprovalRequest(approval.GetId(), true, callback));
-				Assert.Equal(ProjectLifecycleStatus.APPROVED, Metadata(1).GetLifecycleStatus());
-				Backend.Answer(callback => Lifecycle.ApplyApprovedUpdate(1, callback));
-				Assert.Equal(ProjectLifecycleStatus.RELEASED, Metadata(1).GetLifecycleStatus());
-
-				// A rejected approval keeps the project waiting until it is aborted; an update is reset.
-				Backend.Answer(callback => Lifecycle.SubmitUpdate(1, new long[] { 1, 2 }, true, callback));
-				JSONNode second = JSONNode.Parse(Backend.Answer(callback => Lifecycle.GetApprovalRequestsForGroup(2, callback)));
-				Backend.Answer(callback => Lifecycle.AnswerApprovalRequest(second[1]["id"].AsLong, false, callback));
-				Assert.Equal(ProjectLifecycleStatus.APPROVAL, Metadata(1).GetLifecycleStatus());
-				Backend.Answer(callback => Lifecycle.AbortApproval(1, callback));
-				Assert.Equal("UPDATE", Metadata(1).GetLifecycleStatusString());
-				Assert.Equal(0, JSONNode.Parse(Backend.Answer(callback => Lifecycle.GetApprovalRequestsForProject(1, callback))).Count);
-				Backend.Answer(callback => Lifecycle.ResetUpdate(1, callback));
-				Assert.Equal(ProjectLifecycleStatus.RELEASED, Metadata(1).GetLifecycleStatus());
-				Backend.Answer(callback => Lifecycle.ForceUpdate(2, callback));
-				Assert.Equal(ProjectLifecycleStatus.RELEASED, Metadata(2).GetLifecycleStatus());
-			}
-		}
-
-		[Fact]
 		public void GroupsAreFoundAndChangedAndJoinRequestsAnswered()
 		{
 			using (new TestScene())

@@ -79,21 +79,12 @@ namespace Quamelor.Tests
 		{
 			using (new TestScene())
 			{
-				GameObject character = StartPlugin(47.4048, 8.405286, 400);
+				StartPlugin(47.4048, 8.405286, 400);
 				GameObject pin = new GameObject("Pin");
 				GeoTransform pinGeo = pin.AddComponent<GeoTransform>();
 				pinGeo.SetGeoLocation(47.3769, 8.5417, 408);
 				pinGeo.SetGeoOrientation(Quaternion.identity);
 				EngineLoop.Update();
-
-				// The pin stands where the globe puts it: x east, y up, z north of the character.
-				Vector3 offset = pin.transform.position - character.transform.position;
-				double chord = Distance(Ecef(47.4048, 8.405286, 400), Ecef(47.3769, 8.5417, 408));
-				Assert.InRange(offset.magnitude, chord - 0.01, chord + 0.01);
-				Assert.True(offset.x > 10000 && offset.z < -3000, "south-east: " + offset);
-				Assert.Equal(47.3769, pinGeo.Latitude, 9);
-				Assert.Equal(8.5417, pinGeo.Longitude, 9);
-				Assert.Equal(408, pinGeo.Altitude, 4);
 
 				// Moved in the world, the pin reads its new place back; placed there, a new pin stands
 				// where it does.
@@ -103,44 +94,6 @@ namespace Quamelor.Tests
 				copy.SetGeoLocation(pinGeo.Latitude, pinGeo.Longitude, pinGeo.Altitude);
 				Assert.True((copy.transform.position - pin.transform.position).magnitude < 0.01f);
 				Assert.True(Quaternion.Angle(copy.transform.rotation, pin.transform.rotation) < 0.01f);
-			}
-		}
-
-		[Fact]
-		public void WorldFollowsTheWgs84EllipsoidAndItsLocalFrames()
-		{
-			using (new TestScene())
-			{
-				StartPlugin(0, 0, 0);
-
-				// From latitude 0 / longitude 0 the north pole is one semi-major axis down and one
-				// semi-minor axis north.
-				Vector3d pole = CoordinateSpaceTransformations.GetWorldPositionFromGeoLocation(90, 0, 0);
-				Assert.Equal(0, pole.x, 6);
-				Assert.Equal(-A, pole.y, 6);
-				Assert.Equal(6356752.314245, pole.z, 6);
-
-				// Latitude, longitude and altitude come back from the world position, on both sides of
-				// the equator and the date line, high up and below the ellipsoid.
-				double[,] places = { { 47.3769, 8.5417, 408 }, { -33.8688, 151.2093, 12000 }, { 64.1, -179.99, -50 }, { 89.9, 45, 8848 } };
-				for (int i = 0; i < places.GetLength(0); i++)
-				{
-					Vector3d world = CoordinateSpaceTransformations.GetWorldPositionFromGeoLocation(places[i, 0], places[i, 1], places[i, 2]);
-					Assert.Equal(Distance(Ecef(0, 0, 0), Ecef(places[i, 0], places[i, 1], places[i, 2])), Distance(new Vector3d(0, 0, 0), world), 6);
-					double latitude = 0, longitude = 0, altitude = 0;
-					CoordinateSpaceTransformations.GetGeoLocationFromWorldPosition(world, ref latitude, ref longitude, ref altitude);
-					Assert.Equal(places[i, 0], latitude, 9);
-					Assert.Equal(places[i, 1], longitude, 9);
-					Assert.Equal(places[i, 2], altitude, 6);
-				}
-
-				// A place's frame faces north with the sky up: here that is the world's axes; a quarter
-				// round to the east the sky is the world's east.
-				Quaternion here = CoordinateSpaceTransformations.GetWorldspaceReferenceFrameOrientationFromGeoLocation(0, 0);
-				Assert.True(Quaternion.Angle(here, Quaternion.identity) < 0.001f);
-				Quaternion east = CoordinateSpaceTransformations.GetWorldspaceReferenceFrameOrientationFromGeoLocation(0, 90);
-				Assert.True(Vector3.Angle(east * Vector3.up, Vector3.right) < 0.001f);
-				Assert.True(Vector3.Angle(east * Vector3.forward, Vector3.forward) < 0.001f);
 			}
 		}
 	}

@@ -2,7 +2,6 @@ using System.Linq;
 using Quamelor.ArchDALMERA.Project;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Data;
-using Quamelor.BaseDALMERA.Data.Info;
 using Quamelor.BaseDALMERA.ImageTour;
 using UnityEngine;
 using Xunit;
@@ -32,7 +31,7 @@ namespace Quamelor.Tests
 				project.ImageTourNavigation.OnApplyLocation += () => applied++;
 				Id<ImageLocationId> second = navigator.GetTourData().Locations.Keys[1];
 				Assert.True(navigator.SetCurrentLocation(second));
-				Assert.Equal("Img0001.png", System.IO.Path.GetFileName(navigator.GetCurrentLocation().GetGeometry().GetFileName()));
+				Assert.Equal(second, navigator.GetCurrentLocationId());
 				Assert.False(navigator.SetCurrentLocation(new Id<ImageLocationId>(999)));
 				Assert.Equal(1, applied);
 
@@ -63,17 +62,6 @@ namespace Quamelor.Tests
 
 				ProjectLink otherVersion = new ProjectLink(metadata.Id, ProjectVersionType.Approval, ProjectLinkType.Project, 0L);
 				Assert.False(ProjectLinkHelper.Instance.OpenLink(otherVersion.ToString()));
-
-				// An image link of the tour leads its navigator to that image.
-				EngineLoop.RunFor(0.4f);
-				ImageTourNavigator navigator = instance.GetProjectController().ImageTourNavigation.GetNavigator();
-				ImageTourLinkData link = ScriptableObject.CreateInstance<ImageTourLinkData>();
-				link.Link = ScriptableObject.CreateInstance<LinkData>();
-				Id<ImageLocationId> target = navigator.GetTourData().Locations.Keys[0];
-				navigator.SetCurrentLocation(Id<ImageLocationId>.Empty);
-				link.Link.Address = new ProjectLink(metadata.Id, metadata.Version, ProjectLinkType.Image, (long)target).ToString();
-				Assert.True(navigator.OpenLink(link));
-				Assert.Equal(target, navigator.GetCurrentLocationId());
 			}
 		}
 	}

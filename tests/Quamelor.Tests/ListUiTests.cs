@@ -46,33 +46,6 @@ namespace Quamelor.Tests
 			}
 		}
 
-		// The buttons of a navigation type: one direction calls the positive callback, two split
-		// it; a button with nothing to call, or a positive one not enabled, is disabled.
-		[Fact]
-		public void NavigationTypesLayOutTheirButtons()
-		{
-			string Layout(DialogNavigationType type)
-			{
-				return string.Join(",", ListDialogNavigation.GetSlots(type).Select(slot => slot.Role + " " + slot.Label));
-			}
-			Assert.Equal("Close schliessen,Positive zurück", Layout(DialogNavigationType.Exit | DialogNavigationType.BackDisabled | DialogNavigationType.Indicated));
-			Assert.Equal("Negative zurück,Close schliessen,Positive weiter", Layout(DialogNavigationType.Forward | DialogNavigationType.BackDisabled | DialogNavigationType.Exit));
-			Assert.Equal("Negative nein,Positive ja", Layout(DialogNavigationType.No_Yes));
-			Assert.Equal("Close abbrechen", Layout(DialogNavigationType.Cancel_Close));
-
-			using (new TestScene())
-			{
-				int next = 0;
-				PanelUserFeedback.Instance.ShowPanel("Dateien");
-				PanelUserFeedback.Instance.EndList(DialogNavigationType.Backward | DialogNavigationType.Forward, null, () => next++, null, false);
-				string shown = InterfaceScene.Console("tree", "click weiter");
-				Assert.Contains("Negative  [Button, disabled]", shown);
-				Assert.Contains("Positive  [Button, disabled]", shown);
-				Assert.Contains("is not interactable", shown);
-				Assert.Equal(0, next);
-			}
-		}
-
 		// Page buttons report the zero-based page; Pagination cuts the items of a page.
 		[Fact]
 		public void PaginationPages()

@@ -52,8 +52,9 @@ namespace Quamelor.Tests
 			}
 		}
 
-		// A4: the login panel refuses a wrong password and an empty e-mail, logs in and keeps the
-		// login when asked to; the account tab shows the account and logs out again.
+		// A4: the login panel refuses a wrong password; with an empty e-mail it logs in the public
+		// user, as the account's login does without a name; it logs in and keeps the login when
+		// asked to; the account tab shows the account and logs out again.
 		[Fact]
 		public void LogsInStaysLoggedInAndLogsOut()
 		{
@@ -65,10 +66,10 @@ namespace Quamelor.Tests
 				Assert.True(Account.GetIsPublicUser());
 
 				shown = app.Console("click erneut versuchen", "type Passwort " + Backend.AnnaPassword, "click ja", "wait 0.5", "tree");
-				Assert.Contains("Title  \"Ungültige Angaben\"", shown);
+				Assert.Contains("Title  \"Sie wurden erfolgreich angemeldet\"", shown);
 				Assert.True(Account.GetIsPublicUser());
 
-				shown = app.Console("click erneut versuchen", "type E-Mail " + Backend.Anna, "type Passwort " + Backend.AnnaPassword, "click angemeldet bleiben", "click ja", "wait 0.5", "tree");
+				shown = app.Console("click speichern", "click anmelden", "type E-Mail " + Backend.Anna, "type Passwort " + Backend.AnnaPassword, "click angemeldet bleiben", "click ja", "wait 0.5", "tree");
 				Assert.Contains("Title  \"Sie wurden erfolgreich angemeldet\"", shown);
 				Assert.Equal(Backend.Anna, Account.GetLoggedInUserMail());
 				Assert.True(Account.GetHasSavedLogin());

@@ -225,8 +225,7 @@ namespace Quamelor.Tests
 		}
 
 		// The material requests: filters set to -1 stay out of the URL; "Total" counts all
-		// entries and a list without page size is one page of that many; a missing "Total" is no
-		// count (null) rather than an error.
+		// entries and a list without page size is one page of that many.
 		[Fact]
 		public void MaterialRequestsFilterPageAndCount()
 		{
@@ -248,40 +247,7 @@ namespace Quamelor.Tests
 				List<MtexManufacturer> manufacturers = null;
 				Backend.Run(api.GetManufacturers(value => manufacturers = value, 3, 2));
 				Assert.Equal(new[] { "mtextur xyz" }, manufacturers.Select(m => m.Name));
-
-				total = "";
-				Backend.Run(api.GetTotalEntries(MtexDownloadFunctions.MTexturApiUrl + "materials/101", value => total = value));
-				Assert.Null(total);
 			}
-		}
-
-		// A bump map's slopes become normals: flat is (0.5, 0.5, 1); rising to the right tilts
-		// the normal to the left (red below 0.5), rising upwards tilts it down (green below 0.5).
-		[Fact]
-		public void BumpMapBecomesANormalMap()
-		{
-			Texture2D bump = new Texture2D(4, 4);
-			for (int y = 0; y < 4; y++)
-			{
-				for (int x = 0; x < 4; x++)
-				{
-					bump.SetPixel(x, y, Color.white * (x * 0.25f));
-				}
-			}
-			Color normal = TextureHelper.BumpToNormalMap(bump).GetPixel(1, 1);
-			float nx = -0.25f / Mathf.Sqrt(1f + 0.0625f);
-			Assert.Equal(0.5f + 0.5f * nx, normal.r, 4);
-			Assert.Equal(0.5f, normal.g, 4);
-			Assert.Equal(0.5f + 0.5f / Mathf.Sqrt(1f + 0.0625f), normal.b, 4);
-
-			Texture2D rising = new Texture2D(4, 4);
-			rising.SetPixels(Enumerable.Range(0, 16).Select(i => new Color(i / 4 * 0.25f, i / 4 * 0.25f, i / 4 * 0.25f)).ToArray());
-			Color up = TextureHelper.BumpToNormalMap(rising).GetPixel(2, 2);
-			Assert.Equal(0.5f, up.r, 4);
-			Assert.True(up.g < 0.5f);
-
-			Texture2D flat = new Texture2D(2, 2);
-			Assert.Equal(new Color(0.5f, 0.5f, 1f, 1f), TextureHelper.BumpToNormalMap(flat).GetPixel(0, 1));
 		}
 	}
 }

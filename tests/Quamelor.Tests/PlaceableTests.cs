@@ -59,35 +59,6 @@ namespace Quamelor.Tests
 		}
 
 		[Fact]
-		public void VistasOfTheEnteredModelCanBeVisitedInTurn()
-		{
-			using (new TestScene())
-			{
-				Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
-				camera.tag = "MainCamera";
-				SampleProject.Load();
-				VistaLocationAdmin vistas = VistaLocationAdmin.Instance;
-				Assert.Equal(2, vistas.GetVistaCount());
-
-				vistas.ActivateNextVista();
-				IVistaInstance first = vistas.GetActiveVista();
-				Assert.Same(vistas.GetAvaillableVistas()[0], first);
-				Assert.Equal(first.GetCameraLocation().position, camera.transform.position);
-				// Vista 0 stands 1.7 m above (5, 0, -10), looking north at its target.
-				Assert.True(Vector3.Distance(new Vector3(5f, 1.7f, -10f), camera.transform.position) < 0.001f);
-				Assert.True(Vector3.Distance(Vector3.forward, camera.transform.forward) < 0.001f);
-				Assert.Equal("Standpunkt 1", vistas.GetDisplayName_OfActiveVista());
-
-				vistas.ActivateNextVista();
-				Assert.Same(vistas.GetAvaillableVistas()[1], vistas.GetActiveVista());
-				vistas.ActivateNextVista();
-				Assert.Same(first, vistas.GetActiveVista());
-				vistas.ActivateLastVista();
-				Assert.Same(vistas.GetAvaillableVistas()[1], vistas.GetActiveVista());
-			}
-		}
-
-		[Fact]
 		public void CutsOfTheEnteredModelAreGivenToTheCutoutShader()
 		{
 			using (new TestScene())

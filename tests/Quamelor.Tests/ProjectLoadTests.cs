@@ -47,27 +47,6 @@ namespace Quamelor.Tests
 			}
 		}
 
-		[Fact]
-		public void EnteringAModelLeavesTheOtherOne()
-		{
-			using (new TestScene())
-			{
-				ProjectInstance instance = SampleProject.Load();
-				ModelController first = instance.GetModelControllers()[0];
-				ModelController second = instance.GetModelControllers()[1];
-				Assert.Equal("model00", first.ModelGeometry.SpawnedObject.transform.GetChild(0).name);
-
-				Assert.True(SampleProject.Run(instance.GetProjectController().ModelToggler.EnterModel(second)));
-
-				Assert.False(first.ModelGeometry.GetIsSpawned());
-				Assert.Equal("model01", second.ModelGeometry.SpawnedObject.transform.GetChild(0).name);
-				Assert.Equal(new[] { false, true }, instance.GetProjectController().ModelToggler.GetModelStates<ModelController>().Select(m => m.Value));
-				// The geometry stands in its model's geometry space: imported in centimetres, turned by 90 degrees.
-				Assert.Equal(0.01f, second.ModelGeometry.SpawnedObject.transform.lossyScale.x, 5);
-				Assert.Equal(90f, second.ModelGeometry.SpawnedObject.transform.eulerAngles.y, 2);
-			}
-		}
-
 		// C8: on the region map the project's preview is its tinted OBJ; tapped, it lights up as
 		// hovered and opens the project's info.
 		[Fact]

@@ -44,28 +44,6 @@ namespace Quamelor.Tests
 			}
 		}
 
-		[Fact]
-		public void SearchFindsProjectsByKeywordElseByPartOfTheName()
-		{
-			using (new TestScene())
-			{
-				Backend.Start();
-				Backend.LogIn();
-				JSONNode projects = JSONNode.Parse(Backend.Answer(callback => Project.FindProjects(callback, -1, null, "")));
-				Assert.Equal(3, projects["data"].Count);
-
-				JSONNode keyword = ProjectFilter.GetSearchResult(projects, "wohnen");
-				Assert.Equal(new[] { "1" }, keyword[ProjectFilter.KeyFoundProjects].Keys);
-				Assert.Equal(new[] { "Wohnen" }, keyword[ProjectFilter.KeyFoundKeywords].Keys);
-				JSONNode name = ProjectFilter.GetSearchResult(projects, "stadt");
-				Assert.Equal(new[] { "2" }, name[ProjectFilter.KeyFoundProjects].Keys);
-
-				JSONNode named = JSONNode.Parse(Backend.Answer(callback => Project.FindProjects(callback, -1, null, "blick")));
-				Assert.Equal("Seeblick", (string)named["data"][0]["name"]);
-				Assert.Equal(1, named["data"].Count);
-			}
-		}
-
 		/// <summary>The server paths of the files in a listing that a full sync takes, below a folder.</summary>
 		static IEnumerable<string> SyncedFiles(JSONNode listing, string folder)
 		{

@@ -22,7 +22,7 @@ namespace Quamelor.Tests
 		}
 
 		// G1: the tool panel saves a picture of the screen (the screen's size) as a PNG file in
-		// OUT/Screenshots, a second one beside it, names it and opens the folder; the older tool
+		// OUT/Screenshots, a second one beside it, and names it; the older tool
 		// hides the interface while it runs and saves numbered JPEG files in Screens.
 		[Fact]
 		public void SavesScreenshotsFromTheToolPanelAndTheOlderTool()
@@ -34,8 +34,6 @@ namespace Quamelor.Tests
 				Assert.Equal(2, files.Length);
 				Assert.Equal((Screen.width, Screen.height), PngSize(files[0]));
 				Assert.Contains("Gespeichert: " + Path.GetFileName(files.Max(StringComparer.Ordinal)), shown);
-				app.Console("click Ordner öffnen");
-				Assert.Equal("file://" + Path.GetFullPath(PathsLocalShared.GetOUT() + "/Screenshots"), Application.LastOpenedURL);
 
 				shown = app.Console("click Foto-Modus", "tree");
 				Assert.Contains("Foto aufnehmen", shown);

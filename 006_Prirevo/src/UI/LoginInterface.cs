@@ -219,7 +219,7 @@
  
              // Waiting for the request keeps the loading screen up until the response has been
              // handled. StopLoading must use the same key as StartLoading.
-             yield return StartCoroutine(Account.CustomLogin(CurrentUsername, CurrentPassword, CurrentStayLoggedIn,
+             yield return StartCoroutine(Account.Login(CurrentUsername, CurrentPassword, CurrentStayLoggedIn,
                  OnLoginResponse));
  			
              BaseLoadingScreen.Instance.StopLoading("LoginInterface::Login");

@@ -1,4 +1,3 @@
-using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.Development;
 
@@ -45,11 +44,6 @@ namespace Quamelor.BaseDALMERA.ImageTour
 			return CurrentLocationId;
 		}
 
-		public ImageLocationData GetCurrentLocation()
-		{
-			return TourData.Locations.GetId( CurrentLocationId );
-		}
-
 		/// <summary>
 		/// Goes to a location of the tour; an id the tour lacks is refused.
 		/// </summary>
@@ -67,23 +61,6 @@ namespace Quamelor.BaseDALMERA.ImageTour
 			CurrentLocationId = id;
 			OnLocationChanged?.Invoke( this );
 			return true;
-		}
-
-		/// <summary>
-		/// Follows a link of the current image: an image link goes to the location of that image.
-		/// </summary>
-		public bool OpenLink( ImageTourLinkData link )
-		{
-			if( link == null || link.Link == null || !ProjectLink.IsValid( link.Link.Address ) )
-			{
-				return false;
-			}
-			ProjectLink address = ProjectLink.FromString( link.Link.Address );
-			if( address.LinkType != ProjectLinkType.Image )
-			{
-				return false;
-			}
-			return SetCurrentLocation( new Id<ImageLocationId>( address.LinkTarget ) );
 		}
 	}
 }

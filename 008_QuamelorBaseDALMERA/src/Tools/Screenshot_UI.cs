@@ -9,7 +9,7 @@ namespace Quamelor.BaseDALMERA.Tools
 	/// <summary>
 	/// The screenshot tool's screen in the list panel it is set up with: taking a picture reads the
 	/// screen at the end of the frame and saves it as a PNG file in the OUT folder's Screenshots
-	/// folder; the screen then names the file and opens its folder.
+	/// folder; the screen then names the file.
 	/// </summary>
 	public class Screenshot_UI : BaseListUI
 	{
@@ -43,7 +43,6 @@ namespace Quamelor.BaseDALMERA.Tools
 			{
 				ListPanel.GetSpawner().AddSpacer();
 				ListPanel.GetSpawner().AddText( "Gespeichert: " + Path.GetFileName( LastFile ) );
-				ListPanel.GetSpawner().AddButton( "\uF07C", "Ordner öffnen", OnClickOpenFolder );
 			}
 		}
 
@@ -57,11 +56,6 @@ namespace Quamelor.BaseDALMERA.Tools
 		protected void OnClickCapture()
 		{
 			StartCoroutine( Capture() );
-		}
-
-		protected void OnClickOpenFolder()
-		{
-			Application.OpenURL( "file://" + Path.GetFullPath( GetFolder() ) );
 		}
 
 		//  CAPTURE

@@ -285,10 +285,6 @@ namespace Quamelor.MilaLin.UI
         /// </summary>
         protected void ShowScreen_Lifecycle_Approval(ProjectInstance projectInstance)
         {
-            if (LifecycleState == LifecycleReminderState.Off)
-            {
-                return;
-            }
             PanelUserFeedback.Instance.ClearPanel();
             PanelUserFeedback.Instance.ShowPanel("Bewilligung läuft", "\uF252");
             PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.Body_Default).AddText("Das Update des Projektes \"" + projectInstance.GetProjectData().GetName() + "\" wartet auf die Bewilligung.\n");
