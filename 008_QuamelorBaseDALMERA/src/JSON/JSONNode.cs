@@ -14,377 +14,458 @@ namespace Quamelor.BaseDALMERA.JSON
 	/// </summary>
 	public class JSONNode : IEnumerable<JSONNode>
 	{
-		#region Fields
-
-		private enum Kind { Missing, Object, Array, String, Number, Bool, Null }
+		private enum NodeKind
+		{
+			Missing, Object, Array, String, Number, Bool, Null
+		}
 
 		private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
-		private Kind _kind;
-		private string _text;                       //  string value or number literal
-		private bool _bool;
-		private List<string> _keys;                 //  object keys, parallel to _values
-		private List<JSONNode> _values;             //  object values or array items
-		private Dictionary<string, JSONNode> _map;  //  object key lookup
+		private NodeKind Kind;
+		private string Text;
+		private bool Flag;
+		private List<string> Names;
+		private List<JSONNode> Values;
+		private Dictionary<string, JSONNode> Map;
 
 		//  A missing node remembers where it was looked up, to attach itself there once written.
-		private JSONNode _parent;
-		private string _parentKey;
-		private int _parentIndex;
+		private JSONNode Parent;
+		private string ParentKey;
+		private int ParentIndex;
 
-		#endregion
+		private JSONNode( NodeKind kind )
+		{
+			Reset( kind );
+		}
 
-		#region Construction
-
-		private JSONNode(Kind kind) => Reset(kind);
-
-		/// <summary>Creates an empty array (true) or object (false).</summary>
-		private protected JSONNode(bool isArray) : this(isArray ? Kind.Array : Kind.Object)
+		protected JSONNode( bool isArray ) : this( isArray ? NodeKind.Array : NodeKind.Object )
 		{
 		}
 
-		/// <summary>A new empty object <c>{}</c>.</summary>
-		public static JSONNode Empty() => new JSONNode(Kind.Object);
+		public static JSONNode Empty()
+		{
+			return new JSONNode( NodeKind.Object );
+		}
 
-		private static JSONNode Missing(JSONNode parent = null, string key = null, int index = -1)
-			=> new JSONNode(Kind.Missing) { _parent = parent, _parentKey = key, _parentIndex = index };
+		private static JSONNode Missing( JSONNode parent = null, string key = null, int index = -1 )
+		{
+			return new JSONNode( NodeKind.Missing ) { Parent = parent, ParentKey = key, ParentIndex = index };
+		}
 
-		private static JSONNode Literal(Kind kind, string text) => new JSONNode(kind) { _text = text };
+		private static JSONNode Literal( NodeKind kind, string text )
+		{
+			return new JSONNode( kind ) { Text = text };
+		}
 
 		//  NaN and infinities are not JSON numbers: they are kept as strings so the output stays valid.
-		private static JSONNode FromDouble(double value, string text)
-			=> Literal(double.IsNaN(value) || double.IsInfinity(value) ? Kind.String : Kind.Number, text);
-
-		#endregion
-
-		#region State changes
-
-		private void Reset(Kind kind)
+		private static JSONNode FromDouble( double value, string text )
 		{
-			bool isObject = kind == Kind.Object;
-			_kind = kind;
-			_text = null;
-			_bool = false;
-			_keys = isObject ? new List<string>() : null;
-			_map = isObject ? new Dictionary<string, JSONNode>() : null;
-			_values = isObject || kind == Kind.Array ? new List<JSONNode>() : null;
+			return Literal( double.IsNaN( value ) || double.IsInfinity( value ) ? NodeKind.String : NodeKind.Number, text );
 		}
 
-		/// <summary>Turns this node into <paramref name="kind"/> in place; a missing node attaches itself to its parent.</summary>
-		private void Become(Kind kind)
+		private void Reset( NodeKind kind )
 		{
-			bool wasMissing = _kind == Kind.Missing;
-			Reset(kind);
-			if (wasMissing)
+			bool isObject = kind == NodeKind.Object;
+			Kind = kind;
+			Text = null;
+			Flag = false;
+			Names = isObject ? new List<string>() : null;
+			Map = isObject ? new Dictionary<string, JSONNode>() : null;
+			Values = isObject || kind == NodeKind.Array ? new List<JSONNode>() : null;
+		}
+
+		private void Become( NodeKind kind )
+		{
+			bool wasMissing = Kind == NodeKind.Missing;
+			Reset( kind );
+			if( wasMissing )
 			{
 				AttachToParent();
 			}
 		}
 
-		/// <summary>Replaces this node's value with a leaf's value.</summary>
-		private void Assign(JSONNode leaf)
+		private void Assign( JSONNode leaf )
 		{
-			Become(leaf._kind);
-			_text = leaf._text;
-			_bool = leaf._bool;
+			Become( leaf.Kind );
+			Text = leaf.Text;
+			Flag = leaf.Flag;
 		}
 
 		private void AttachToParent()
 		{
-			JSONNode parent = _parent;
-			_parent = null;
-			if (parent is null)
+			JSONNode parent = Parent;
+			Parent = null;
+			if( parent is null )
+			{
 				return;
-			if (_parentKey != null)
+			}
+			if( ParentKey != null )
 			{
-				parent.MakeContainer(Kind.Object);
-				if (parent._kind == Kind.Object)
-					parent.Put(_parentKey, this);
+				parent.MakeContainer( NodeKind.Object );
+				if( parent.Kind == NodeKind.Object )
+				{
+					parent.Put( ParentKey, this );
+				}
 			}
 			else
 			{
-				parent.MakeContainer(Kind.Array);
-				if (parent._values != null)
-					parent.PutAt(_parentIndex, this);
+				parent.MakeContainer( NodeKind.Array );
+				if( parent.Values != null )
+				{
+					parent.PutAt( ParentIndex, this );
+				}
 			}
 		}
 
-		/// <summary>A missing or JSON null node becomes an empty container of the given kind.</summary>
-		private void MakeContainer(Kind kind)
+		private void MakeContainer( NodeKind kind )
 		{
-			if (_kind == Kind.Missing || _kind == Kind.Null)
-				Become(kind);
+			if( Kind == NodeKind.Missing || Kind == NodeKind.Null )
+			{
+				Become( kind );
+			}
 		}
 
-		private void Put(string key, JSONNode value)
+		private void Put( string key, JSONNode value )
 		{
-			if (_map.ContainsKey(key))
+			if( Map.ContainsKey( key ) )
 			{
-				_values[_keys.IndexOf(key)] = value;
+				Values[ Names.IndexOf( key ) ] = value;
 			}
 			else
 			{
-				_keys.Add(key);
-				_values.Add(value);
+				Names.Add( key );
+				Values.Add( value );
 			}
-			_map[key] = value;
+			Map[ key ] = value;
 		}
 
-		private void PutAt(int index, JSONNode value)
+		private void PutAt( int index, JSONNode value )
 		{
-			if (index >= 0 && index < _values.Count)
+			if( index >= 0 && index < Values.Count )
 			{
-				_values[index] = value;
-				if (_keys != null)
-					_map[_keys[index]] = value;
+				Values[ index ] = value;
+				if( Names != null )
+				{
+					Map[ Names[ index ] ] = value;
+				}
 			}
-			else if (_kind == Kind.Array)
+			else if( Kind == NodeKind.Array )
 			{
-				_values.Add(value);
+				Values.Add( value );
 			}
 			else
 			{
-				Put(_values.Count.ToString(Invariant), value);
+				Put( Values.Count.ToString( Invariant ), value );
 			}
 		}
 
-		private static JSONNode Stored(JSONNode value) => value is null || value._kind == Kind.Missing ? new JSONNode(Kind.Null) : value;
-
-		#endregion
-
-		#region Structure
+		private static JSONNode Stored( JSONNode value )
+		{
+			return value is null || value.Kind == NodeKind.Missing ? new JSONNode( NodeKind.Null ) : value;
+		}
 
 		/// <summary>Child by key; a missing node (that can be written into) when absent.</summary>
-		public JSONNode this[string key]
+		public JSONNode this[ string key ]
 		{
 			get
 			{
-				if (key == null)
+				if( key == null )
+				{
 					return Missing();
-				if (_kind == Kind.Object && _map.TryGetValue(key, out JSONNode child))
+				}
+				if( Kind == NodeKind.Object && Map.TryGetValue( key, out JSONNode child ) )
+				{
 					return child;
-				return Missing(this, key);
+				}
+				return Missing( this, key );
 			}
 			set
 			{
-				if (key == null)
-					throw new ArgumentNullException(nameof(key));
-				MakeContainer(Kind.Object);
-				if (_kind != Kind.Object)
-					throw new InvalidOperationException("JSON node is not an object.");
-				Put(key, Stored(value));
+				if( key == null )
+				{
+					throw new ArgumentNullException( nameof( key ) );
+				}
+				MakeContainer( NodeKind.Object );
+				if( Kind != NodeKind.Object )
+				{
+					throw new InvalidOperationException( "JSON node is not an object." );
+				}
+				Put( key, Stored( value ) );
 			}
 		}
 
 		/// <summary>Child by position; a missing node when out of range. Setting index -1 (or Count) appends.</summary>
-		public JSONNode this[int index]
+		public JSONNode this[ int index ]
 		{
-			get => _values != null && index >= 0 && index < _values.Count ? _values[index] : Missing(this, null, index);
+			get { return Values != null && index >= 0 && index < Values.Count ? Values[ index ] : Missing( this, null, index ); }
 			set
 			{
-				MakeContainer(Kind.Array);
-				if (_values == null)
-					throw new InvalidOperationException("JSON node is not an array or object.");
-				PutAt(index, Stored(value));
+				MakeContainer( NodeKind.Array );
+				if( Values == null )
+				{
+					throw new InvalidOperationException( "JSON node is not an array or object." );
+				}
+				PutAt( index, Stored( value ) );
 			}
 		}
 
-		/// <summary>Number of children of an object or array; 0 otherwise.</summary>
-		public int Count => _values == null ? 0 : _values.Count;
-
-		/// <summary>Object keys in insertion order; empty otherwise.</summary>
-		public IEnumerable<string> Keys => _keys == null ? new string[0] : _keys.ToArray();
-
-		/// <summary>Adds or replaces a child of an object (appends on an array).</summary>
-		public void Add(string key, JSONNode value)
+		public int Count
 		{
-			if (key == null || _kind == Kind.Array)
-				Add(value);
-			else
-				this[key] = value;
+			get { return Values == null ? 0 : Values.Count; }
 		}
 
-		/// <summary>Appends a child.</summary>
-		public void Add(JSONNode value) => this[-1] = value;
-
-		/// <summary>Removes the child at a position.</summary>
-		public void Remove(int index)
+		public IEnumerable<string> Keys
 		{
-			if (_values == null || index < 0 || index >= _values.Count)
-				return;
-			if (_keys != null)
+			get { return Names == null ? new string[ 0 ] : Names.ToArray(); }
+		}
+
+		public void Add( string key, JSONNode value )
+		{
+			if( key == null || Kind == NodeKind.Array )
 			{
-				_map.Remove(_keys[index]);
-				_keys.RemoveAt(index);
+				Add( value );
 			}
-			_values.RemoveAt(index);
+			else
+			{
+				this[ key ] = value;
+			}
+		}
+
+		public void Add( JSONNode value )
+		{
+			this[ -1 ] = value;
+		}
+
+		public void Remove( int index )
+		{
+			if( Values == null || index < 0 || index >= Values.Count )
+			{
+				return;
+			}
+			if( Names != null )
+			{
+				Map.Remove( Names[ index ] );
+				Names.RemoveAt( index );
+			}
+			Values.RemoveAt( index );
 		}
 
 		/// <summary>Removes a child by key (on an array: by position text); returns it, or a missing node.</summary>
-		public JSONNode Remove(string key)
+		public JSONNode Remove( string key )
 		{
 			int index = -1;
-			if (_kind == Kind.Object && key != null && _map.ContainsKey(key))
-				index = _keys.IndexOf(key);
-			else if (_kind == Kind.Array && !int.TryParse(key, NumberStyles.Integer, Invariant, out index))
+			if( Kind == NodeKind.Object && key != null && Map.ContainsKey( key ) )
+			{
+				index = Names.IndexOf( key );
+			}
+			else if( Kind == NodeKind.Array && !int.TryParse( key, NumberStyles.Integer, Invariant, out index ) )
+			{
 				index = -1;
-			if (index < 0 || index >= Count)
+			}
+			if( index < 0 || index >= Count )
+			{
 				return Missing();
-			JSONNode removed = _values[index];
-			Remove(index);
+			}
+			JSONNode removed = Values[ index ];
+			Remove( index );
 			return removed;
 		}
 
 		/// <summary>Enumerates the child values (a snapshot, so the node may be changed meanwhile).</summary>
 		public IEnumerator<JSONNode> GetEnumerator()
 		{
-			IEnumerable<JSONNode> children = _values == null ? new JSONNode[0] : _values.ToArray();
+			IEnumerable<JSONNode> children = Values == null ? new JSONNode[ 0 ] : Values.ToArray();
 			return children.GetEnumerator();
 		}
 
-		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
 
-		#endregion
-
-		#region Kind flags
-
-		public bool IsObject => _kind == Kind.Object;
-		public bool IsArray => _kind == Kind.Array;
-		public bool IsString => _kind == Kind.String;
-		public bool IsNumber => _kind == Kind.Number;
-		public bool IsBoolean => _kind == Kind.Bool;
+		public bool IsArray
+		{
+			get { return Kind == NodeKind.Array; }
+		}
 
 		/// <summary>True for a missing node or JSON null.</summary>
-		public bool IsNull => _kind == Kind.Missing || _kind == Kind.Null;
+		public bool IsNull
+		{
+			get { return Kind == NodeKind.Missing || Kind == NodeKind.Null; }
+		}
 
 		/// <summary>True for C# null, missing, JSON null, "" and an empty object or array.</summary>
-		public static bool IsNullOrEmpty(JSONNode node)
+		public static bool IsNullOrEmpty( JSONNode node )
 		{
-			if (node is null)
-				return true;
-			switch (node._kind)
+			if( node is null )
 			{
-				case Kind.String: return node._text.Length == 0;
-				case Kind.Object:
-				case Kind.Array: return node._values.Count == 0;
-				case Kind.Number:
-				case Kind.Bool: return false;
+				return true;
+			}
+			switch( node.Kind )
+			{
+				case NodeKind.String: return node.Text.Length == 0;
+				case NodeKind.Object:
+				case NodeKind.Array: return node.Values.Count == 0;
+				case NodeKind.Number:
+				case NodeKind.Bool: return false;
 				default: return true;
 			}
 		}
-
-		#endregion
-
-		#region Typed values
 
 		/// <summary>String of a string node, number text, "true"/"false", compact JSON of a container; null for missing/null.</summary>
 		public string Value
 		{
 			get
 			{
-				switch (_kind)
+				switch( Kind )
 				{
-					case Kind.String:
-					case Kind.Number: return _text;
-					case Kind.Bool: return _bool ? "true" : "false";
-					case Kind.Object:
-					case Kind.Array: return ToString();
+					case NodeKind.String:
+					case NodeKind.Number: return Text;
+					case NodeKind.Bool: return Flag ? "true" : "false";
+					case NodeKind.Object:
+					case NodeKind.Array: return ToString();
 					default: return null;
 				}
 			}
-			set => Assign(value);
+			set { Assign( value ); }
 		}
 
-		private bool HasText => _kind == Kind.Number || _kind == Kind.String;
+		private bool HasText
+		{
+			get { return Kind == NodeKind.Number || Kind == NodeKind.String; }
+		}
 
 		public double AsDouble
 		{
 			get
 			{
-				if (HasText)
-					return double.TryParse(_text, NumberStyles.Float, Invariant, out double d) ? d : 0;
-				return _kind == Kind.Bool && _bool ? 1 : 0;
+				if( HasText )
+				{
+					return double.TryParse( Text, NumberStyles.Float, Invariant, out double d ) ? d : 0;
+				}
+				return Kind == NodeKind.Bool && Flag ? 1 : 0;
 			}
-			set => Assign(value);
+			set { Assign( value ); }
 		}
 
 		public float AsFloat
 		{
-			get => HasText ? (float.TryParse(_text, NumberStyles.Float, Invariant, out float f) ? f : 0) : (float)AsDouble;
-			set => Assign(value);
+			get { return HasText ? ( float.TryParse( Text, NumberStyles.Float, Invariant, out float f ) ? f : 0 ) : (float)AsDouble; }
+			set { Assign( value ); }
 		}
 
 		public long AsLong
 		{
-			get => ToInteger(long.MinValue, long.MaxValue);
-			set => Assign(value);
+			get { return ToInteger( long.MinValue, long.MaxValue ); }
+			set { Assign( value ); }
 		}
 
 		public int AsInt
 		{
-			get => (int)ToInteger(int.MinValue, int.MaxValue);
-			set => Assign(value);
+			get { return (int)ToInteger( int.MinValue, int.MaxValue ); }
+			set { Assign( value ); }
 		}
 
 		public bool AsBool
 		{
 			get
 			{
-				switch (_kind)
+				switch( Kind )
 				{
-					case Kind.Bool: return _bool;
-					case Kind.Number: return AsDouble != 0;
-					case Kind.String: return bool.TryParse(_text, out bool b) ? b : AsDouble != 0;
+					case NodeKind.Bool: return Flag;
+					case NodeKind.Number: return AsDouble != 0;
+					case NodeKind.String: return bool.TryParse( Text, out bool b ) ? b : AsDouble != 0;
 					default: return false;
 				}
 			}
-			set => Assign(value);
+			set { Assign( value ); }
 		}
 
-		/// <summary>Integer reading: exact from integer text, else via double; clamped to the range.</summary>
-		private long ToInteger(long min, long max)
+		private long ToInteger( long min, long max )
 		{
-			if (HasText && long.TryParse(_text, NumberStyles.Integer, Invariant, out long l))
-				return Math.Min(Math.Max(l, min), max);
+			if( HasText && long.TryParse( Text, NumberStyles.Integer, Invariant, out long l ) )
+			{
+				return Math.Min( Math.Max( l, min ), max );
+			}
 			double d = AsDouble;
-			if (double.IsNaN(d))
+			if( double.IsNaN( d ) )
+			{
 				return 0;
+			}
 			return d <= min ? min : d >= max ? max : (long)d;
 		}
 
-		#endregion
+		public static implicit operator JSONNode( string value )
+		{
+			return value == null ? new JSONNode( NodeKind.Null ) : Literal( NodeKind.String, value );
+		}
 
-		#region Conversions
+		public static implicit operator JSONNode( int value )
+		{
+			return Literal( NodeKind.Number, value.ToString( Invariant ) );
+		}
 
-		public static implicit operator JSONNode(string value) => value == null ? new JSONNode(Kind.Null) : Literal(Kind.String, value);
-		public static implicit operator JSONNode(int value) => Literal(Kind.Number, value.ToString(Invariant));
-		public static implicit operator JSONNode(long value) => Literal(Kind.Number, value.ToString(Invariant));
-		public static implicit operator JSONNode(float value) => FromDouble(value, value.ToString("R", Invariant));
-		public static implicit operator JSONNode(double value) => FromDouble(value, value.ToString("R", Invariant));
-		public static implicit operator JSONNode(bool value) => new JSONNode(Kind.Bool) { _bool = value };
+		public static implicit operator JSONNode( long value )
+		{
+			return Literal( NodeKind.Number, value.ToString( Invariant ) );
+		}
 
-		public static implicit operator string(JSONNode node) => node is null ? null : node.Value;
-		public static implicit operator int(JSONNode node) => node is null ? 0 : node.AsInt;
-		public static implicit operator long(JSONNode node) => node is null ? 0 : node.AsLong;
-		public static implicit operator float(JSONNode node) => node is null ? 0 : node.AsFloat;
-		public static implicit operator double(JSONNode node) => node is null ? 0 : node.AsDouble;
-		public static implicit operator bool(JSONNode node) => !(node is null) && node.AsBool;
+		public static implicit operator JSONNode( float value )
+		{
+			return FromDouble( value, value.ToString( "R", Invariant ) );
+		}
 
-		#endregion
+		public static implicit operator JSONNode( double value )
+		{
+			return FromDouble( value, value.ToString( "R", Invariant ) );
+		}
 
-		#region Equality
+		public static implicit operator JSONNode( bool value )
+		{
+			return new JSONNode( NodeKind.Bool ) { Flag = value };
+		}
+
+		public static implicit operator string( JSONNode node )
+		{
+			return node is null ? null : node.Value;
+		}
+
+		public static implicit operator int( JSONNode node )
+		{
+			return node is null ? 0 : node.AsInt;
+		}
+
+		public static implicit operator long( JSONNode node )
+		{
+			return node is null ? 0 : node.AsLong;
+		}
+
+		public static implicit operator float( JSONNode node )
+		{
+			return node is null ? 0 : node.AsFloat;
+		}
+
+		public static implicit operator double( JSONNode node )
+		{
+			return node is null ? 0 : node.AsDouble;
+		}
+
+		public static implicit operator bool( JSONNode node )
+		{
+			return !( node is null ) && node.AsBool;
+		}
 
 		/// <summary>
 		/// string: compares Value; null: a is null-like; JSONNode: same node or both null-like;
 		/// number/bool: compares the matching As* reading.
 		/// </summary>
-		public static bool operator ==(JSONNode a, object b)
+		public static bool operator ==( JSONNode a, object b )
 		{
-			switch (b)
+			switch( b )
 			{
 				case null: return a is null || a.IsNull;
-				case string s: return !(a is null) && a.Value == s;
-				case JSONNode n: return ReferenceEquals(a, n) || ((a is null || a.IsNull) && n.IsNull);
+				case string s: return !( a is null ) && a.Value == s;
+				case JSONNode n: return ReferenceEquals( a, n ) || ( ( a is null || a.IsNull ) && n.IsNull );
 				case int i: return (int)a == i;
 				case long l: return (long)a == l;
 				case float f: return (float)a == f;
@@ -394,162 +475,207 @@ namespace Quamelor.BaseDALMERA.JSON
 			}
 		}
 
-		public static bool operator !=(JSONNode a, object b) => !(a == b);
+		public static bool operator !=( JSONNode a, object b )
+		{
+			return !( a == b );
+		}
 
-		public override bool Equals(object obj) => obj is JSONNode ? ReferenceEquals(this, obj) : this == obj;
+		public override bool Equals( object obj )
+		{
+			return obj is JSONNode ? ReferenceEquals( this, obj ) : this == obj;
+		}
 
-		public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
-
-		#endregion
-
-		#region Writing
+		public override int GetHashCode()
+		{
+			return RuntimeHelpers.GetHashCode( this );
+		}
 
 		/// <summary>Compact JSON; "" for a missing node.</summary>
-		public override string ToString() => ToString(0);
+		public override string ToString()
+		{
+			return ToString( 0 );
+		}
 
 		/// <summary>JSON pretty printed with <paramref name="indent"/> spaces per level (compact when 0).</summary>
-		public string ToString(int indent)
+		public string ToString( int indent )
 		{
-			if (_kind == Kind.Missing)
+			if( Kind == NodeKind.Missing )
+			{
 				return "";
+			}
 			StringBuilder sb = new StringBuilder();
-			Write(sb, indent, 0);
+			Write( sb, indent, 0 );
 			return sb.ToString();
 		}
 
-		private void Write(StringBuilder sb, int indent, int level)
+		private void Write( StringBuilder sb, int indent, int level )
 		{
-			switch (_kind)
+			switch( Kind )
 			{
-				case Kind.String: WriteString(sb, _text); return;
-				case Kind.Number: sb.Append(_text); return;
-				case Kind.Bool: sb.Append(_bool ? "true" : "false"); return;
-				case Kind.Object:
-				case Kind.Array: break;
-				default: sb.Append("null"); return;
+				case NodeKind.String: WriteString( sb, Text ); return;
+				case NodeKind.Number: sb.Append( Text ); return;
+				case NodeKind.Bool: sb.Append( Flag ? "true" : "false" ); return;
+				case NodeKind.Object:
+				case NodeKind.Array: break;
+				default: sb.Append( "null" ); return;
 			}
-			bool isObject = _kind == Kind.Object;
-			sb.Append(isObject ? '{' : '[');
-			for (int i = 0; i < _values.Count; i++)
+			bool isObject = Kind == NodeKind.Object;
+			sb.Append( isObject ? '{' : '[' );
+			for( int i = 0; i < Values.Count; i++ )
 			{
-				if (i > 0)
-					sb.Append(',');
-				NewLine(sb, indent, level + 1);
-				if (isObject)
+				if( i > 0 )
 				{
-					WriteString(sb, _keys[i]);
-					sb.Append(indent > 0 ? ": " : ":");
+					sb.Append( ',' );
 				}
-				_values[i].Write(sb, indent, level + 1);
-			}
-			if (_values.Count > 0)
-				NewLine(sb, indent, level);
-			sb.Append(isObject ? '}' : ']');
-		}
-
-		private static void NewLine(StringBuilder sb, int indent, int level)
-		{
-			if (indent > 0)
-				sb.Append('\n').Append(' ', indent * level);
-		}
-
-		private static void WriteString(StringBuilder sb, string text)
-		{
-			sb.Append('"');
-			foreach (char c in text)
-			{
-				switch (c)
+				NewLine( sb, indent, level + 1 );
+				if( isObject )
 				{
-					case '"': sb.Append("\\\""); break;
-					case '\\': sb.Append("\\\\"); break;
-					case '\n': sb.Append("\\n"); break;
-					case '\r': sb.Append("\\r"); break;
-					case '\t': sb.Append("\\t"); break;
-					case '\b': sb.Append("\\b"); break;
-					case '\f': sb.Append("\\f"); break;
+					WriteString( sb, Names[ i ] );
+					sb.Append( indent > 0 ? ": " : ":" );
+				}
+				Values[ i ].Write( sb, indent, level + 1 );
+			}
+			if( Values.Count > 0 )
+			{
+				NewLine( sb, indent, level );
+			}
+			sb.Append( isObject ? '}' : ']' );
+		}
+
+		private static void NewLine( StringBuilder sb, int indent, int level )
+		{
+			if( indent > 0 )
+			{
+				sb.Append( '\n' ).Append( ' ', indent * level );
+			}
+		}
+
+		private static void WriteString( StringBuilder sb, string text )
+		{
+			sb.Append( '"' );
+			foreach( char c in text )
+			{
+				switch( c )
+				{
+					case '"': sb.Append( "\\\"" ); break;
+					case '\\': sb.Append( "\\\\" ); break;
+					case '\n': sb.Append( "\\n" ); break;
+					case '\r': sb.Append( "\\r" ); break;
+					case '\t': sb.Append( "\\t" ); break;
+					case '\b': sb.Append( "\\b" ); break;
+					case '\f': sb.Append( "\\f" ); break;
 					default:
-						if (c < ' ')
-							sb.Append("\\u").Append(((int)c).ToString("x4", Invariant));
+						if( c < ' ' )
+						{
+							sb.Append( "\\u" ).Append( ( (int)c ).ToString( "x4", Invariant ) );
+						}
 						else
-							sb.Append(c);
+						{
+							sb.Append( c );
+						}
 						break;
 				}
 			}
-			sb.Append('"');
+			sb.Append( '"' );
 		}
 
-		/// <summary>Writes ToString() to a file, creating its directory if needed.</summary>
-		public void SaveToFile(string path)
+		public void SaveToFile( string path )
 		{
-			string directory = Path.GetDirectoryName(Path.GetFullPath(path));
-			if (!string.IsNullOrEmpty(directory))
-				Directory.CreateDirectory(directory);
-			File.WriteAllText(path, ToString());
+			string directory = Path.GetDirectoryName( Path.GetFullPath( path ) );
+			if( !string.IsNullOrEmpty( directory ) )
+			{
+				Directory.CreateDirectory( directory );
+			}
+			File.WriteAllText( path, ToString() );
 		}
-
-		#endregion
-
-		#region Reading
 
 		/// <summary>Parses JSON text; null, empty or invalid input gives a missing node.</summary>
-		public static JSONNode Parse(string text)
+		public static JSONNode Parse( string text )
 		{
-			if (string.IsNullOrEmpty(text))
+			if( string.IsNullOrEmpty( text ) )
+			{
 				return Missing();
+			}
 			try
 			{
-				return new Reader(text).ReadDocument();
+				return new Reader( text ).ReadDocument();
 			}
-			catch (FormatException)
+			catch( FormatException )
 			{
 				return Missing();
 			}
 		}
 
 		/// <summary>Parses a file; a missing file gives a missing node.</summary>
-		public static JSONNode LoadFromFile(string path) => File.Exists(path) ? Parse(File.ReadAllText(path)) : Missing();
+		public static JSONNode LoadFromFile( string path )
+		{
+			return File.Exists( path ) ? Parse( File.ReadAllText( path ) ) : Missing();
+		}
 
-		//  Recursive descent reader; any error throws FormatException, which Parse turns into a missing node.
 		private sealed class Reader
 		{
-			private const int MaxDepth = 512;
+			private readonly string Source;
+			private int At;
 
-			private readonly string _s;
-			private int _p;
-			private int _depth;
-
-			public Reader(string text) => _s = text;
+			public Reader( string text )
+			{
+				Source = text;
+			}
 
 			public JSONNode ReadDocument()
 			{
-				if (_s[0] == '\uFEFF')
-					_p = 1;
+				if( Source[ 0 ] == '\uFEFF' )
+				{
+					At = 1;
+				}
 				JSONNode value = ReadValue();
 				SkipSpace();
-				if (_p != _s.Length)
+				if( At != Source.Length )
+				{
 					throw Fail();
+				}
 				return value;
 			}
 
-			private static FormatException Fail() => new FormatException("Invalid JSON.");
+			private static FormatException Fail()
+			{
+				return new FormatException( "Invalid JSON." );
+			}
 
-			private static bool IsDigit(char c) => c >= '0' && c <= '9';
+			private static bool IsDigit( char c )
+			{
+				return c >= '0' && c <= '9';
+			}
 
-			private char Peek() => _p < _s.Length ? _s[_p] : '\0';
+			private char Peek()
+			{
+				return At < Source.Length ? Source[ At ] : '\0';
+			}
 
-			private char Next() => _p < _s.Length ? _s[_p++] : throw Fail();
+			private char Next()
+			{
+				if( At >= Source.Length )
+				{
+					throw Fail();
+				}
+				return Source[ At++ ];
+			}
 
 			private void SkipSpace()
 			{
-				while (Peek() == ' ' || Peek() == '\t' || Peek() == '\n' || Peek() == '\r')
-					_p++;
+				while( Peek() == ' ' || Peek() == '\t' || Peek() == '\n' || Peek() == '\r' )
+				{
+					At++;
+				}
 			}
 
-			private JSONNode Word(string word, JSONNode value)
+			private JSONNode Word( string word, JSONNode value )
 			{
-				if (string.CompareOrdinal(_s, _p, word, 0, word.Length) != 0)
+				if( string.CompareOrdinal( Source, At, word, 0, word.Length ) != 0 )
+				{
 					throw Fail();
-				_p += word.Length;
+				}
+				At += word.Length;
 				return value;
 			}
 
@@ -557,86 +683,99 @@ namespace Quamelor.BaseDALMERA.JSON
 			{
 				SkipSpace();
 				char c = Peek();
-				switch (c)
+				switch( c )
 				{
-					case '{': return ReadContainer(new JSONNode(Kind.Object), '}');
-					case '[': return ReadContainer(new JSONArray(), ']');
-					case '"': return Literal(Kind.String, ReadString());
-					case 't': return Word("true", true);
-					case 'f': return Word("false", false);
-					case 'n': return Word("null", new JSONNode(Kind.Null));
+					case '{': return ReadContainer( new JSONNode( NodeKind.Object ), '}' );
+					case '[': return ReadContainer( new JSONArray(), ']' );
+					case '"': return Literal( NodeKind.String, ReadString() );
+					case 't': return Word( "true", true );
+					case 'f': return Word( "false", false );
+					case 'n': return Word( "null", new JSONNode( NodeKind.Null ) );
 				}
-				if (c == '-' || IsDigit(c))
-					return Literal(Kind.Number, ReadNumber());
+				if( c == '-' || IsDigit( c ) )
+				{
+					return Literal( NodeKind.Number, ReadNumber() );
+				}
 				throw Fail();
 			}
 
-			private JSONNode ReadContainer(JSONNode node, char close)
+			private JSONNode ReadContainer( JSONNode node, char close )
 			{
-				if (++_depth > MaxDepth)
-					throw Fail();
-				_p++;
+				At++;
 				SkipSpace();
 				char c = Peek();
-				if (c == close)
-					_p++;
-				while (c != close)
+				if( c == close )
 				{
-					if (node._kind == Kind.Object)
+					At++;
+				}
+				while( c != close )
+				{
+					if( node.Kind == NodeKind.Object )
 					{
 						SkipSpace();
-						if (Peek() != '"')
+						if( Peek() != '"' )
+						{
 							throw Fail();
+						}
 						string key = ReadString();
 						SkipSpace();
-						if (Next() != ':')
+						if( Next() != ':' )
+						{
 							throw Fail();
-						node.Put(key, ReadValue());
+						}
+						node.Put( key, ReadValue() );
 					}
 					else
 					{
-						node._values.Add(ReadValue());
+						node.Values.Add( ReadValue() );
 					}
 					SkipSpace();
 					c = Next();
-					if (c != ',' && c != close)
+					if( c != ',' && c != close )
+					{
 						throw Fail();
+					}
 				}
-				_depth--;
 				return node;
 			}
 
 			private string ReadString()
 			{
-				_p++;
+				At++;
 				StringBuilder sb = new StringBuilder();
-				while (true)
+				while( true )
 				{
 					char c = Next();
-					if (c == '"')
-						return sb.ToString();
-					if (c < ' ')
-						throw Fail();
-					if (c != '\\')
+					if( c == '"' )
 					{
-						sb.Append(c);
+						return sb.ToString();
+					}
+					if( c < ' ' )
+					{
+						throw Fail();
+					}
+					if( c != '\\' )
+					{
+						sb.Append( c );
 						continue;
 					}
-					switch (c = Next())
+					switch( c = Next() )
 					{
 						case '"':
 						case '\\':
-						case '/': sb.Append(c); break;
-						case 'b': sb.Append('\b'); break;
-						case 'f': sb.Append('\f'); break;
-						case 'n': sb.Append('\n'); break;
-						case 'r': sb.Append('\r'); break;
-						case 't': sb.Append('\t'); break;
+						case '/': sb.Append( c ); break;
+						case 'b': sb.Append( '\b' ); break;
+						case 'f': sb.Append( '\f' ); break;
+						case 'n': sb.Append( '\n' ); break;
+						case 'r': sb.Append( '\r' ); break;
+						case 't': sb.Append( '\t' ); break;
 						case 'u':
-							if (_p + 4 > _s.Length || !int.TryParse(_s.Substring(_p, 4), NumberStyles.AllowHexSpecifier, Invariant, out int code))
+							if( At + 4 > Source.Length || !int.TryParse( Source.Substring( At, 4 ), NumberStyles.AllowHexSpecifier, Invariant, out int code ) )
+							{
 								throw Fail();
-							sb.Append((char)code);
-							_p += 4;
+							}
+							sb.Append( (char)code );
+							At += 4;
 							break;
 						default: throw Fail();
 					}
@@ -646,37 +785,47 @@ namespace Quamelor.BaseDALMERA.JSON
 			//  -?(0|[1-9][0-9]*)(\.[0-9]+)?([eE][+-]?[0-9]+)? ; the literal text is kept as is.
 			private string ReadNumber()
 			{
-				int start = _p;
-				if (Peek() == '-')
-					_p++;
-				if (Peek() == '0')
-					_p++;
+				int start = At;
+				if( Peek() == '-' )
+				{
+					At++;
+				}
+				if( Peek() == '0' )
+				{
+					At++;
+				}
 				else
-					ReadDigits();
-				if (Peek() == '.')
 				{
-					_p++;
 					ReadDigits();
 				}
-				if (Peek() == 'e' || Peek() == 'E')
+				if( Peek() == '.' )
 				{
-					_p++;
-					if (Peek() == '+' || Peek() == '-')
-						_p++;
+					At++;
 					ReadDigits();
 				}
-				return _s.Substring(start, _p - start);
+				if( Peek() == 'e' || Peek() == 'E' )
+				{
+					At++;
+					if( Peek() == '+' || Peek() == '-' )
+					{
+						At++;
+					}
+					ReadDigits();
+				}
+				return Source.Substring( start, At - start );
 			}
 
 			private void ReadDigits()
 			{
-				if (!IsDigit(Peek()))
+				if( !IsDigit( Peek() ) )
+				{
 					throw Fail();
-				while (IsDigit(Peek()))
-					_p++;
+				}
+				while( IsDigit( Peek() ) )
+				{
+					At++;
+				}
 			}
 		}
-
-		#endregion
 	}
 }
