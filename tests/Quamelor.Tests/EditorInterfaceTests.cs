@@ -1,62 +1,44 @@
-using Quamelor.BaseDALMERA.Delegates;
-using Quamelor.BaseDALMERA.UI;
-using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 using Xunit;
 
 namespace Quamelor.Tests
 {
 	public class EditorInterfaceTests
 	{
-		static Raise ShowConfig(string text)
-		{
-			return delegate
-			{
-				ToolConfigPanel.Instance.ClearPanel();
-				ToolConfigPanel.Instance.GetSpawner(ListPanelAreaType.Content).AddText(text);
-			};
-		}
+		const string MinorTools = "    ToolPanelTarget_Minor\n      Content\n        Body\n        Top\n"
+			+ "          Button  [Button]\n            Icon  \"\\uF1B2\"\n            Label  \"Modelle\"\n"
+			+ "          Button  [Button]\n            Icon  \"\\uF5FD\"\n            Label  \"Ebenen\"\n"
+			+ "          Button  [Button]\n            Icon  \"\\uF1FC\"\n            Label  \"Material\"\n    ToolConfigPanel\n";
 
-		// D8: tool panels spawn the tools whose checks pass, a tool fills the config panel, the minor
-		// tools follow the active major tool, a respawn asks the checks again, closing clears all.
+		// D8: the tool panels offer the tools whose checks pass where the user is: in the world the
+		// projects tool, whose tab fills the config panel; in the entered project its own tools (the
+		// respawn lets the projects tool go and clears its list). "Konfigurieren" shows the minor
+		// tools, whose layers tab fills the config panel; a respawn keeps the active tools and draws
+		// each once; closing all panels closes the minor tools and the config panel.
 		[Fact]
-		public void ToolPanelsFillTheConfigPanelAndRespawn()
+		public void ToolPanelsFollowTheWorldAndTheEnteredProject()
 		{
-			using (new TestScene())
+			using (AppScene app = WorldTests.LoggedIn(Backend.Anna, Backend.AnnaPassword))
 			{
-				bool lifecycleShown = false;
-				ToolButton projects = new ToolButton("\uF64F", "Projekte", ShowConfig("Ihre Projekte"), new ToolButton[0], ConstantDelegates.True, ConstantDelegates.False);
-				ToolButton configure = new ToolButton(FontAwesome.Layers, "Konfigurieren", null, new ToolButton[0], ConstantDelegates.True, ConstantDelegates.False);
-				ToolButton lifecycle = new ToolButton("\uF1D8", "Update verwalten", ShowConfig("Status"), new ToolButton[0], () => lifecycleShown, ConstantDelegates.True);
-				ToolButton layers = new ToolButton(FontAwesome.Layers, "Ebenen", ShowConfig("Ebene 1"), new[] { configure }, ConstantDelegates.True, ConstantDelegates.False);
-				ToolPanelContent major = new ToolPanelContent();
-				major.SetAreaButtons(ListPanelAreaType.Left, new[] { projects, configure });
-				major.SetAreaButtons(ListPanelAreaType.Right, new[] { lifecycle });
-				ToolPanelContent minor = new ToolPanelContent();
-				minor.SetAreaButtons(ListPanelAreaType.Left, new[] { layers });
-				EditorInterface.Instance.SetUp(major, minor);
+				string shown = app.Console("click Projekte", "tree");
+				Assert.Contains("Label  \"Eigene Projekte\"", shown);
+				Assert.DoesNotContain("Label  \"Konfigurieren\"", shown);
 
-				string shown = InterfaceScene.Console("tree", "click Projekte", "tree");
-				Assert.Contains("Label  \"Projekte\"", shown);
-				Assert.DoesNotContain("Update verwalten", shown);
-				Assert.DoesNotContain("Ebenen", shown);
-				Assert.Contains("Text  \"Ihre Projekte\"", shown);
-				Assert.Same(projects, EditorInterface.Instance.ToolAdmin.ToolPanel_Major.GetActiveTool());
+				WorldTests.Enter(app, "Seeblick");
+				shown = app.Console("tree");
+				Assert.DoesNotContain("Label  \"Projekte\"", shown);
+				Assert.DoesNotContain("Eigene Projekte", shown);
+				Assert.Contains("    ToolPanelTarget_Minor\n    ToolConfigPanel\n", shown);
+				shown = app.Console("click ToolPanelTarget_Major/Konfigurieren", "click ToolPanelTarget_Minor/Ebenen", "tree");
+				Assert.Contains(MinorTools, shown);
+				Assert.Contains("Label  \"Variante A\"", shown);
 
-				shown = InterfaceScene.Console("click Konfigurieren", "click Ebenen", "tree");
-				Assert.Contains("Label  \"Ebenen\"", shown);
-				Assert.True(EditorInterface.Instance.ToolAdmin.ToolPanelTarget_Minor.IsVisible);
-				Assert.Contains("Text  \"Ebene 1\"", shown);
-				Assert.Same(layers, EditorInterface.Instance.ToolAdmin.ToolPanel_Minor.GetActiveTool());
+				shown = app.Console("call ToolAdmin.RespawnTools", "wait 0.1", "tree");
+				Assert.Contains(MinorTools, shown);
+				Assert.Contains("Label  \"Variante A\"", shown);
 
-				lifecycleShown = true;
-				shown = InterfaceScene.Console("call ToolAdmin.RespawnTools", "wait 0.1", "tree");
-				Assert.Contains("Label  \"Update verwalten\"", shown);
-
-				shown = InterfaceScene.Console("call EditorInterface.CloseAllPanels", "tree");
-				Assert.DoesNotContain("Ebene", shown);
-				Assert.Null(EditorInterface.Instance.ToolAdmin.ToolPanel_Major.GetActiveTool());
-				Assert.False(EditorInterface.Instance.ToolAdmin.ToolConfigPanel.IsVisible);
-				Assert.False(EditorInterface.Instance.ToolAdmin.ToolPanelTarget_Minor.IsVisible);
+				shown = app.Console("call EditorInterface.CloseAllPanels", "tree");
+				Assert.Contains("    ToolPanelTarget_Minor\n    ToolConfigPanel\n  InfoPanel\n", shown);
+				Assert.Contains("Label  \"Konfigurieren\"", shown);
 			}
 		}
 	}

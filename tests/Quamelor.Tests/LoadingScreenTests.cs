@@ -1,3 +1,4 @@
+using Quamelor.ArchDALMERA.Project;
 using Quamelor.BaseDALMERA.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using UnityEngine;
@@ -7,35 +8,32 @@ namespace Quamelor.Tests
 {
 	public class LoadingScreenTests
 	{
-		// D1: the loading screen shows title, phase with icon and progress while any loading is open.
+		// D1: through the start the loading screen shows the title, the phase with its icon and the
+		// progress over the host's default background; entering a project it shows the project's
+		// phases and moves the progress bar, then the timed "lädt projekt"; it closes when the last
+		// loading stops.
 		[Fact]
-		public void ShowsPhasesAndProgressUntilTheLastLoadingStops()
+		public void ShowsTheStartsAndAProjectsLoading()
 		{
-			using (new TestScene())
+			using (AppScene app = new AppScene(null, false))
 			{
-				LoadingScreen screen = new GameObject("LoadingScreen").AddComponent<LoadingScreen>();
-				screen.DefaultBackgrounds = new[] { new Texture2D(1920, 1080) };
-				Assert.Same(screen, BaseLoadingScreen.Instance);
-				Assert.DoesNotContain("Title  \"", InterfaceScene.Console("tree"));
-
-				BaseLoadingScreen.Instance.StartLoading("Projekt laden", "project");
-				BaseLoadingScreen.Instance.StartLoading("Modelle laden", "models");
-				BaseLoadingScreen.Instance.AddPhase("Modelle");
-				BaseLoadingScreen.Instance.SetPhaseIcon("\uF1B2");
-				BaseLoadingScreen.Instance.SetProgress(0.25f);
-				string shown = InterfaceScene.Console("tree");
-				Assert.Contains("Title  \"Modelle laden\"", shown);
-				Assert.Contains("Phase  \"\\uF1B2 Modelle\"", shown);
-				Assert.Contains("Progress  \"25 %\"", shown);
-				Assert.Equal(0.25f, screen.ProgressFill.anchorMax.x);
-				Assert.Same(screen.DefaultBackgrounds[0], screen.BackgroundImage.texture);
+				string shown = null;
+				Assert.True(EngineLoop.RunUntil(() => (shown = app.Console("tree")).Contains("Phase  \"\\uF400 features\""), 30f));
+				Assert.Contains("Title  \"lädt\"", shown);
+				Assert.Contains("Progress  \"100 %\"", shown);
+				LoadingScreen screen = (LoadingScreen)BaseLoadingScreen.Instance;
+				Assert.Equal(1920, screen.BackgroundImage.texture.width);
 				Assert.Equal(1920f / 1080f, screen.AspectRatioBackground.aspectRatio, 3);
+				Assert.True(EngineLoop.RunUntil(AppScene.GetStarted, 30f));
+				Assert.DoesNotContain("Progress  \"", app.Console("tree"));
 
-				BaseLoadingScreen.Instance.StopLoading("project");
-				Assert.Contains("Progress  \"", InterfaceScene.Console("tree"));
-				BaseLoadingScreen.Instance.StopLoading("models");
-				Assert.Equal(0, BaseLoadingScreen.Instance.GetScreenCount());
-				Assert.DoesNotContain("Progress  \"", InterfaceScene.Console("tree"));
+				app.Console("click Projekte", "click Alle Projekte", "click Seeblick", "wait 0.3", "click Betreten");
+				Assert.True(EngineLoop.RunUntil(() => (shown = app.Console("tree")).Contains("Phase  \"\\uF6E3 lädt live version\""), 30f));
+				Assert.Contains("Progress  \"60 %\"", shown);
+				Assert.Equal(0.6f, screen.ProgressFill.anchorMax.x);
+				Assert.True(EngineLoop.RunUntil(() => app.Console("tree").Contains("Title  \"lädt projekt\""), 30f));
+				Assert.True(EngineLoop.RunUntil(() => !app.Console("tree").Contains("Progress  \""), 30f));
+				Assert.True(ProjectFocus.Instance.GetHasFocussedProject());
 			}
 		}
 	}

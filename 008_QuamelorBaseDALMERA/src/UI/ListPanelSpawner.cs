@@ -28,11 +28,6 @@ namespace Quamelor.BaseDALMERA.UI
 
 		//  ACCESS
 
-		public int GetEntryCount()
-		{
-			return Entries.Count;
-		}
-
 		protected static Id<ButtonId> NewButtonId()
 		{
 			return new Id<ButtonId>( NextButtonId++ );

@@ -26,11 +26,6 @@ namespace Quamelor.BaseDALMERA.UI
 		protected IdDictionary<ButtonId, ToolButton> Tools = new IdDictionary<ButtonId, ToolButton>();
 		protected IdDictionary<ButtonId, ListButton> Buttons = new IdDictionary<ButtonId, ListButton>();
 
-		public ToolButton GetActiveTool()
-		{
-			return ActiveTool;
-		}
-
 		public void SetUp( ToolPanelContent content, BaseListPanel targetPanel, BaseListPanel configPanel, ToolPanel parentPanel )
 		{
 			Content = content;
