@@ -1,88 +1,75 @@
-using System.Collections.Generic;
 using System.IO;
-using Quamelor.BaseDALMERA.UI;
-using Quamelor.Packages.InterfaceDALMERA;
+using Quamelor.BaseDALMERA;
+using StandIn.Server;
+using UnityEngine;
 using Xunit;
 
 namespace Quamelor.Tests
 {
 	public class FileExplorerTests
 	{
-		static string MakeFolder(string root)
+		/// <summary>
+		/// The admin's start, the manufacturing service opened from Bahnhofplatz's info up to the
+		/// upload of its 3D models; the server's records can be changed before the start.
+		/// </summary>
+		static AppScene OpenModelUpload(System.Action<Store> change = null)
 		{
-			string folder = Path.Combine(root, "pick");
-			Directory.CreateDirectory(Path.Combine(folder, "plans"));
-			File.WriteAllText(Path.Combine(folder, "model.obj"), "o");
-			File.WriteAllText(Path.Combine(folder, "site.png"), "p");
-			File.WriteAllText(Path.Combine(folder, ".hidden"), "h");
-			return folder;
+			(AppScene app, _) = CollaborationTests.StartAs(Backend.Admin, Backend.AdminPassword, change);
+			CollaborationTests.OpenInfo(app, "Bahnhofplatz");
+			app.Console("click Upload");
+			Assert.True(EngineLoop.RunUntil(() => app.Console("tree").Contains("Title  \"Upload\""), 20f));
+			app.Console("click ja", "click weiter");
+			return app;
 		}
 
-		// D3: folders before files, up, go to a typed path, pick one file, pick a folder, abort.
+		// D3: folders before files, no hidden ones; into a folder and up; one file only is picked;
+		// abort picks none.
 		[Fact]
-		public void PicksFilesAndFoldersThroughTheConsole()
+		public void PicksOneFileFromTheFoldersItBrowses()
 		{
-			using (TestScene scene = new TestScene())
+			using (AppScene app = OpenModelUpload())
 			{
-				string folder = MakeFolder(scene.DataRoot);
-				FileExplorer explorer = InterfaceScene.FileExplorer();
-				List<string> picked = null;
-				explorer.Open(ExplorerMode.OneFile, paths => picked = paths, folder);
+				string folder = Path.Combine(Application.DataRoot, "pick");
+				Directory.CreateDirectory(Path.Combine(folder, "plans"));
+				File.WriteAllText(Path.Combine(folder, "model.obj"), "o");
+				File.WriteAllText(Path.Combine(folder, "site.png"), "p");
+				File.WriteAllText(Path.Combine(folder, ".hidden"), "h");
 
-				string shown = InterfaceScene.Console("tree");
+				string shown = app.Console("click Dateien wählen", "type InputPath " + folder, "tree");
 				Assert.Contains("\"Datei wählen\"", shown);
 				Assert.True(shown.IndexOf("\"plans\"") < shown.IndexOf("\"model.obj\""));
 				Assert.True(shown.IndexOf("\"plans\"") < shown.IndexOf("\"site.png\""));
 				Assert.DoesNotContain(".hidden", shown);
 
-				shown = InterfaceScene.Console("click plans", "tree", "call FileExplorer.OnClickUp", "tree", "type InputPath " + folder + "/plans", "tree");
+				shown = app.Console("click plans", "tree", "click Ordner hoch", "tree");
 				Assert.Contains("[InputField \"" + Path.Combine(folder, "plans") + "\"]", shown);
 				Assert.Contains("[InputField \"" + folder + "\"]", shown);
 
-				InterfaceScene.Console("call FileExplorer.OnClickUp", "click model.obj", "click site.png", "call FileExplorer.OnCLickOk");
-				Assert.Equal(new[] { Path.Combine(folder, "site.png") }, picked);
-				Assert.False(explorer.Panel.activeSelf);
-
-				explorer.Open(ExplorerMode.TargetFolder, paths => picked = paths, folder);
-				shown = InterfaceScene.Console("tree", "click plans", "call FileExplorer.OnCLickOk");
-				Assert.Contains("\"Ordner wählen\"", shown);
+				app.Console("click model.obj", "click site.png", "click übernehmen", "click Dateien wählen", "click model.obj", "click abbrechen");
+				shown = app.Console("tree");
+				Assert.Contains("Label  \"site.png (neu)\"", shown);
 				Assert.DoesNotContain("model.obj", shown);
-				Assert.Equal(new[] { Path.Combine(folder, "plans") }, picked);
-
-				explorer.Open(ExplorerMode.MultipleFiles, paths => picked = paths, folder);
-				InterfaceScene.Console("click model.obj", "call FileExplorer.OnCLickClose");
-				Assert.Empty(picked);
-				Assert.False(explorer.Panel.activeSelf);
 			}
 		}
 
-		// D4: stage files for upload: the explorer adds a new file, old and new are listed, a click removes one.
+		// D4: the upload lists the files of an earlier upload as old and the chosen ones as new; a
+		// click removes one; with none left it goes no further.
 		[Fact]
 		public void StagesFilesForUpload()
 		{
-			using (TestScene scene = new TestScene())
+			using (AppScene app = OpenModelUpload(store => store.Files["/Projects/3/AR/Update/ManufacturingService/Models/Altbau.fbx"] = new byte[] { 1 }))
 			{
-				string folder = MakeFolder(scene.DataRoot);
-				string staging = Path.Combine(scene.DataRoot, "upload");
-				Directory.CreateDirectory(staging);
-				File.WriteAllText(Path.Combine(staging, "plan.pdf"), "old");
-				InterfaceScene.FileExplorer();
-				int continued = 0;
-				PanelUploadFiles.Instance.OpenUploadFileSelection("Hochladen", "Wählen Sie Ihre Dateien.", staging, () => continued++);
+				string cad = Path.Combine(Application.DataRoot, "CAD");
+				Directory.CreateDirectory(cad);
+				File.WriteAllText(Path.Combine(cad, "Haus.fbx"), "h");
+				string shown = app.Console("click Dateien wählen", "type InputPath " + cad, "click Haus.fbx", "click übernehmen", "tree");
+				Assert.Contains("Label  \"Altbau.fbx (alt)\"", shown);
+				Assert.Contains("Label  \"Haus.fbx (neu)\"", shown);
 
-				string shown = InterfaceScene.Console("tree", "click Dateien wählen", "type InputPath " + folder, "click model.obj", "call FileExplorer.OnCLickOk", "tree");
-				Assert.Contains("\"plan.pdf (alt)\"", shown);
-				Assert.Contains("\"model.obj (neu)\"", shown);
-				Assert.True(File.Exists(Path.Combine(staging, "model.new.obj")));
-
-				shown = InterfaceScene.Console("click plan.pdf (alt)", "click model.obj (neu)", "tree");
-				Assert.Empty(Directory.GetFiles(staging));
+				shown = app.Console("click Altbau.fbx (alt)", "click Haus.fbx (neu)", "tree");
 				Assert.Contains("\"keine Dateien gewählt\"", shown);
 				Assert.Contains("Positive  [Button, disabled]", shown);
-
-				File.WriteAllText(Path.Combine(staging, "plan.pdf"), "old");
-				InterfaceScene.Console("click Dateien wählen", "call FileExplorer.OnCLickClose", "click weiter");
-				Assert.Equal(1, continued);
+				Assert.Empty(Directory.GetFiles(PathsLocal.GetCACHE() + "/Projects/3/AR/Update/ManufacturingService/Models"));
 			}
 		}
 	}

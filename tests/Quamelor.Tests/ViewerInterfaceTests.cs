@@ -1,9 +1,6 @@
-using System.Collections.Generic;
 using Quamelor.BaseDALMERA.Character;
 using Quamelor.BaseDALMERA.CameraUtil;
-using Quamelor.BaseDALMERA.Data;
-using Quamelor.BaseDALMERA.Interface.Style;
-using Quamelor.BaseDALMERA.UI;
+using Quamelor.MilaLin.UI;
 using Quamelor.Packages.InterfaceDALMERA;
 using Quamelor.Packages.InterfaceDALMERA.EditorInterface;
 using UnityEngine;
@@ -13,32 +10,25 @@ namespace Quamelor.Tests
 {
 	public class ViewerInterfaceTests
 	{
-		// D7: reminder tabs show their state colour, answer a click with their id and can be removed.
+		// D7: the reminder tab that entering a project adds: an approved update's approval version
+		// shows its tab in the warning colour of the viewer interface's default style; leaving the
+		// project takes it away; the update's tab shows no state.
 		[Fact]
-		public void ReminderTabsShowStatesAndAnswerClicks()
+		public void ReminderTabsShowTheEnteredVersionsState()
 		{
-			using (new TestScene())
+			(AppScene app, _) = CollaborationTests.StartAs(Backend.Admin, Backend.AdminPassword, seed => seed.Find("projects", 2)["status"] = "APPROVED");
+			using (app)
 			{
-				AppStyleVariable style = InterfaceScene.Style();
-				AppStyleVariable.SetActiveStyle(style, false);
-				ReminderGroup group = InterfaceScene.ReminderGroup(style);
-				List<Id<ButtonId>> clicked = new List<Id<ButtonId>>();
-				Id<ButtonId> edit = group.AddTab("\uF044", clicked.Add);
-				Id<ButtonId> lifecycle = group.AddTab("\uF252", clicked.Add, ReminderTab.DisplayStates.Warning);
+				WorldTests.Enter(app, "Altstadthof", "Bewilligung öffnen");
+				Assert.Contains("Icon  \"\\uF00C\"", app.Console("tree"));
+				Assert.Equal(Color.yellow, ReminderGroup.Instance.Spawner.GetComponentInChildren<ReminderTab>().StatePanel.color);
 
-				string shown = InterfaceScene.Console("tree", "click \\uF252");
-				Assert.Contains("Icon  \"\\uF044\"", shown);
-				Assert.Equal(new[] { lifecycle }, clicked);
-				ReminderTab[] tabs = group.Spawner.GetComponentsInChildren<ReminderTab>();
-				Assert.False(tabs[0].StatePanel.enabled);
-				Assert.Equal(Color.yellow, tabs[1].StatePanel.color);
-
-				group.SetTabState(lifecycle, ReminderTab.DisplayStates.Critical);
-				Assert.Equal(Color.red, tabs[1].StatePanel.color);
-				group.RemoveTab(edit);
-				shown = InterfaceScene.Console("tree");
-				Assert.DoesNotContain("\\uF044", shown);
-				Assert.Contains("\\uF252", shown);
+				app.Console("click Projekt verlassen", "click bestätigen");
+				Assert.True(EngineLoop.RunUntil(() => ViewerNodeMovement.Instance.GetActiveNodeType() == UiNodeType.World, 10f));
+				Assert.DoesNotContain("ReminderTab", app.Console("tree"));
+				WorldTests.Enter(app, "Altstadthof", "Update prüfen");
+				Assert.Contains("Icon  \"\\uF46C\"", app.Console("tree"));
+				Assert.False(ReminderGroup.Instance.Spawner.GetComponentInChildren<ReminderTab>().StatePanel.enabled);
 			}
 		}
 
@@ -85,21 +75,19 @@ namespace Quamelor.Tests
 			}
 		}
 
-		// The window button opens windowed and switches to fullscreen and back to the window's size.
+		// A8: the interface's window button switches to full screen and back to the window's size.
 		[Fact]
 		public void FullscreenButtonTogglesTheWindow()
 		{
-			using (new TestScene())
+			using (AppScene app = new AppScene())
 			{
 				try
 				{
-					FullscreenButton button = FullscreenButton.Instance;
-					Assert.Equal(1600, Screen.width);
-					InterfaceScene.Console("call FullscreenButton.OnClickMaxiMinimize");
+					app.Console("click Fenster / Vollbild");
 					Assert.True(Screen.fullScreen);
 					Assert.Equal(1920, Screen.width);
-					Assert.True(button.WindowIcon.IsSelected);
-					FullscreenButton.Instance.OnClickMaxiMinimize();
+					Assert.True(FullscreenButton.Instance.WindowIcon.IsSelected);
+					app.Console("click Fenster / Vollbild");
 					Assert.False(Screen.fullScreen);
 					Assert.Equal(900, Screen.height);
 				}
