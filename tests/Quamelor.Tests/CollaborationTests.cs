@@ -61,6 +61,21 @@ namespace Quamelor.Tests
 			return (app, store);
 		}
 
+		/// <summary>Runs the commands and the frames until no loading screen is open; returns the tree.</summary>
+		static string Settle(AppScene app, params string[] commands)
+		{
+			app.Console(commands);
+			Assert.True(EngineLoop.RunUntil(() => BaseLoadingScreen.Instance.GetScreenCount() == 0, 30f));
+			return app.Console("tree");
+		}
+
+		/// <summary>Views the first request's project (3) once its entry has synced it and its pin is set up.</summary>
+		static void ViewProject(AppScene app, string entry)
+		{
+			Assert.True(EngineLoop.RunUntil(() => Quamelor.MilaLin.World.FreeRoamManager.Instance.GetPin(new Id<ProjectId>(3)) != null && BaseLoadingScreen.Instance.GetScreenCount() == 0, 30f));
+			app.Console("click " + entry + "View");
+		}
+
 		/// <summary>Shows the info of one of the account's projects from the project list.</summary>
 		internal static string OpenInfo(AppScene app, string project)
 		{
@@ -101,22 +116,23 @@ namespace Quamelor.Tests
 			string dataRoot = Application.DataRoot;
 			using (app)
 			{
-				string shown = app.Console("click MessageWindow/Panel/MessageEntryParent/MessageEntry(Clone)", "click Anfragen ansehen", "wait 1", "tree");
+				string shown = Settle(app, open, "click Anfragen ansehen");
 				Assert.Contains("Title  \"Projekt aufnehmen\"\n        Description  \"Projekt: Bahnhofplatz\\nGruppe: Planungsteam Seeblick\"", shown);
 				Assert.Contains("Title  \"Projekt aktualisieren\"\n        Description  \"Projekt: Altstadthof\\nGruppe: Planungsteam Seeblick\"", shown);
 
-				app.Console("click " + entry + "View");
+				ViewProject(app, entry);
 				Assert.True(EngineLoop.RunUntil(() => ProjectFocus.Instance.GetHasFocussedProject() && !SharingResponseWindow.WorldReference.Panel.activeSelf, 30f));
 				Assert.Equal(new Id<ProjectId>(3), ProjectFocus.Instance.GetFocussedProjectId());
 				Assert.Equal(ProjectVersionType.Live, ProjectFocus.Instance.GetFocussedProjectMetadata().Version);
 
-				shown = app.Console("click Anfragen ansehen", "wait 1", "click " + entry + "Accept", "wait 1", "tree");
+				Settle(app, "click Anfragen ansehen");
+				shown = Settle(app, "click " + entry + "Accept");
 				Assert.Equal("ACCEPTED", Store.Text(store.Find("sharerequests", 1)["status"]));
 				Assert.True(Store.HasId(store.Find("groups", 2)["projectIds"], 3));
 				Assert.DoesNotContain("Projekt aufnehmen", shown);
 				Assert.Contains("Projekt aktualisieren", shown);
 
-				shown = app.Console("click " + entry + "ThumbsDown", "wait 1", "tree");
+				shown = Settle(app, "click " + entry + "ThumbsDown");
 				Assert.Equal("REJECTED", Store.Text(store.Find("approvalrequests", 1)["status"]));
 				Assert.False(SharingResponseWindow.WorldReference.Panel.activeSelf);
 				Assert.False(MessageWindow.Instance.GetHasAnyMessages());
@@ -124,16 +140,17 @@ namespace Quamelor.Tests
 			}
 			using (app = new AppScene(() => Application.DataRoot = dataRoot))
 			{
-				app.Console(open, "click Anfragen ansehen", "wait 1", "click " + entry + "View");
+				Settle(app, open, "click Anfragen ansehen");
+				ViewProject(app, entry);
 				Assert.True(EngineLoop.RunUntil(() => ProjectFocus.Instance.GetHasFocussedProject(), 30f), string.Join("\n", app.Log));
 				Assert.Equal(new Id<ProjectId>(3), ProjectFocus.Instance.GetFocussedProjectId());
 			}
 			(app, store) = StartAs(Backend.Admin, Backend.AdminPassword);
 			using (app)
 			{
-				string shown = app.Console(open, "click Anfragen ansehen", "wait 1", "tree");
+				string shown = Settle(app, open, "click Anfragen ansehen");
 				Assert.Single(shown.Split("Projekt: Altstadthof\\nGruppe: Public").Skip(1));
-				shown = app.Console("click " + entry + "Accept", "wait 1", "tree");
+				shown = Settle(app, "click " + entry + "Accept");
 				Assert.Equal("ACCEPTED", Store.Text(store.Find("sharerequests", 2)["status"]));
 				Assert.DoesNotContain("Gruppe: Public", shown);
 			}
