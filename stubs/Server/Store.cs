@@ -233,10 +233,19 @@ namespace StandIn.Server
 		/// </summary>
 		public JsonArray Requests(string table, string owner, long id)
 		{
+			bool Open(JsonObject request)
+			{
+				return Text(request["status"]) == "PENDING";
+			}
+			bool Leads(JsonObject request)
+			{
+				JsonObject group = Find("groups", Long(request["groupId"]));
+				return Long(group?["leaderId"]) == id && Text(group?["isPublic"]) != "true";
+			}
 			IEnumerable<JsonObject> rows = Table(table).Where(r => owner switch
 			{
-				"leader" => Long(Find("groups", Long(r["groupId"]))?["leaderId"]) == id && Text(r["status"]) == "PENDING" && Text(Find("groups", Long(r["groupId"]))?["isPublic"]) != "true",
-				"group" => Long(r["groupId"]) == id && Text(r["status"]) == "PENDING",
+				"leader" => Open(r) && Leads(r),
+				"group" => Open(r) && Long(r["groupId"]) == id,
 				"project" => Long(r["projectId"]) == id,
 				"account" => Long(r["accountId"]) == id,
 				_ => false
