@@ -3,7 +3,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text.Json.Nodes;
-using Prirevo.AccountUtil;
 using Prirevo.AdminUtil;
 using Prirevo.GroupUtil;
 using Prirevo.MicrositeUtil;
@@ -50,11 +49,8 @@ namespace Quamelor.Tests
 		internal static (AppScene, Store) StartAs(string user, string password, Action<Store> change = null)
 		{
 			Store store = null;
-			AppScene app = new AppScene(() =>
+			AppScene app = WorldTests.LoggedIn(user, password, () =>
 			{
-				File.WriteAllText(PathsLocal.GetRootQuamelor() + "/setup.done", "");
-				PlayerPrefs.SetString(Account.SavedUsernameKey, user);
-				PlayerPrefs.SetString(Account.SavedPasswordKey, password);
 				store = Backend.Start().Store;
 				change?.Invoke(store);
 			});

@@ -19,12 +19,7 @@ namespace Quamelor.Tests
 		[Fact]
 		public void StartsWithTheSavedLogin()
 		{
-			using (AppScene app = new AppScene(() =>
-			{
-				NotFirstStart();
-				PlayerPrefs.SetString(Account.SavedUsernameKey, Backend.Anna);
-				PlayerPrefs.SetString(Account.SavedPasswordKey, Backend.AnnaPassword);
-			}))
+			using (AppScene app = WorldTests.LoggedIn(Backend.Anna, Backend.AnnaPassword))
 			{
 				Assert.Equal(Backend.Anna, Account.GetLoggedInUserMail());
 				string shown = app.Console("tree");
