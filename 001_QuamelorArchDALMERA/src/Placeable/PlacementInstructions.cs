@@ -77,7 +77,7 @@ namespace Quamelor.ArchDALMERA.Placeable
 
         public Matrix4x4 GetPlacementMatrix(Vector3 position, Vector3 parentNormal)
         {
-            Quaternion rotation = Quaternion.identity;
+            Quaternion rotation = GetRandomRotation(GetUpRotation(parentNormal), false);
             Vector3 scale = GetRandomScale();
             return Matrix4x4.TRS(position, rotation, scale);
         }
