@@ -112,6 +112,7 @@ namespace Quamelor.ArchDALMERA.Project
             // scene children under it.
             SceneTransform = scene;
             yield return StartCoroutine(SetUpComponents());
+            IsSetUp = true;
         }
 
 
