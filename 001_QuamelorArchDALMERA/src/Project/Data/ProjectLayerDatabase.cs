@@ -81,6 +81,11 @@ namespace Quamelor.ArchDALMERA.Project.Data
 			int modelConnectionIndex,groupConnectionIndex,layerIndexRelative;
 			LayerConfiguration layerConfig;
 			FindLayerConfiguration(layerConnectionId,out modelConnectionIndex,out groupConnectionIndex,out layerIndexRelative,out layerConfig);
+			if(layerConfig == null)
+			{
+				DBug.LogError("Couldn't find Configuration: Layer is not used in any Model");
+				return;
+			}
 
 			// Group index is taken from the found position and used as an index into LayerGroups,
 			// which assumes both orders agree.
