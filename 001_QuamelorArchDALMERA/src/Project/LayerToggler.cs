@@ -275,10 +275,11 @@ namespace Quamelor.ArchDALMERA.Project
 
 
         /// <summary>
-        /// LayerStates is not emptied here.
+        /// LayerStates is emptied here.
         /// </summary>
         protected override void OnClear()
         {
+            LayerStates.Clear();
         }
 
 
