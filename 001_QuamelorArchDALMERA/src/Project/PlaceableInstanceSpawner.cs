@@ -37,7 +37,10 @@ namespace Quamelor.ArchDALMERA.Project
             IdOrderedDictionary<PlaceableDataId, I> instances = new IdOrderedDictionary<PlaceableDataId, I>();
             foreach (KeyValuePair<Id<PlacementLayerId>, List<I>> eachPair in SpawnedInstances) {
                 foreach (I instance in eachPair.Value) {
-                    instances.Add(instance.PlaceableData.Id, instance);
+                    if (instance == null) { continue; }
+                    if (!instances.ContainsKey(instance.PlaceableData.Id)) {
+                        instances.Add(instance.PlaceableData.Id, instance);
+                    }
                 }
             }
             return IdOrderedDictionary<PlaceableDataId, I>.SyncDictionaryOrder<IdOrderedDictionary<PlaceableDataId, I>, D>(instances, GetPlaceableDatabase());
