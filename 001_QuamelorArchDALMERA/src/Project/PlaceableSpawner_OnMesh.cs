@@ -163,7 +163,7 @@ namespace Quamelor.ArchDALMERA.Project
             foreach (I instance in SpawnedInstances[placementLayer])
             {
                 // Entries whose GameObject is already gone are skipped.
-                if (instance.gameObject != null)
+                if (instance != null)
                 {
                     instance.Destroy();
                 }
