@@ -83,7 +83,7 @@ namespace Quamelor.ArchDALMERA.Project
                 if (isNowEnabled != isEnabled)
                 {
                     // Raising 'EnDisablePlacementLayerEvent'
-                    EnDisablePlacementLayerEvent(
+                    EnDisablePlacementLayerEvent?.Invoke(
                         placementLayerStateKvp.Key,
                         isNowEnabled);
                 }
