@@ -138,6 +138,10 @@ namespace Quamelor.ArchDALMERA.Project
                 yield break;
             }
             DBug.Log(ProjectData.GetId().ToString(), classNameAndMethod: "Quamelor.ArchDALMERA.Project.ProjectInstance::Remove", VerbosityLevel.Default);
+            if (save)
+            {
+                yield return StartCoroutine(Save());
+            }
             if (gameObject != null)
             {
                 DBug.Log("Destroy GameObject", classNameAndMethod: "Quamelor.ArchDALMERA.Project.ProjectInstance::Remove", VerbosityLevel.Default);
