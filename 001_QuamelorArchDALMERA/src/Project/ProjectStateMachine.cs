@@ -78,6 +78,10 @@ namespace Quamelor.ArchDALMERA.Project
         private IEnumerator LoadToState(ProjectDataAccessLevel newState)
         {
             DBug.Log(string.Format("{0} > {1}", LoadState, newState), classNameAndMethod: "Quamelor.ArchDALMERA.Project.ProjectStateMachine::LoadToState", VerbosityLevel.All);
+            if (LoadState == newState)
+            {
+                yield break;
+            }
             // The UnLoad* methods load when called with true.
             if (LoadState < ProjectDataAccessLevel.Connections)
             {
@@ -156,6 +160,7 @@ namespace Quamelor.ArchDALMERA.Project
             else
             {
                 Debug.LogWarning("Unloading is not yet supported! Aborting");
+                yield return Instance.StartCoroutine(Instance.ComponentStateMachine.SetState(ProjectStates.ConnectionsLocked, true));
                 yield break;
             }
         }
