@@ -25,9 +25,9 @@ namespace Quamelor.ArchStructureDALMERA
         }
         public static string GetProjectsIndex_Full()
         {
-            // The relative part already starts with "/", so the result has a double slash:
-            // "/Projects//Projects.index".
-            return ProjectPath.GetRootProjects() + "/" + GetProjectsIndex_Relative();
+            // The relative part already starts with "/", so it is appended directly:
+            // "/Projects/Projects.index".
+            return ProjectPath.GetRootProjects() + GetProjectsIndex_Relative();
         }
 
         public static string GetDirectoryIndex()

@@ -17,7 +17,7 @@ namespace Quamelor.Tests
 				Assert.Equal("/Projects/42/AR/Approval/ModelThumb03.jpg", ProjectPath.GetModelThumbnail("42", ProjectVersionType.Approval, 3));
 				Assert.Equal("/Projects/42/AR/UNKNOWN/PreviewModel.obj", ProjectPath.GetPreviewModel("42", ProjectVersionType.None));
 				Assert.Equal("/Projects/42/AN/Microsites/7/Web?unzip=true", ProjectPath.GetProjectMicrositeWeb(new Id<ProjectId>(42), new Id<MicrositeId>(7), true));
-				Assert.Equal("/Projects//Projects.index", CachePath.GetProjectsIndex_Full());
+				Assert.Equal("/Projects/Projects.index", CachePath.GetProjectsIndex_Full());
 				Assert.Equal("/Upload/AR/42/conversion.ready", UploadPath.GetProject("42") + UploadPath.GetConversionReady());
 				Assert.Equal("/Resources/AR/Linux/features", ResourcePath.GetFeatureBundle());
 			}
