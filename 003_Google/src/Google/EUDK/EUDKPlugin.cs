@@ -566,8 +566,8 @@ namespace Google.EUDK
         }
         
         /// <summary>
-        /// A pending removal for the same path cancels this addition instead of queueing it. Add
-        /// throws if the path is already queued for addition.
+        /// A pending removal for the same path cancels this addition instead of queueing it. An
+        /// entry for a path already queued for addition replaces the queued one.
         /// </summary>
         private static void AddNewRockNodeToProcess(EUDKNativePluginData.ProtoEntry entry)
         {
@@ -579,7 +579,7 @@ namespace Google.EUDK
                 }
                 else
                 {
-                    _rockNodeAdditionDict.Add(entry._NodePath, entry);
+                    _rockNodeAdditionDict[entry._NodePath] = entry;
                 }
             }
         }
