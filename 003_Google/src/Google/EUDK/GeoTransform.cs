@@ -353,6 +353,9 @@ namespace Google.EUDK {
       _relocationService = EUDKPlugin.RelocationService;
       _relocationService.PreLocationUpdated += OnPreLocationUpdated;
       _relocationService.LocationUpdated += OnLocationUpdated;
+      _cachedGeoFrameOrientationInUnityWorldSpace =
+          CoordinateSpaceTransformations.GetWorldspaceReferenceFrameOrientationFromGeoLocation(
+              _latitude, _longitude);
       // Any Transform edits made before initialization are dropped, so the serialized LLA and
       // orientation take precedence.
       _transform.hasChanged = false;
@@ -379,6 +382,7 @@ namespace Google.EUDK {
       if (_transform.hasChanged) {
         UpdateGeoTransformFromUnityTransform(true, true);
       }
+      EUDKPlugin.IsInitialized -= InitializeGeoTransform;
       if (_relocationService != null) {
         _relocationService.PreLocationUpdated -= OnPreLocationUpdated;
         _relocationService.LocationUpdated -= OnLocationUpdated;
