@@ -85,6 +85,11 @@ namespace UnityEngine
 			Write(LogType.Exception, exception);
 		}
 
+		public static void LogAssertion(object message)
+		{
+			Write(LogType.Assert, message);
+		}
+
 		public static void Assert(bool condition, object message = null)
 		{
 			if (!condition)

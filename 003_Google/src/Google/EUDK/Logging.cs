@@ -45,6 +45,7 @@ namespace Google.EUDK
 					break;
 
 				case LogType.ASSERTION:
+					Debug.LogAssertion(message);
 					break;
 			}
 		}
