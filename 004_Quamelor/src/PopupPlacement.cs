@@ -39,16 +39,21 @@ public class PopupPlacement : MonoBehaviour
 			PopupPosData [popupPosID] ["Parents"] [-1] = "All";
 		}
 		string parents = PopupPosData [popupPosID] ["Parents"].ToString();
-		// Matching is a text search on the serialized Parents array.
+		// The "All" check is a text search on the serialized Parents array; parent ids are compared per element.
 		if (parents.Contains("All"))
 		{
 			return true;
 		}
+		JSONNode parentNodes = PopupPosData [popupPosID] ["Parents"];
 		for (int i = 0, cnt = CurrentlyVisibleParents.Count; i < cnt; i++)
 		{
-			if (parents.Contains(CurrentlyVisibleParents [i].ToString()))
+			string visibleParent = CurrentlyVisibleParents [i].Value;
+			for (int j = 0, pcnt = parentNodes.Count; j < pcnt; j++)
 			{
-				return true;
+				if (parentNodes [j].Value == visibleParent)
+				{
+					return true;
+				}
 			}
 		}
 		return false;
