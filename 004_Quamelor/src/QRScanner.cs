@@ -114,6 +114,13 @@ public class QRScanner : MonoBehaviour {
     }
   }
 
+  private void OnDestroy () {
+    IsRunning = false;
+    if (CamTex != null) {
+      CamTex.Stop();
+    }
+  }
+
   public void ToggleScanner () {
     if (IsRunning) {
       StopScanner();
