@@ -51,9 +51,12 @@ namespace Quamelor.Tests
 					Assert.Contains("Label  \"Situation.pdf (neu)\"", shown);
 					app.Console("click weiter", "click PanelUserFeedback/Content/Body/Button", "type keine Angaben Geschosse", "click zurück", "click nächster Schritt", "click ja");
 
-					Assert.True(EngineLoop.RunUntil(() => app.Console("tree").Contains("Title  \"In Bearbeitung\""), 20f));
+					Assert.True(EngineLoop.RunUntil(() => app.Console("tree").Contains("Title  \"Senden Erfolgreich\""), 20f));
 					shown = app.Console("tree");
 					Assert.DoesNotContain("Bereit zum Senden", shown);
+					app.Console("click weiter", "click Upload");
+					Assert.True(EngineLoop.RunUntil(() => app.Console("tree").Contains("Title  \"In Bearbeitung\""), 20f));
+					shown = app.Console("tree");
 					Assert.Contains("Label  \"abschliessen\"", shown);
 					const string task = "/Projects/3/AR/Update/ManufacturingService";
 					Assert.True(store.Files.ContainsKey(task + "/Models/Haus.new.fbx"));

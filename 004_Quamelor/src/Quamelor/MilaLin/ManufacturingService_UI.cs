@@ -192,7 +192,7 @@ namespace Quamelor.MilaLin
         private IEnumerator SendTask()
         {
             yield return StartCoroutine(ManufacturingService.Instance.SendTask(OpenProjectData, Instructions));
-            ShowScreen_Uploaded();
+            ShowScreen_Sent();
         }
 
         private IEnumerator CompleteTask()
@@ -366,6 +366,7 @@ namespace Quamelor.MilaLin
 
         protected void ShowScreen_ChangesOnUpload()
         {
+            PanelUserFeedback.Instance.ClearPanel();
             PanelUserFeedback.Instance.ShowPanel("Andere Daten hochladen", string.Empty);
 
             PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.inner).AddText("Ihr Projekt wird derzeit bearbeitet.\n\nBitte nehmen Sie Kontakt mit uns auf, um neue Daten hochladen:\n" + Support.Instance.GetSupportMail() + "\n");
