@@ -26,6 +26,12 @@ namespace Quamelor.MilaLin.UI {
             ViewerNodeMovement.Instance.OnEnterDifferentNodeTypeDelegate += OnEnterDifferentNode;
         }
 
+        private void OnDestroy ()
+        {
+            if (ViewerNodeMovement.GetHasInstance() == false) { return; }
+            ViewerNodeMovement.Instance.OnEnterDifferentNodeTypeDelegate -= OnEnterDifferentNode;
+        }
+
         protected void OnEnterDifferentNode (UiNodeType type)
         {
             DBug.Log(string.Empty, "Quamelor.MilaLin.Viewer.BaseUiNode::OnEnterDifferentNode", VerbosityLevel.SuperDebug);
