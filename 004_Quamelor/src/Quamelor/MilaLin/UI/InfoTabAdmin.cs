@@ -79,6 +79,7 @@ namespace Quamelor.MilaLin.UI
                 if (HoveredInfo == HoveredInfoOld) { return; }
 
                 ApplyInfo(HoveredInfo);
+                return;
             }
 
             if (SelectedInfo != null)
