@@ -72,7 +72,7 @@ namespace Quamelor.MilaLin.UI
 
             if (ActiveNode == null) { DBug.Log("No active Node!", "Quamelor.MilaLin.UI.ModelConfigTab::RefreshSelection", VerbosityLevel.Information); return; }
 
-            var ActiveButtonId = ButtonAssignments.First(node => node.Value == ActiveNode).Key;
+            var ActiveButtonId = ButtonAssignments.Where(node => node.Value == ActiveNode).Select(node => node.Key).DefaultIfEmpty(Id<ButtonId>.Empty).First();
 
             if (ActiveButtonId == Id<ButtonId>.Empty)
             {
