@@ -241,7 +241,7 @@ namespace Quamelor.MilaLin.World
 
         private void RefreshScale()
         {
-            CurrentPinScale = Vector3.one * PinScale;
+            CurrentPinScale = Vector3.one * PinScale * SizeDistanceMult;
             PinTrans.localScale = CurrentPinScale;
         }
 
