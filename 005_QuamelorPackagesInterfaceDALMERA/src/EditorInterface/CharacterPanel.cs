@@ -175,7 +175,10 @@ namespace Quamelor.Packages.InterfaceDALMERA.EditorInterface
 			);
 			// Once SetUp has added the listener, a changed value fires OnDropdown_SelectCharacter
 			// again.
-			Dropdown.value = activeIndex;
+			if( activeIndex >= 0 )
+			{
+				Dropdown.value = activeIndex;
+			}
 
 			// icon of dropdown button
 			RefreshCharacterIcon();
