@@ -468,14 +468,22 @@ namespace Quamelor.Packages.InterfaceDALMERA
             if (Directory.Exists(path))
             {
                 ActivePath = path;
-                LastValidPath = path;
             }
             else
             {
                 ActivePath = LastValidPath;
             }
 
-            Refresh();
+            try
+            {
+                Refresh();
+                LastValidPath = ActivePath;
+            }
+            catch (UnauthorizedAccessException)
+            {
+                ActivePath = ActivePath == LastValidPath ? "" : LastValidPath;
+                Refresh();
+            }
         }
         #endregion
     }
