@@ -154,7 +154,7 @@ namespace Quamelor.Packages.InterfaceDALMERA
         /// </summary>
         public void SetCustomBackgrounds(Texture[] textures = null)
         {
-            for (int i = 0; i < textures.Length; i++)
+            for (int i = 0; textures != null && i < textures.Length; i++)
             {
                 if (textures[i] == null)
                 {
