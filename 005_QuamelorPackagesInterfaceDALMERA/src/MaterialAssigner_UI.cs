@@ -281,19 +281,20 @@ namespace Quamelor.Packages.InterfaceDALMERA
 
             // Count all slots
             var activeLibrary = MaterialAssigner.AssignableMaterials.GetActiveLibrary();
-            // The browser button takes a grid cell, so it is counted as a slot. With the default 4
+            // The browser button takes a grid cell, so it leaves one slot less per page. With the default 4
             // rows and 3 columns, 11 materials plus the browser make 12 slots.
             var slotCount = activeLibrary.Library.AccessLibrary().Count;
+            var slotsPerPage = GetCurrentMaterialRowCount() * ColumnCount;
 
             // Add Browser button
             var hasBrowserButton = AddBrowserButton();
             if (hasBrowserButton)
             {
-                slotCount += 1;
+                slotsPerPage -= 1;
             }
 
             // Get page
-            var pagination = new Pagination(slotCount, GetCurrentMaterialRowCount(), ColumnCount, CurrentPage);
+            var pagination = new Pagination(slotCount, 1, slotsPerPage, CurrentPage);
             var pageSlots = new OrderedDictionary<string, IdMaterial>(
                 pagination.GetItemsOnPage(activeLibrary.Library.AccessLibrary()));
 
