@@ -140,6 +140,11 @@ namespace Prirevo.AccountUtil
                 PlayerPrefs.SetString(SavedUsernameKey, username);
                 PlayerPrefs.SetString(SavedPasswordKey, password);
             }
+            else if (GetSavedUsername() != username)
+            {
+                PlayerPrefs.DeleteKey(SavedUsernameKey);
+                PlayerPrefs.DeleteKey(SavedPasswordKey);
+            }
         }
 
         private static void ForgetUserLogin()
