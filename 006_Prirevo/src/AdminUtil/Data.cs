@@ -292,7 +292,7 @@ namespace Prirevo.AdminUtil
             }
 
 
-            string[] PathLocalFilesFull = Directory.GetFiles(PathLocalFull, "*", SearchOption.AllDirectories);
+            string[] PathLocalFilesFull = Directory.GetFiles(PathLocalFull, "*", recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
 
             string[] PathFilesRelative = new string[PathLocalFilesFull.Length];
             for (int i = 0; i < PathLocalFilesFull.Length; i++)

@@ -136,6 +136,7 @@ namespace Prirevo.ProjectUtil
                 projectId: projectData.GetId().ToString(),
                 pathInProject: ProjectPath.GetManufacturingService(),
                 pathLocalRoot: PathsLocal.GetCACHE(),
+                recursive: true,
                 replace: true,
                 callback: result.Callback
             ));
