@@ -14,22 +14,31 @@ namespace Prirevo.AdminUtil
     /// </summary>
     public class Project
     {
+        static private string EscapeJson(string value)
+        {
+            if (value == null)
+            {
+                return "";
+            }
+            return value.Replace("\\", "\\\\").Replace("\"", "\\\"");
+        }
+
         /// <summary>
-        /// Builds the JSON by joining strings with no escaping, so quotes or backslashes in the ID,
-        /// name or tags change the payload. The tags array must not be null.
+        /// Builds the JSON by joining strings, escaping quotes and backslashes in the ID,
+        /// name and tags. The tags array must not be null.
         /// </summary>
         static private IEnumerator CreateEditProject(string projectId, string projectName, string[] tags, bool createNew, Delegates.SetString callback = null)
         {
             string FinalData = "";
-            FinalData += "{\"ID\": \"" + projectId + "\",";
-            FinalData += "\"Name\": \"" + projectName + "\",";
+            FinalData += "{\"ID\": \"" + EscapeJson(projectId) + "\",";
+            FinalData += "\"Name\": \"" + EscapeJson(projectName) + "\",";
             FinalData += "\"Tags\": [";
 
             if (tags.Length > 0)
             {
                 for (int i = 0; i < tags.Length; i++)
                 {
-                    FinalData += "\"" + tags[i] + "\", ";
+                    FinalData += "\"" + EscapeJson(tags[i]) + "\", ";
                 }
                 // Removes the trailing ", " after the last tag, e.g. "\"a\", \"b\", " becomes
                 // "\"a\", \"b\"".
