@@ -43,7 +43,7 @@ namespace Prirevo.DataUtil
 		{
 			// The resources prefix is added on both sides, so the local copy mirrors the server
 			// layout under pathLocalRoot.
-			yield return Core.StartCoroutine(Data.DownloadFile(ResourcePath.GetResources() + pathInResources, pathLocalRoot + ResourcePath.GetResources(), false, callback));
+			yield return Core.StartCoroutine(Data.DownloadFile(ResourcePath.GetResources() + pathInResources, pathLocalRoot + ResourcePath.GetResources() + pathInResources, false, callback));
 		}
 
 		/// <summary>
