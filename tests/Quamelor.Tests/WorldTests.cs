@@ -56,13 +56,14 @@ namespace Quamelor.Tests
 		}
 
 		// B1, B3, B7: after the login the projects tab lists the owned projects and those of the
-		// group (the discovered ones are all among them); a project's info shows its facts, links
-		// and the image from the server; a new project opens the portal. The public user finds
-		// the discovered projects under "Alle Projekte" and is sent to the landing page.
+		// group (the discovered ones are all among them); a project's info shows its facts (a date
+		// the server lacks is left out), links and the image from the server; a new project opens
+		// the portal. The public user finds the discovered projects under "Alle Projekte" and is
+		// sent to the landing page.
 		[Fact]
 		public void ListsTheIndexShowsAProjectsInfoAndStartsANewProject()
 		{
-			using (AppScene app = LoggedIn(Backend.Anna, Backend.AnnaPassword))
+			using (AppScene app = LoggedIn(Backend.Anna, Backend.AnnaPassword, () => Backend.Start().Store.Find("projects", 1).Remove("startDate")))
 			{
 				string shown = app.Console("click Projekte", "tree");
 				Assert.Contains("Label  \"Eigene Projekte\"", shown);
@@ -74,6 +75,8 @@ namespace Quamelor.Tests
 				Assert.Contains("Title  \"Seeblick\"", shown);
 				Assert.Contains("Text  \"Ort: Seestrasse 12, Luzern\"", shown);
 				Assert.Contains("Text  \"Investor: Pensionskasse Luzern\"", shown);
+				Assert.Contains("Text  \"Fertigstellung: 30.11.2023\"", shown);
+				Assert.DoesNotContain("Projektstart", shown);
 				Assert.Contains("Label  \"Betreten\"", shown);
 				Assert.Contains("Label  \"Update prüfen\"", shown);
 				RawImage image = EditorInterface.Instance.InfoPanel.GetComponentsInChildren<RawImage>().Single();

@@ -224,11 +224,15 @@ namespace Prirevo.ProjectUtil
 			return GetDate(Data["endDate"]);
 		}
 		/// <summary>
-		/// DateTime.Parse throws when the string is empty, missing or not a date, so GetFacts fails
-		/// when startDate or endDate is absent. Output example: 2021-03-05 becomes "05.03.2021".
+		/// An empty or missing string returns null, so GetFacts skips an absent startDate or endDate;
+		/// DateTime.Parse throws when the string is not a date. Output example: 2021-03-05 becomes "05.03.2021".
 		/// </summary>
 		protected string GetDate(string dateString)
 		{
+			if (string.IsNullOrEmpty(dateString))
+			{
+				return null;
+			}
 			DateTime resultDateTime = DateTime.Parse(dateString);
 			string resultString = resultDateTime.ToString("dd.MM.yyyy");
 			return resultString;
