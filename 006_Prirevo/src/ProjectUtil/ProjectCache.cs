@@ -106,8 +106,11 @@ namespace Prirevo.ProjectUtil
 		protected void DeleteProject( Id< ProjectId > projectId )
 		{
 			DBug.Log( projectId.ToString(), "Prirevo.ProjectUtil.ProjectCache::DeleteProject", VerbosityLevel.Verbose, false );
-			Directories[ projectId ].ClearLocalData();
-			Directories.Remove( projectId );
+			if( Directories.ContainsKey( projectId ) )
+			{
+				Directories[ projectId ].ClearLocalData();
+				Directories.Remove( projectId );
+			}
 			
 			if( OnRemovedProjectDelegate != null )
 			{ OnRemovedProjectDelegate( projectId ); }
