@@ -860,9 +860,9 @@ namespace Prirevo.ProjectUtil
             {
                 return true;
             }
-            // Reached only for projects the user does not own. The account details are used
-            // without a null check, so this needs a logged-in account.
-            if ( Account.GetLoggedInAccountDetails().GetIsAdmin( false ) )
+            // Reached only for projects the user does not own. Without logged-in account details,
+            // access is denied.
+            if ( Account.GetLoggedInAccountDetails() != null && Account.GetLoggedInAccountDetails().GetIsAdmin( false ) )
             {
                 return true;
             }
@@ -888,7 +888,7 @@ namespace Prirevo.ProjectUtil
             {
                 return true;
             }
-            if ( Account.GetLoggedInAccountDetails().GetIsAdmin( false ) )
+            if ( Account.GetLoggedInAccountDetails() != null && Account.GetLoggedInAccountDetails().GetIsAdmin( false ) )
             {
                 return true;
             }
