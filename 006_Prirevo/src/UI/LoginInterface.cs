@@ -276,6 +276,7 @@
              // earlier attempt's password is never resent.
              CurrentUsername = OverrideUsername; // pre-set the current username with the cached one. will be empty otherwise
              CurrentPassword = "";
+             CurrentStayLoggedIn = false;
              ListPanel.ShowPanel("Anmelden");
              TryMarkAsWarning();
  
