@@ -80,8 +80,8 @@ namespace Prirevo.UpdateRoutineUtil
                 {
                     if (!DirectoryReset)
                     {
-                        // Downloads start only after the old folder has really disappeared.
-                        if (!Directory.Exists(PathLocalFull))
+                        // Downloads start only after the old folder has really disappeared; with no index, nothing was deleted.
+                        if (DirInfo == null || !Directory.Exists(PathLocalFull))
                         {
                             OnDirectoryClean();
                             DirectoryReset = true;
