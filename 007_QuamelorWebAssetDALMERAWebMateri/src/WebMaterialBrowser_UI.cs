@@ -168,14 +168,16 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
             if (ScreenHistory.Contains("materials") == false)
                 ScreenHistory.Add("materials");
 
-            // The total arrives as text and is parsed with Int16.Parse. Non-numeric text throws
-            // FormatException, and values above 32767 throw OverflowException.
+            // The total arrives as text and is parsed as an int. Text that does not parse counts
+            // as zero entries.
             string TotalEntries = "";
             yield return MtexDownloadFunctions.Instance.GetTotalEntries(UrlVariables, (string value) => { TotalEntries = value; });
             List<MtexMaterialBasic> MaterialsList = new List<MtexMaterialBasic>();
             yield return MtexDownloadFunctions.Instance.GetMaterials(UrlVariables, (List<MtexMaterialBasic> value) => { MaterialsList = value; });
+            int EntryCount;
+            int.TryParse(TotalEntries, out EntryCount);
             // UrlVariables["page"] is 1-based.
-            this.gameObject.GetComponent<Materials_UI>().Open(ColorList, MaterialsList, Int16.Parse(TotalEntries), UrlVariables["page"], EntriesPerPage);
+            this.gameObject.GetComponent<Materials_UI>().Open(ColorList, MaterialsList, EntryCount, UrlVariables["page"], EntriesPerPage);
         }
 
         public IEnumerator DisplayMaterial(Id<GeometryId> materialId, IdMaterial material)
