@@ -1,333 +1,462 @@
-using System;
-using System.Collections.Generic;
-using UnityEngine.Networking;
+using System.Collections;
 using UnityEngine;
+using UnityEngine.Networking;
+using Quamelor.BaseDALMERA.Delegates;
 using Quamelor.BaseDALMERA.Development;
 using Quamelor.BaseDALMERA.JSON;
-using Quamelor.ArchStructureDALMERA;
-using Quamelor.BaseDALMERA.Data;
-using Prirevo.GroupUtil;
+using Prirevo.DataUtil;
+using Prirevo.UI;
 
 namespace Prirevo.AccountUtil
 {
-    /// <summary>
-    /// Request builders for the account server; all except Login and Register send the session
-    /// cookie.
-    /// </summary>
-    internal class AccountRequests
+    public class Account
     {
-        /// <summary>
-        /// Login sends credentials as JSON with the app key header, as POST through a Put body.
-        /// </summary>
-        internal static UnityWebRequest Login(string username, string password)
+        private static bool SessionActive = false;
+        private static int SessionIterator = 0;
+        private static bool IsPublicUser = false;
+        internal const string CookieKey = "Cookie";
+        private static string Cookie = "";
+        internal const string LoadedUsernameKey = "LoadedAccountUsername";
+        internal const string SavedUsernameKey = "SavedAccountUsername";
+        internal const string SavedPasswordKey = "SavedAccountPassword";
+
+        internal const string LoginFailedString = "Login Failed: ";
+        private static AccountData AccountDetails = null;
+        internal const float SessionTickDuration = 25f;
+
+        internal static SetString SessionExpiredCallback;
+
+        public static Raise OnAccountSwitchedDelegate;
+
+        public static bool GetIsAuthenticated()
         {
-            JSONNode dataNode = JSONNode.Empty();
-            dataNode["username"] = username;
-            dataNode["password"] = password;
-            UnityWebRequest www = UnityWebRequest.Put(Core.GetServerPath() + "/login", dataNode.ToString());
-            www.method = "POST";
-            www.SetRequestHeader("Content-Type", "application/json");
-            www.SetRequestHeader("ArchtoolsKey", Core.GetAppPassword());
-            return www;
+            return SessionActive;
         }
 
-        internal static UnityWebRequest Logout()
+        public static bool GetIsLoggedIn()
         {
-            UnityWebRequest www = UnityWebRequest.Put(Core.GetServerPath() + "/logout", "{}");
-            www.method = "POST";
-            www.SetRequestHeader("Cookie", Account.GetCookie());
-            return www;
+            return SessionActive && !IsPublicUser;
         }
 
-        internal static UnityWebRequest Token()
+        public static bool GetIsPublicUser()
         {
-            UnityWebRequest www = UnityWebRequest.Get(Core.GetServerPath() + "/token");
-            www.SetRequestHeader("Cookie", Account.GetCookie());
-            return www;
+            return SessionActive && IsPublicUser;
         }
 
-        /// <summary>
-        /// An id of -1 asks for the logged-in account through "self".
-        /// </summary>
-        internal static UnityWebRequest GetDetails(long accountId = -1)
+        internal static string GetCookie()
         {
-            UnityWebRequest www = UnityWebRequest.Get(Core.GetServerPath() + "/accounts/" + (accountId == -1 ? "self" : accountId + ""));
-            www.SetRequestHeader("Cookie", Account.GetCookie());
-            return www;
+            return Cookie;
         }
 
-        internal static UnityWebRequest Find(string filterAttributes)
+        public static bool GetHasLoadedLogin()
         {
-            UnityWebRequest www = UnityWebRequest.Put(Core.GetServerPath() + "/accounts/filter", filterAttributes);
-            www.method = "POST";
-            www.SetRequestHeader("Content-Type", "application/json");
-            www.SetRequestHeader("Cookie", Account.GetCookie());
-            return www;
+            return PlayerPrefs.HasKey(LoadedUsernameKey);
         }
 
-        internal static UnityWebRequest Register(string accountAttributes)
+        public static string GetLoadedUsername()
         {
-            UnityWebRequest www = UnityWebRequest.Put(Core.GetServerPath() + "/accounts/register", accountAttributes);
-            www.method = "POST";
-            return www;
-        }
-
-        internal static UnityWebRequest Create(string accountAttributes)
-        {
-            UnityWebRequest www = UnityWebRequest.Put(Core.GetServerPath() + "/accounts", accountAttributes);
-            www.method = "POST";
-            www.SetRequestHeader("Cookie", Account.GetCookie());
-            return www;
-        }
-
-        internal static UnityWebRequest Edit(string accountID, string accountAttributes)
-        {
-            UnityWebRequest www = UnityWebRequest.Put(Core.GetServerPath() + "/accounts/" + accountID, accountAttributes);
-            www.SetRequestHeader("Cookie", Account.GetCookie());
-            www.SetRequestHeader("Content-Type", "application/json");
-            return www;
-        }
-
-        internal static UnityWebRequest SetPassword(string accountID, string newPassword, string oldPassword)
-        {
-            JSONNode dataNode = JSONNode.Empty();
-            dataNode["newPassword"] = newPassword;
-            dataNode["principlePassword"] = oldPassword;
-            // The old password goes under "principlePassword", the field name this request sends
-            // it under.
-            UnityWebRequest www = UnityWebRequest.Put(Core.GetServerPath() + "/accounts/" + accountID + "/password", (string)dataNode);
-            www.SetRequestHeader("Cookie", Account.GetCookie());
-            www.SetRequestHeader("Content-Type", "application/json");
-            return www;
-        }
-
-        internal static UnityWebRequest Delete(string accountID)
-        {
-            UnityWebRequest www = UnityWebRequest.Delete(Core.GetServerPath() + "/accounts/" + accountID);
-            www.SetRequestHeader("Cookie", Account.GetCookie());
-            return www;
-        }
-    }
-
-    public class AccountData : JSONDataAccessor
-    {
-        public AccountData() : base("") { }
-
-        public AccountData(JSONNode data) : base(data) { }
-
-        /// <summary>
-        /// With onlyMasterAdmin, an ADMIN role also needs this exact mail address.
-        /// </summary>
-        public bool GetIsAdmin(bool onlyMasterAdmin = false)
-        {
-            return GetRole() == "ADMIN" && (!onlyMasterAdmin || GetMail() == "admin@company.example");
-        }
-
-        /// <summary>
-        /// By default admins also count as presidents; pass false to test the PRESIDENT role alone.
-        /// </summary>
-        public bool GetIsPresident(bool includeAdmin = true)
-        {
-            return GetRole() == "PRESIDENT" || (includeAdmin && GetIsAdmin());
-        }
-
-        public bool GetIsPublicUser()
-        {
-            return GetMail() == Prirevo.DataUtil.Database.GetDatabase().GetPublicUserMail();
-        }
-
-        public Id<AccountId> GetId()
-        {
-            return new Id<AccountId>(Data["id"].AsLong);
-        }
-
-        public string GetFirstName()
-        {
-            return (string)Data["firstName"];
-        }
-
-        public string GetLastName()
-        {
-            return (string)Data["lastName"];
-        }
-
-        public string GetName()
-        {
-            return GetFirstName() + " " + GetLastName();
-        }
-
-        public string GetCompany()
-        {
-            return (string)Data["company"];
-        }
-
-        public string GetMail()
-        {
-            return (string)Data["email"];
-        }
-
-        public string GetAddress()
-        {
-            return (string)Data["address"];
-        }
-
-        public string GetCity()
-        {
-            return (string)Data["zipcode"] + " " + (string)Data["city"];
-        }
-
-        public string GetCountry()
-        {
-            return (string)Data["country"];
-        }
-
-        public string GetPhone()
-        {
-            return (string)Data["phone"];
-        }
-
-        public string GetRole()
-        {
-            return (string)Data["role"];
-        }
-
-        public string GetRegistrationDateString()
-        {
-            return (string)Data["registrationDate"];
-        }
-
-        /// <summary>
-        /// An unparsable or missing date yields DateTime.MinValue, since TryParse leaves the
-        /// default on failure.
-        /// </summary>
-        public DateTime GetRegistrationDate()
-        {
-            DateTime.TryParse((string)Data["registrationDate"], out DateTime result);
-            return result;
-        }
-
-        /// <summary>
-        /// Accounts without an organisation node show "NONE".
-        /// </summary>
-        public string GetOrganizationName()
-        {
-            if (JSONNode.IsNullOrEmpty(Data["organisation"]))
+            if (!PlayerPrefs.HasKey(LoadedUsernameKey))
             {
-                return "NONE";
+                return "";
             }
-
-            return (string)Data["organisation"]["name"];
+            return PlayerPrefs.GetString(LoadedUsernameKey);
         }
 
-        /// <summary>
-        /// Maps the organisation id to the enum; ids other than 0, 1 and 2 are logged and treated
-        /// as None.
-        /// </summary>
-        public Organization GetOrganization()
+        public static bool GetHasSavedLogin()
         {
-            if (JSONNode.IsNullOrEmpty(Data["organisation"]))
-            {
-                return Organization.None;
-            }
-
-            switch (Data["organisation"]["id"].AsLong)
-            {
-                case 0: return Organization.None;
-                case 1: return Organization.Draronia;
-                case 2: return Organization.DorroLix;
-            }
-
-            DBug.Log("Organization not recognized: " + Data["organisation"]["id"].AsLong + ": " + (string)Data["organisation"]["name"], "Prirevo.AccountUtil.AccountData::GetOrganization");
-            return Organization.None;
+            return PlayerPrefs.HasKey(SavedUsernameKey);
         }
 
-        /// <summary>
-        /// The group with id 1 is skipped, so it never appears in the result or in the groups
-        /// description.
-        /// </summary>
-        public IdDictionary<GroupId, GroupData> GetGroups()
+        private static string GetSavedUsername()
         {
-            DBug.Log(Data.ToString(), "Prirevo.Account::GetGroups");
-            IdDictionary<GroupId, GroupData> groups = new IdDictionary<GroupId, GroupData>();
-            foreach(GroupData groupData in JSONDataAccessor.JSONNodeToArray<GroupData>(Data["groups"]))
+            if (!PlayerPrefs.HasKey(SavedUsernameKey))
             {
-                if(groupData.GetId() == new Id<GroupId>(1))
+                return "";
+            }
+            return PlayerPrefs.GetString(SavedUsernameKey);
+        }
+
+        private static string GetSavedPassword()
+        {
+            if (!PlayerPrefs.HasKey(SavedPasswordKey))
+            {
+                return "";
+            }
+            return PlayerPrefs.GetString(SavedPasswordKey);
+        }
+
+        public static string GetLoggedInUserMail()
+        {
+            if (!GetIsLoggedIn())
+            {
+                return "";
+            }
+            return AccountDetails.GetMail();
+        }
+
+        public static string GetLoggedInUserFirstName()
+        {
+            if (!GetIsLoggedIn())
+            {
+                return "";
+            }
+            return AccountDetails.GetFirstName();
+        }
+
+        public static string GetLoggedInUserLastName()
+        {
+            if (!GetIsLoggedIn())
+            {
+                return "";
+            }
+            return AccountDetails.GetLastName();
+        }
+
+        public static AccountData GetLoggedInAccountDetails()
+        {
+            return AccountDetails;
+        }
+
+        private static IEnumerator UpdateSession(int sessionIterator)
+        {
+            bool KeepUpdating = true;
+
+            while (KeepUpdating)
+            {
+                yield return new WaitForSeconds(25.0f * 60.0f);
+                if (!SessionActive || SessionIterator != sessionIterator)
                 {
-                    continue;
+                    break;
                 }
-                // Add on a repeated group id depends on IdDictionary, which decides whether a
-                // duplicate throws.
-                groups.Add(groupData.GetId(), groupData);
+                yield return Core.StartCoroutine(Account.Login());
             }
-            return groups;
         }
 
-        public string GetExperienceDescription()
+        private static void RememberUserLogin(string username = "", string password = "", bool saveLoginData = false)
         {
-            return "User since " + GetRegistrationDateString();
-        }
-
-        public string GetContactInformation()
-        {
-            return GetName() + (string.IsNullOrEmpty(GetCompany()) ? "" : (" @" + GetCompany())) + "\n" + GetAddress() + "\n" + GetCity() + "\n" + GetCountry() + "\nmail: " + GetMail() + "\ntel: " + GetPhone();
-        }
-
-        /// <summary>
-        /// Each name is followed by ", ", including the last one.
-        /// </summary>
-        public string GetGroupsDescription()
-        {
-            string description = "Groups:\n";
-            foreach(KeyValuePair<Id<GroupId>, GroupData> pair in GetGroups())
+            PlayerPrefs.SetString(LoadedUsernameKey, username);
+            if (saveLoginData)
             {
-                description += (pair.Value.GetName() + ", ");
+                PlayerPrefs.SetString(SavedUsernameKey, username);
+                PlayerPrefs.SetString(SavedPasswordKey, password);
             }
-            return description;
-        }
-
-        public string GetFullDescription()
-        {
-            return
-                "Name: " + GetName() + "\n\n" +
-                "Contact Information:\n" + GetContactInformation() + "\n\n" +
-                "Organization: " + GetOrganizationName() + "\nRole: " + GetRole() + "\n" + GetExperienceDescription() + "\n\n" +
-                GetGroupsDescription();
-        }
-
-        public string GetDisplayedName()
-        {
-            DBug.Log(Data.ToString(), "Prirevo.Account::GetNameShort");
-            return ShortenAccountName(GetFirstName(), GetLastName(), GetCompany());
-        }
-
-        /// <summary>
-        /// Names of maxLength + 3 characters or more are cut to maxLength plus "...", so the result
-        /// never exceeds maxLength + 3; with the default 12, a 15-character name becomes 12
-        /// characters plus "..." and a 14-character name stays whole.
-        /// </summary>
-        private string ShortenAccountName(string firstName, string lastName, string companyName, int maxLength = 12)
-        {
-            string name;
-            
-            // With no company: first initial plus surname, e.g. "Anna" and "Berg" give "ABerg".
-            if (string.IsNullOrEmpty(companyName))
+            else if (GetSavedUsername() != username)
             {
-                // Substring(0, 1) throws on an empty first name, so firstName must hold at least
-                // one character here.
-                name = firstName.Substring(0, 1) + (lastName.Length >= maxLength + 3 ? lastName.Substring(0, maxLength) + "..." : lastName);
+                PlayerPrefs.DeleteKey(SavedUsernameKey);
+                PlayerPrefs.DeleteKey(SavedPasswordKey);
             }
-            else if (firstName == lastName)
+        }
+
+        private static void ForgetUserLogin()
+        {
+            PlayerPrefs.DeleteKey(LoadedUsernameKey);
+            PlayerPrefs.DeleteKey(SavedUsernameKey);
+            PlayerPrefs.DeleteKey(SavedPasswordKey);
+        }
+
+        private static IEnumerator BaseLogin(string username, string password, SetString callback = null)
+        {
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
             {
-                name = companyName.Length >= maxLength + 3 ? companyName.Substring(0, maxLength) + "..." : companyName;
+                Debug.LogWarning("Prirevo.Account::BaseLogin: " + username);
+            }
+            string DownloadedData = "";
+            UnityWebRequest www = AccountRequests.Login(username, password);
+            yield return www.SendWebRequest();
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+            {
+                Debug.LogWarning("Prirevo.Account::BaseLogin: Received answer for: " + username);
+            }
+            DownloadedData = Core.GetDownloadHandlerTextSafely(www.downloadHandler);
+            Core.DebugWebRequest(www, callback);
+
+            if (username != "ping")
+            {
+                if (string.IsNullOrEmpty(www.error))
+                {
+                    yield return Core.StartCoroutine(SaveSession(www, DownloadedData));
+                }
+                else
+                {
+                    DownloadedData = LoginFailedString + DownloadedData;
+                }
+            }
+
+            if (callback != null && !string.IsNullOrEmpty(DownloadedData))
+            {
+                callback(DownloadedData);
+            }
+        }
+
+        private static IEnumerator SaveSession(UnityWebRequest www, string downloadedData)
+        {
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+            {
+                Debug.LogWarning("Prirevo.Account::SaveSession");
+            }
+
+            SessionActive = true;
+            SessionIterator += 1;
+            Cookie = www.GetResponseHeader("Set-Cookie");
+            if (Cookie.Length > "; Path=/; HttpOnly".Length)
+            {
+                Cookie = Cookie.Substring(0, Cookie.Length - "; Path=/; HttpOnly".Length);
+            }
+            yield return Core.StartCoroutine(RefreshAccountDetails());
+            Core.GetCoroutine(UpdateSession(SessionIterator));
+            if (OnAccountSwitchedDelegate != null)
+            {
+                OnAccountSwitchedDelegate();
+            }
+        }
+
+        private static IEnumerator PublicLogin(SetString callback = null)
+        {
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+            {
+                Debug.LogWarning("Prirevo.Account::PublicLogin");
+            }
+            yield return Core.StartCoroutine(BaseLogin(Database.GetDatabase().GetPublicUserMail(), Database.GetDatabase().GetPublicUserPassword(), callback));
+        }
+
+        private static IEnumerator SavedLogin(SetString callback = null)
+        {
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+            {
+                Debug.LogWarning("Prirevo.Account::SavedLogin: " + GetSavedUsername());
+            }
+            var savedLoginResult = new CallbackData<string>();
+            yield return Core.StartCoroutine(BaseLogin(GetSavedUsername(), GetSavedPassword(), savedLoginResult.SetData));
+            if (savedLoginResult.GetData().StartsWith(LoginFailedString))
+            {
+                yield return Core.StartCoroutine(PublicLogin(callback));
             }
             else
             {
-                // Otherwise both initials plus the company, e.g. "AB | Studio"; both names need at
-                // least one character.
-                name = firstName.Substring(0, 1) + lastName.Substring(0, 1) + " | " + (companyName.Length >= maxLength + 3 ? companyName.Substring(0, maxLength) + "..." : companyName);
+                if (callback != null && !string.IsNullOrEmpty(savedLoginResult.GetData()))
+                {
+                    callback(savedLoginResult.GetData());
+                }
+            }
+        }
+
+        public static IEnumerator CustomLogin(string username, string password, bool saveLogin = false, SetString callback = null)
+        {
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+            {
+                Debug.LogWarning("Prirevo.Account::CustomLogin: " + username);
+            }
+            var customLoginResult = new CallbackData<string>();
+            yield return Core.StartCoroutine(BaseLogin(username, password, customLoginResult.SetData));
+            string dd = customLoginResult.GetData();
+            if (!string.IsNullOrEmpty(dd) && !dd.StartsWith(LoginFailedString) && username != "ping")
+            {
+                RememberUserLogin(username, password, saveLogin);
+            }
+            if (callback != null)
+            {
+                callback(customLoginResult.GetData());
+            }
+        }
+
+        private static void DeleteSession()
+        {
+            SessionActive = false;
+            Cookie = "";
+            AccountDetails = null;
+            IsPublicUser = true;
+            SessionExpiredCallback = null;
+        }
+
+        public static IEnumerator Login(string username = "", string password = "", bool saveLogin = false, SetString callback = null)
+        {
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+            {
+                Debug.LogWarning("Prirevo.Account::Login: " + username);
+            }
+            Quamelor.Key.CheckUnlocked();
+            if (string.IsNullOrEmpty(username))
+            {
+                DBug.Log("AutoLogin", "Prirevo.Account::Login", VerbosityLevel.SYSTEMSTEPS);
+
+                if (GetHasSavedLogin())
+                {
+                    if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+                    {
+                        Debug.LogWarning("Prirevo.Account::Login: Chose SavedLogin");
+                    }
+                    yield return Core.StartCoroutine(SavedLogin(callback));
+                }
+                else if (GetHasLoadedLogin())
+                {
+                    if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+                    {
+                        Debug.LogWarning("Prirevo.Account::Login: Chose ReLogin");
+                    }
+                    LoginInterface.Instance.OpenReloginScreen(callback);
+                }
+                else
+                {
+                    if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+                    {
+                        Debug.LogWarning("Prirevo.Account::Login: Chose PublicLogin");
+                    }
+                    yield return Core.StartCoroutine(PublicLogin(callback));
+                }
+            }
+            else
+            {
+                if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+                {
+                    Debug.LogWarning("Prirevo.Account::Login: Chose CustomLogin");
+                }
+                yield return Core.StartCoroutine(CustomLogin(username, password, saveLogin, callback));
+            }
+        }
+
+        public static IEnumerator Logout(SetString callback = null)
+        {
+            UnityWebRequest www = AccountRequests.Logout();
+            yield return www.SendWebRequest();
+            Core.DebugWebRequest(www, callback);
+
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                DBug.Log("Logout failed: " + www.error, "Prirevo.AccountUtil.Account::Logout", VerbosityLevel.ERRORS);
+                yield break;
+            }
+            DeleteSession();
+            ForgetUserLogin();
+            yield return Core.StartCoroutine(PublicLogin());
+
+            string DownloadedData = Core.GetDownloadHandlerTextSafely(www.downloadHandler);
+            if (callback != null)
+            {
+                callback(DownloadedData);
+            }
+        }
+
+        public static IEnumerator OpenAccountLink(string relativeWeblink, SetString callback = null)
+        {
+            UnityWebRequest www = AccountRequests.Token();
+            yield return www.SendWebRequest();
+            Core.DebugWebRequest(www, callback);
+
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                DBug.Log("Token failed: " + www.error, "Prirevo.AccountUtil.Account::OpenAccountLink", VerbosityLevel.ERRORS);
+                yield break;
             }
 
-            return name;
+            JSONNode json = JSONNode.Parse(www.downloadHandler.text);
+            if (JSONNode.IsNullOrEmpty(json) || string.IsNullOrEmpty(json["token"]))
+            {
+                DBug.Log("Token invalid: " + www.error, "Prirevo.AccountUtil.Account::OpenAccountLink", VerbosityLevel.ERRORS);
+                yield break;
+            }
+            string token = json["token"];
+
+            Application.OpenURL(Database.GetDatabase().GetApiFrontEnd() + "/#/token/" + token + "?redirectTo=/intern" + relativeWeblink);
+            if (callback != null)
+            {
+                callback(token);
+            }
+        }
+
+        public static IEnumerator RefreshAccountDetails(SetString callback = null)
+        {
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+            {
+                Debug.LogWarning("Prirevo.Account::RefreshAccountDetails");
+            }
+            string DownloadedData = "";
+            UnityWebRequest www = AccountRequests.GetDetails();
+            yield return www.SendWebRequest();
+            Core.DebugWebRequest(www, callback);
+
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                DBug.Log("Failed", "Prirevo.AccountUtil.Account::RefreshAccountDetails", VerbosityLevel.ERRORS);
+                yield break;
+            }
+            DownloadedData = Core.GetDownloadHandlerTextSafely(www.downloadHandler);
+            AccountDetails = new AccountData(JSONNode.Parse(DownloadedData));
+            IsPublicUser = AccountDetails.GetIsPublicUser();
+
+            if (callback != null)
+            {
+                callback(DownloadedData);
+            }
+            if (Core.GetDebuggingEnabled() && !Core.GetDebugOnlyErrors())
+            {
+                Debug.LogWarning("Prirevo.Account::RefreshAccountDetails: Done");
+            }
+        }
+
+        public static IEnumerator Find(SetString callback, string email = "", string firstName = "", string lastName = "", string address = "", string zipcode = "", string city = "", string country = "", string role = "", string isShareholder = "")
+        {
+            string DownloadedData = "";
+
+            JSONNode searchData = JSONNode.Empty();
+            string paginationKey = "pagination";
+            searchData[paginationKey]["offset"] = 0;
+            searchData[paginationKey]["limit"] = 100;
+            searchData[paginationKey]["sort"]["field"] = "email";
+            searchData[paginationKey]["sort"]["order"] = "ASC";
+            string filterKey = "filter";
+            if (!string.IsNullOrEmpty(email))
+            {
+                searchData[filterKey]["email"] = email;
+            }
+            if (!string.IsNullOrEmpty(firstName))
+            {
+                searchData[filterKey]["firstName"] = firstName;
+            }
+            if (!string.IsNullOrEmpty(lastName))
+            {
+                searchData[filterKey]["lastName"] = lastName;
+            }
+            if (!string.IsNullOrEmpty(address))
+            {
+                searchData[filterKey]["address"] = address;
+            }
+            if (!string.IsNullOrEmpty(zipcode))
+            {
+                searchData[filterKey]["zipcode"] = zipcode;
+            }
+            if (!string.IsNullOrEmpty(city))
+            {
+                searchData[filterKey]["city"] = city;
+            }
+            if (!string.IsNullOrEmpty(country))
+            {
+                searchData[filterKey]["country"] = country;
+            }
+            if (!string.IsNullOrEmpty(role))
+            {
+                searchData[filterKey]["role"] = role;
+            }
+            if (!string.IsNullOrEmpty(isShareholder))
+            {
+                searchData[filterKey]["isShareholder"] = isShareholder;
+            }
+
+            if (JSONNode.IsNullOrEmpty(searchData[filterKey]))
+            {
+                searchData[filterKey]["email"] = "";
+            }
+
+            DBug.Log(searchData.ToString(), "Prirevo.AccountUtil.Account::Find", VerbosityLevel.SYSTEMSTEPS);
+
+            UnityWebRequest www = AccountRequests.Find(searchData.ToString());
+            yield return www.SendWebRequest();
+            Core.DebugWebRequest(www, callback);
+
+            if (string.IsNullOrEmpty(www.error))
+            {
+                DownloadedData = Core.GetDownloadHandlerTextSafely(www.downloadHandler);
+                callback(DownloadedData);
+            }
         }
     }
 }
