@@ -123,7 +123,7 @@ namespace Prirevo.AccountUtil
 
             while (KeepUpdating)
             {
-                yield return new WaitForSeconds(25.0f * 60.0f);
+                yield return new WaitForSeconds(SessionTickDuration * 60.0f);
                 if (!SessionActive || SessionIterator != sessionIterator)
                 {
                     break;
