@@ -10,7 +10,7 @@ namespace Quamelor.Tests
 {
 	/// <summary>
 	/// A fresh scene for one test: no objects, the data paths in a new folder, and the licence key
-	/// opened by reflection, as DESIGN.md says tests begin; Dispose locks it again.
+	/// opened by reflection, since tests begin behind it; Dispose locks it again.
 	/// </summary>
 	public sealed class TestScene : IDisposable
 	{
