@@ -26,7 +26,7 @@ namespace Quamelor.ArchStructureDALMERA
 			// sides must keep agreeing on the numeric form.
 			jsonData[ "id"] = Id.ToString();
 
-			return jsonData as JSONNode;
+			return jsonData;
 		}
 
 		public override void ParseJSON( JSONNode value )
