@@ -91,7 +91,7 @@ namespace Quamelor.ArchDALMERA.Project
                 // The OBJ is loaded from the instance's local root joined with the project's
                 // preview model path.
                 SpawnedObject = BaseDALMERA.OBJ.SimpleOBJ.LoadOBJFile(assetsFolder + modelPath, material, true); 
-                GameObjectHelper.SetLayerRecursively(SpawnedObject, 14);
+                GameObjectHelper.SetLayerRecursively(SpawnedObject, (int)BaseDALMERA.UI.BaseIgLayers.ProjectPreviewGeometry);
                 DBug.Log("Spawned", "Quamelor.ArchDALMERA.Project.PreviewGeometry::DeSpawn", VerbosityLevel.MORE_INFORMATION);
 
                 // Loading may return null, so parenting is guarded.
