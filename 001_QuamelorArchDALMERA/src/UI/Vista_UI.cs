@@ -73,18 +73,18 @@ namespace Quamelor.ArchDALMERA.UI
                 return false;
 
             {
-                VistaLocationAdmin i = VistaLocationAdmin.Instance;
-                i.OnEnterVista_Delegate += OnEnterVista;
+                VistaLocationAdmin vistaLocationAdmin = VistaLocationAdmin.Instance;
+                vistaLocationAdmin.OnEnterVista_Delegate += OnEnterVista;
             }
 
             {
-                VistaLocationAdmin i = VistaLocationAdmin.Instance;
-                i.OnLeaveVista_Delegate += OnLeaveVista;
+                VistaLocationAdmin vistaLocationAdmin = VistaLocationAdmin.Instance;
+                vistaLocationAdmin.OnLeaveVista_Delegate += OnLeaveVista;
             }
 
             {
-                VistaLocationAdmin i = VistaLocationAdmin.Instance;
-                i.OnVistasChange_Delegate += OnVistasChange;
+                VistaLocationAdmin vistaLocationAdmin = VistaLocationAdmin.Instance;
+                vistaLocationAdmin.OnVistasChange_Delegate += OnVistasChange;
             }
 
 
