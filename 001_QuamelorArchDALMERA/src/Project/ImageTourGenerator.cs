@@ -204,16 +204,16 @@ namespace Quamelor.ArchDALMERA.Project
       );
       ProjectDatabase projectDatabase = ProjectController.GetProjectDatabase();
 
-      List<ListPlaceablePosition> onImage = ProjectController.ImageLocationSpawner_OnList.GetEnabledLocations();
+      List<ListPlaceablePosition> onList = ProjectController.ImageLocationSpawner_OnList.GetEnabledLocations();
 
-      for (int i = 0; i < onImage.Count; i++)
+      for (int i = 0; i < onList.Count; i++)
       {
-        Id<PlaceableDataId> dataId = onImage[i].DataId;
+        Id<PlaceableDataId> dataId = onList[i].DataId;
         if (!locations.ContainsKey(dataId)) // IdDictionarys ARE ok with ids
         {
           ImageLocationData location = ImageLocationData.CreateInstance(projectDatabase.Infos.GetId, projectDatabase.ImageGeometry.GetId);
           locations.Add(dataId, location);
-          ApplyGeometry(projectDatabase, onImage[i], location); // No need to save geometry
+          ApplyGeometry(projectDatabase, onList[i], location); // No need to save geometry
 
 
         }
