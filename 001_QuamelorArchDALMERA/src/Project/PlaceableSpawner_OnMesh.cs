@@ -219,8 +219,7 @@ namespace Quamelor.ArchDALMERA.Project
         }
         protected I AddInstanceComponent(GameObject parent)
         {
-            I instance = parent.AddComponent<I>();
-            return instance;
+            return parent.AddComponent<I>();
         }
 
         /// <summary>

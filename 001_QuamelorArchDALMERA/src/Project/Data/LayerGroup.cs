@@ -16,9 +16,7 @@ namespace Quamelor.ArchDALMERA.Project.Data
 		/// </summary>
 		public override JSONNode ToJSON()
 		{
-			JSONNode node = base.ToJSON();
-
-			return node;
+			return base.ToJSON();
 		}
 
 		public override void ParseJSON(JSONNode value)
