@@ -513,8 +513,8 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
 
                 // The entry count comes from the "Total" response header, not from the body. The
                 // value stays a string; callers parse it.
-                string homuk = WebRequest.GetResponseHeaders()["Total"];
-                result.Invoke(homuk);
+                string totalEntries = WebRequest.GetResponseHeaders()["Total"];
+                result.Invoke(totalEntries);
                 WebRequest.Dispose();
             }
         }
