@@ -66,10 +66,10 @@ namespace Google.EUDK {
     /// </summary>
     public bool Translate(
         double latitudeDelta, double longitudeDelta, double altitudeDelta) {
-      var distanceTraveled = SetGeoLocation(
+      var wrapped = SetGeoLocation(
           _latitude + latitudeDelta, _longitude + longitudeDelta, _altitude + altitudeDelta);
       // Turns the heading only. Pitch and roll in _geoOrientation stay as they are.
-      if (distanceTraveled) {
+      if (wrapped) {
         SetGeoOrientation(
           // rotate about y
           Quaternion.Euler(0, 180, 0) *
@@ -79,7 +79,7 @@ namespace Google.EUDK {
       }
       // A true result means the position wrapped over a pole. MoveGeoTransformInLLA uses it to
       // reverse its latitude rate.
-      return distanceTraveled;
+      return wrapped;
     }
 
     // Returns true if wrapped, false otherwise

@@ -42,13 +42,13 @@ namespace Google.EUDK {
     /// second at 0.02 s gives 0.2 degrees this frame.
     /// </summary>
     void OnLateUpdate() {
-      var distanceTraveled = _geoTransform.Translate(
+      var wrapped = _geoTransform.Translate(
           _LatitudePerSecond * Time.deltaTime,
           _LongitudePerSecond * Time.deltaTime,
           _AltitudePerSecond * Time.deltaTime);
       // After crossing a pole the object heads back toward the equator, so the latitude rate is
       // reversed to keep that direction on later frames.
-      if (distanceTraveled) {
+      if (wrapped) {
         _LatitudePerSecond *= -1;
       }
     }
