@@ -644,7 +644,7 @@ namespace Google.EUDK
             // per mesh.
             if (numDigits > 0)
             {
-                bool test;
+                bool isVisible;
                 OctantMask payload;
                 foreach (KeyValuePair<NodePath, RockNode> entry in _rockObjects)
                 {
@@ -654,7 +654,7 @@ namespace Google.EUDK
                     {
                         if(nodePathToOctantMask.TryGetValue(entry.Key, out payload))
                         {
-                            test = true;
+                            isVisible = true;
                             foreach (MeshRenderer renderer in entry.Value._Renderers)
                             {
                                 // The shared property block is read from each renderer first so
@@ -669,10 +669,10 @@ namespace Google.EUDK
                         else
                         {
                             // This quad is not in the latest batch of quads to show.
-                            test = false;
+                            isVisible = false;
                         }
                         
-                        entry.Value._GameObject.SetActive(test);
+                        entry.Value._GameObject.SetActive(isVisible);
                     }
                 }
             }
