@@ -356,18 +356,18 @@ namespace Google.EUDK {
       float vOffset = 0.5f;
       float uScale = 0.0f;
       float vScale = 0.0f;
-      int uvRange = 0;
-      int uOffsetByte0 = 0;
-      int uOffsetByte1 = 0;
-      int vOffsetByte0 = 0;
+      int uDelta = 0;
+      int uMax = 0;
+      int vMax = 0;
+      int vDelta = 0;
       int u = 0;
       int v = 0;
 
-      uOffsetByte0 = tcData[0] | tcData[1] << 8;
-      uOffsetByte1 = tcData[2] | tcData[3] << 8;
+      uMax = tcData[0] | tcData[1] << 8;
+      vMax = tcData[2] | tcData[3] << 8;
 
-      uScale = 1.0f / (uOffsetByte0 + 1);
-      vScale = 1.0f / (uOffsetByte1 + 1);
+      uScale = 1.0f / (uMax + 1);
+      vScale = 1.0f / (vMax + 1);
 
       if (uvOffsetAndScale != null && uvOffsetAndScale.Count == 4) {
         uOffset = uvOffsetAndScale[0];
@@ -383,11 +383,11 @@ namespace Google.EUDK {
         int v0 = tcData[4 + i + vertexCount];
         int u1 = tcData[4 + i + 2 * vertexCount];
         int v1 = tcData[4 + i + 3 * vertexCount];
-        uvRange = u0 | u1 << 8;
-        vOffsetByte0 = v0 | v1 << 8;
+        uDelta = u0 | u1 << 8;
+        vDelta = v0 | v1 << 8;
 
-        u = (u + uvRange) % (uOffsetByte0 + 1);
-        v = (v + vOffsetByte0) % (uOffsetByte1 + 1);
+        u = (u + uDelta) % (uMax + 1);
+        v = (v + vDelta) % (vMax + 1);
         texCoords[i] = new Vector2((u + uOffset) * uScale, 1.0f - (v + vOffset) * vScale);
       }
       return texCoords;
