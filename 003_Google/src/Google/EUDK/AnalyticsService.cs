@@ -28,7 +28,7 @@ namespace Google.EUDK
             _googleAnalytics.UncaughtExceptionReporting = true;
             _googleAnalytics.productName = Application.productName;
             _googleAnalytics.bundleIdentifier = "platform." + Application.platform;
-            _googleAnalytics.bundleVersion = "0.3.2.1";
+            _googleAnalytics.bundleVersion = EUDKPlugin.VERSION;
 
             _googleAnalytics.StartSession();
 
