@@ -76,13 +76,13 @@ public class SettingsManager : MonoBehaviour
         {
             // Stored as 1 for on and 0 for off.
             option = PlayerPrefs.GetInt(completeName) == 1;
-            ApplyBoolOption(optionName, savePerProject, option, (UnityEngine.UI.Text) onOffText, action);
+            ApplyBoolOption(optionName, savePerProject, option, onOffText, action);
         }
     }
     private void ToggleBoolOption(string optionName, bool savePerProject, ref bool option, UnityEngine.UI.Text onOffText, DelToggleOption action)
     {
         option = !option;
-        ApplyBoolOption(optionName, savePerProject, option, (UnityEngine.UI.Text)onOffText, action);
+        ApplyBoolOption(optionName, savePerProject, option, onOffText, action);
     }
     private void ApplyBoolOption(string optionName, bool savePerProject, bool currentBool, UnityEngine.UI.Text onOffText, DelToggleOption action)
     {
