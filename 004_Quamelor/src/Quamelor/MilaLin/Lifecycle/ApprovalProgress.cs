@@ -99,17 +99,17 @@ namespace Quamelor.MilaLin.Lifecycle {
 
             for(int i = 0; i< Approvals.Count; ++i) {
                 // Kept for any status other than waiting, accepted or rejected.
-                string l = "\uF128";
+                string icon = "\uF128";
 
                 switch (Approvals[i].GetStatus()) {
                     case ShareRequestStatus.PENDING:
-                        l = "\uF252";
+                        icon = "\uF252";
                         break;
                     case ShareRequestStatus.ACCEPTED:
-                        l = "\uF00C";
+                        icon = "\uF00C";
                         break;
                     case ShareRequestStatus.REJECTED:
-                        l = "\uF165";
+                        icon = "\uF165";
                         break;
                 }
 
@@ -117,7 +117,7 @@ namespace Quamelor.MilaLin.Lifecycle {
 
                 // The button gets no callbacks of its own. Clicks go through OnClickContact, which
                 // finds the group by the button's id.
-                ListButton lb = PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.NEW_ENTRIES).AddButton(l, gd.GetName(), (Raise)null, (ClickButton)null);
+                ListButton lb = PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.NEW_ENTRIES).AddButton(icon, gd.GetName(), (Raise)null, (ClickButton)null);
                 lb.OnClickDelegate += OnClickContact;
 
                 ButtonGroups.Add(lb.GetId(), gd);
