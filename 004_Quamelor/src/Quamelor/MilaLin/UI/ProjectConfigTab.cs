@@ -111,13 +111,13 @@ namespace Quamelor.MilaLin.UI
             {
                 Texture2D tex = null;
 
-                ListButton o = EditorInterface.ToolConfigPanel.Instance.GetSpawner(ListPanelAreaType.Content).AddImageButton(metadata.GetName(), tex, "\uF054", null);
+                ListButton entry = EditorInterface.ToolConfigPanel.Instance.GetSpawner(ListPanelAreaType.Content).AddImageButton(metadata.GetName(), tex, "\uF054", null);
 
-                ProjectEntries.Add(o);
+                ProjectEntries.Add(entry);
                 // The entry is registered before its click handler is attached, so a click always
                 // finds its metadata.
-                ProjectButtonData.Add(o.GetId(), metadata);
-                o.OnClickDelegate += OnClickProject;
+                ProjectButtonData.Add(entry.GetId(), metadata);
+                entry.OnClickDelegate += OnClickProject;
             }
         }
 
