@@ -291,12 +291,12 @@ namespace Quamelor.MilaLin.UI
         }
         protected void FindProjectsMore()
         {
-            IdList<ProjectId> assignedProjects = ProjectIndex.Instance.GetDiscoveredProjects();
-            DBug.Log("Checking " + assignedProjects.Count + " discovered projects against " + ProjectsAssigned.Count + " assigned projects.", "Quamelor.MilaLin.UI.ProjectConfigTab::FindProjectsMore", VerbosityLevel.Verbose, false);
+            IdList<ProjectId> discoveredProjects = ProjectIndex.Instance.GetDiscoveredProjects();
+            DBug.Log("Checking " + discoveredProjects.Count + " discovered projects against " + ProjectsAssigned.Count + " assigned projects.", "Quamelor.MilaLin.UI.ProjectConfigTab::FindProjectsMore", VerbosityLevel.Verbose, false);
 
             // A discovered project that is neither owned nor in a shown group goes to "more". With
             // no discovered projects, ProjectsMore stays empty.
-            foreach (var pId in assignedProjects)
+            foreach (var pId in discoveredProjects)
             {
                 if (
                     ProjectsAssigned.Contains(pId) == false
