@@ -339,16 +339,16 @@ namespace Quamelor.MilaLin
 			// Both initial values are overwritten below. The scene reloads only when
 			// GeoPlacement.ShutDown returned true and restart is enabled. Otherwise the executable
 			// is reopened if restart is enabled, else the app quits.
-			bool isGeoRef = true;
+			bool doReloadScene = true;
 			bool doAppRestart = true;
-			isGeoRef = GeoPlacement.ShutDown();
+			doReloadScene = GeoPlacement.ShutDown();
 			doAppRestart = AppSwitch.WorldReference.GetSubApp().GetAppRestartEnabled();
 
-			isGeoRef = isGeoRef && doAppRestart;
+			doReloadScene = doReloadScene && doAppRestart;
 
 			FreeRoamManager.Unload();
 
-			if ( isGeoRef )
+			if ( doReloadScene )
 			{
 				UnityEngine.SceneManagement.SceneManager.LoadScene(0);
 			}
