@@ -206,12 +206,12 @@ namespace Quamelor.MilaLin.Lifecycle {
 
       // Group ids are joined with ';', for example {3, 17} gives "3;17". An empty array sends an
       // empty string.
-      var groupSring = string.Join( ";", Array.ConvertAll(groups, i => i.ToString() ) );
+      var groupString = string.Join( ";", Array.ConvertAll(groups, i => i.ToString() ) );
       // requirerelease is the inverse of autoRelease: true sends "0".
       var args = new Dictionary<string, string>() {
           { "projectid", GetProjectId().ToString() },
           { "requirerelease", ( autoRelease ? "0" : "1" ) },
-          { "targetgroups", groupSring },
+          { "targetgroups", groupString },
           { "accountid", Account.GetLoggedInAccountDetails().GetId().ToString() }
       };
 
