@@ -48,18 +48,18 @@ namespace Quamelor.MilaLin
 			switch ( ( ProjectLinkTarget ) link.LinkTarget )
 			{
 				case ProjectLinkTarget.Enter:
-					StartCoroutine(( ( FreeRoamManager ) FreeRoamManager.Instance ).OpenProject(link.ProjectId, link.ProjectVersion));
+					StartCoroutine(FreeRoamManager.Instance.OpenProject(link.ProjectId, link.ProjectVersion));
 				break;
 
 				case ProjectLinkTarget.ManufacturingService:
-					StartCoroutine(( ( ManufacturingService_UI ) ManufacturingService_UI.Instance ).Open(projectInstance.GetProjectData()));
+					StartCoroutine(ManufacturingService_UI.Instance.Open(projectInstance.GetProjectData()));
 				break;
 
 				case ProjectLinkTarget.Edit:
 
 					DBug.Log("Edit", D.FUNC_NAME, D.GENERAL);
 
-					StartCoroutine(( ( EditMode ) EditMode.Instance ).OpenProjectInEditMode(projectInstance.GetProjectData().GetId()));
+					StartCoroutine(EditMode.Instance.OpenProjectInEditMode(projectInstance.GetProjectData().GetId()));
 				break;
 			}
 

@@ -71,7 +71,7 @@ namespace Quamelor.MilaLin
 		{
 			DBug.Log(string.Empty, D.FUNC_NAME);
 
-			( ( AppSwitch ) AppSwitch.WorldReference ).SetUp();
+			AppSwitch.WorldReference.SetUp();
 
 			BaseLoadingScreen.Instance.StartLoading("lädt", D.FUNC_NAME);
 			BaseLoadingScreen.Instance.AddPhase("erster start nach installation?");
@@ -105,7 +105,7 @@ namespace Quamelor.MilaLin
 			BaseLoadingScreen.Instance.SetProgress(0.3f);
 
 			( ( AppLoginInterface ) AppLoginInterface.Instance ).SetUp();
-			yield return StartCoroutine(( ( AccountManager ) AccountManager.WorldReference ).AutoLogin(( ( SetString ) OnInitialLoginComplete )));
+			yield return StartCoroutine(AccountManager.WorldReference.AutoLogin(( ( SetString ) OnInitialLoginComplete )));
 
 			BaseLoadingScreen.Instance.AddPhase("aktualisiert cache");
 			BaseLoadingScreen.Instance.SetPhaseIcon("\uF0ED");
@@ -131,7 +131,7 @@ namespace Quamelor.MilaLin
 		{
 			DBug.Log(string.Empty, D.FUNC_NAME);
 
-			( ( Screenshot_UI ) Screenshot_UI.Instance ).SetUp(( ( ToolConfigPanel ) ToolConfigPanel.Instance ));
+			Screenshot_UI.Instance.SetUp(ToolConfigPanel.Instance);
 			QRScanner.WorldReference.SetUp();
 
 			yield break;
@@ -144,24 +144,24 @@ namespace Quamelor.MilaLin
 			BaseLoadingScreen.Instance.AddPhase("refresh account data");
 			BaseLoadingScreen.Instance.SetPhaseIcon("\uF7F3");
 			BaseLoadingScreen.Instance.SetProgress(0.4f);
-			yield return StartCoroutine(( ( AccountManager ) AccountManager.WorldReference ).Refresh());
+			yield return StartCoroutine(AccountManager.WorldReference.Refresh());
 
 			BaseLoadingScreen.Instance.AddPhase("load basic data");
 			BaseLoadingScreen.Instance.SetPhaseIcon("\uF135");
 			BaseLoadingScreen.Instance.SetProgress(0.6f);
-			yield return StartCoroutine(( ( AppLoader ) AppLoader.WorldReference ).StartLoader());
+			yield return StartCoroutine(AppLoader.WorldReference.StartLoader());
 
 			BaseLoadingScreen.Instance.AddPhase("open map");
 			BaseLoadingScreen.Instance.SetPhaseIcon("\uF59F");
 			BaseLoadingScreen.Instance.SetProgress(0.9f);
 			RegionMap.Instance.OpenClose(true, true);
-			yield return StartCoroutine(( ( MainUi ) MainUi.Instance ).LoadViewer());
+			yield return StartCoroutine(MainUi.Instance.LoadViewer());
 
 			RegionMap.Instance.OnLoadingComplete();
 
 			BaseLoadingScreen.Instance.StopLoading("AppManager::RunStart");
 
-			if ( ( ( MessageWindow ) MessageWindow.Instance ).GetHasNewMessages() )
+			if ( MessageWindow.Instance.GetHasNewMessages() )
 			{
 				MessageWindow.Instance.OpenClose(true);
 			}

@@ -142,7 +142,7 @@ namespace Quamelor.MilaLin.Administration {
 
     protected SearchResultEntry SpawnEntry() {
 
-      var prefabGo = Instantiate(EntryPrefab) as GameObject;
+      var prefabGo = Instantiate(EntryPrefab);
 
       // Tracked right after Instantiate so ClearList removes it even if setup later fails.
       SpawnedEntries.Add( prefabGo );

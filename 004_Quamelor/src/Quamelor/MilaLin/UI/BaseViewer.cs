@@ -264,7 +264,7 @@ namespace Quamelor.MilaLin.UI
             {
                 spawner.AddButton("\uF007", "Profil bearbeiten", OpenProfileLink);
             }
-            spawner.AddButton("\uF08B", "abmelden", ((Prirevo.UI.LoginInterface)AppLoginInterface.Instance).OnClickLogout);
+            spawner.AddButton("\uF08B", "abmelden", AppLoginInterface.Instance.OnClickLogout);
         }
 
         /// <summary>
