@@ -255,8 +255,7 @@ namespace Quamelor.MilaLin.World
         }
         protected ProjectMetadata LoadProjectMetadataFromCache(Id<ProjectId> projectId)
         {
-            ProjectMetadata ProjectData = ProjectMetadata.LoadFromCache(projectId, ProjectCache.Instance.GetPathCache());
-            return ProjectData;
+            return ProjectMetadata.LoadFromCache(projectId, ProjectCache.Instance.GetPathCache());
         }
         public IEnumerator OpenProject(Id<ProjectId> projectId, ProjectVersionType projectVersion)
         {

@@ -186,8 +186,7 @@ namespace Quamelor.MilaLin.World
                 //SWITCH SKINS NEAR AND FAR
 
                 //CHANGE SIZE
-                float distanceMult = (Mathf.Max(1.0f, DistanceXZ / ScaleStartHorizontal));
-                SizeDistanceMult = distanceMult;
+                SizeDistanceMult = (Mathf.Max(1.0f, DistanceXZ / ScaleStartHorizontal));
 
                 RefreshScale();
             }
