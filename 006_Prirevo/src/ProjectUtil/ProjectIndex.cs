@@ -339,8 +339,8 @@ namespace Prirevo.ProjectUtil
             for ( int i = 0; i < receivedProjects["data"].Count; ++i )
             {
                 // create metadata from project data
-                ProjectMetadata truckData = new ProjectMetadata( receivedProjects["data"][i] );
-                AddProject( ref list, truckData );
+                ProjectMetadata projectMetadata = new ProjectMetadata( receivedProjects["data"][i] );
+                AddProject( ref list, projectMetadata );
             }
         }
 
@@ -433,8 +433,8 @@ namespace Prirevo.ProjectUtil
             for ( int i = 0; i < receivedProjects.Count; ++i )
             {
                 // create metadata from project data
-                ProjectMetadata truckData = new ProjectMetadata( receivedProjects[i]["project"] );
-                AddProject( ref list, truckData );
+                ProjectMetadata projectMetadata = new ProjectMetadata( receivedProjects[i]["project"] );
+                AddProject( ref list, projectMetadata );
             }
         }
 
