@@ -154,14 +154,14 @@ namespace Prirevo
                 {
                     // The message is read before the routine is dropped. Busy is cleared before
                     // the callback runs, so the callback can start the next job.
-                    string id = StoredStats().Routine.GetMessage();
+                    string message = StoredStats().Routine.GetMessage();
 
                     StoredStats().Routine = null;
                     StoredStats().IsBusy = false;
 
                     if(StoredStats().Callback != null)
                     {
-                        StoredStats().Callback(id);
+                        StoredStats().Callback(message);
                     }
                     else
                     {
