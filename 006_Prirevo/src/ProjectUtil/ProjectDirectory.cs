@@ -75,13 +75,13 @@ namespace Prirevo.ProjectUtil
             string[] pathsImages = newMetadata.GetPathsImages();
             for(int i = 0; i < pathsImages.Length; i++)
             {
-                string id = pathsImages[i];
+                string pathImage = pathsImages[i];
                 yield return WorldContextObject.StartCoroutine
                 (
                     AdminUtil.Data.DownloadFile
                     (
-                        id, 
-                        PathRoot + id,
+                        pathImage, 
+                        PathRoot + pathImage,
                         true,
                         null, 
                         progressFloatCallback
