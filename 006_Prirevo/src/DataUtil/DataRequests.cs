@@ -33,9 +33,9 @@ namespace Prirevo.DataUtil
             UnityWebRequest www = UnityWebRequest.Get(Core.GetServerPath() + "/file" + pathServerRelative);
             www.SetRequestHeader("Cookie", AccountUtil.Account.GetCookie());
             // Each download gets its own preallocated buffer of the handler's optimal size.
-            byte[] result = new byte[DownloadHandlerFile_Prealloc.BufferSize_Optimal];
+            byte[] buffer = new byte[DownloadHandlerFile_Prealloc.BufferSize_Optimal];
             // The body is streamed to pathLocalFull instead of being held in memory.
-            www.downloadHandler = new DownloadHandlerFile_Prealloc(pathLocalFull, result);
+            www.downloadHandler = new DownloadHandlerFile_Prealloc(pathLocalFull, buffer);
             return www;
         }
         
