@@ -248,8 +248,8 @@ namespace Prirevo.AccountUtil
             }
             var customLoginResult = new CallbackData<string>();
             yield return Core.StartCoroutine(BaseLogin(username, password, customLoginResult.SetData));
-            string dd = customLoginResult.GetData();
-            if (!string.IsNullOrEmpty(dd) && !dd.StartsWith(LoginFailedString) && username != "ping")
+            string loginResult = customLoginResult.GetData();
+            if (!string.IsNullOrEmpty(loginResult) && !loginResult.StartsWith(LoginFailedString) && username != "ping")
             {
                 RememberUserLogin(username, password, saveLogin);
             }
