@@ -134,12 +134,12 @@ namespace Prirevo.ProjectUtil
 			foreach( string item in Directory.GetDirectories( PathProjects ) )
 			{
 				DBug.Log( item, "Prirevo.ProjectUtil.ProjectCache::LoadDirectoriesFromFiles", VerbosityLevel.Verbose, false );
-				string thisOne = Path.GetFileName( item );
+				string folderName = Path.GetFileName( item );
 
 				long id = -1;
-				if (!long.TryParse(thisOne, out id))
+				if (!long.TryParse(folderName, out id))
 				{
-					DBug.Log("Could not parse: " + thisOne, "Prirevo.ProjectUtil.ProjectCache::LoadDirectoriesFromFiles", VerbosityLevel.Warning, false);
+					DBug.Log("Could not parse: " + folderName, "Prirevo.ProjectUtil.ProjectCache::LoadDirectoriesFromFiles", VerbosityLevel.Warning, false);
 					continue;
 				}
 
