@@ -159,8 +159,8 @@ namespace Prirevo.ProjectUtil
             
             DateJSON date = GetInstructions(projectData).UploadDate;
             string dirName = FileHelper.DateToDirectoryName(date);
-            string toDok = PathsLocalShared.GetOUT() + ProjectPath.GetManufacturingService(projectData);
-            string toDir = toDok + "/" + dirName;
+            string archiveDir = PathsLocalShared.GetOUT() + ProjectPath.GetManufacturingService(projectData);
+            string toDir = archiveDir + "/" + dirName;
 
             if(!Directory.Exists(toDir))
             {
@@ -168,7 +168,7 @@ namespace Prirevo.ProjectUtil
             }
             else DBug.Log(message: "Version already in Archive");
 
-            OpenInFileBrowser.Open(toDok);
+            OpenInFileBrowser.Open(archiveDir);
         }
 
         public IEnumerator DownloadTask(ProjectInstanceMetadata projectData)
