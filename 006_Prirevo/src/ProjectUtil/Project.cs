@@ -282,8 +282,8 @@ namespace Prirevo.ProjectUtil
         {
             // The local copy mirrors the server layout: pathLocalRoot plus the same
             // project-relative path.
-            string dir_CAS = ProjectPath.GetProject(projectId, version);
-            yield return Settings.StartCoroutine(AdminUtil.Data.DownloadFile(dir_CAS + pathInProject, pathLocalRoot + dir_CAS + pathInProject, saveAsync, callback, progressFloatCallback));
+            string pathProject = ProjectPath.GetProject(projectId, version);
+            yield return Settings.StartCoroutine(AdminUtil.Data.DownloadFile(pathProject + pathInProject, pathLocalRoot + pathProject + pathInProject, saveAsync, callback, progressFloatCallback));
         }
 
         /// <summary>
