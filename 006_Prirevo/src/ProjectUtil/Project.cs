@@ -81,9 +81,9 @@ namespace Prirevo.ProjectUtil
             Quamelor.BaseDALMERA.Development.DBug.Log("", "Prirevo.ProjectUtil.Project::DownloadProjectMetadata", Quamelor.BaseDALMERA.Development.VerbosityLevel.Extreme);
             // Collects the result of the inner coroutine; GetHasData stays false if it never
             // called back.
-            var mb = new Quamelor.BaseDALMERA.Delegates.CallbackData<string>();
-            yield return Settings.StartCoroutine(GetProjectMetadata(mb.SetData, (long)projectId, progressCallback));
-            if (!mb.GetHasData())
+            var metadataResult = new Quamelor.BaseDALMERA.Delegates.CallbackData<string>();
+            yield return Settings.StartCoroutine(GetProjectMetadata(metadataResult.SetData, (long)projectId, progressCallback));
+            if (!metadataResult.GetHasData())
             {
                 if (callback != null)
                 {
@@ -111,11 +111,11 @@ namespace Prirevo.ProjectUtil
             }
 
             // Overwrites any earlier local copy in full.
-            System.IO.File.WriteAllText(pathConfigFull, mb.GetData());
+            System.IO.File.WriteAllText(pathConfigFull, metadataResult.GetData());
 
             if (callback != null)
             {
-                callback(mb.GetData());
+                callback(metadataResult.GetData());
             }
             yield break;
         }
