@@ -186,8 +186,8 @@ namespace Prirevo.ProjectUtil
 		/// </summary>
 		public string GetPhase()
 		{
-			string status = Data["phase"];
-			switch (status)
+			string phase = Data["phase"];
+			switch (phase)
 			{
 				case "VISION":
 				{
@@ -211,7 +211,7 @@ namespace Prirevo.ProjectUtil
 				}
 				default:
 				{
-					return status;
+					return phase;
 				}
 			}
 		}
