@@ -234,8 +234,7 @@ namespace Prirevo.ProjectUtil
 				return null;
 			}
 			DateTime resultDateTime = DateTime.Parse(dateString);
-			string resultString = resultDateTime.ToString("dd.MM.yyyy");
-			return resultString;
+			return resultDateTime.ToString("dd.MM.yyyy");
 		}
 
 		public List<FactData> GetFacts()
