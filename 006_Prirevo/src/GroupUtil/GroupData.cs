@@ -58,7 +58,7 @@ namespace Prirevo.GroupUtil
         public ProjectMetadata[] GetProjects()
         {
             // Converts every entry of "projects" into ProjectMetadata.
-            return (ProjectMetadata[])JSONNodeToArray<ProjectMetadata>(Data["projects"]);
+            return JSONNodeToArray<ProjectMetadata>(Data["projects"]);
         }
     }
 
