@@ -80,7 +80,7 @@ namespace Quamelor.Packages.InterfaceDALMERA
 		
 		protected void AddButton_SelectFiles(bool highlighted)
 		{
-			PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.Content).AddButton("\uF067", "Dateien wählen", OpenExplorer_Models, null, 0f, 19f, highlighted);
+			PanelUserFeedback.Instance.GetSpawner(ListPanelAreaType.Content).AddButton("\uF067", "Dateien wählen", OpenExplorer_Models, null, 0f, ListPanelSpawner.DefaultFontSize, highlighted);
 		}
 		
 		protected void RenderFileSelection(UploadFile[] localFiles)

@@ -71,19 +71,19 @@ namespace Quamelor.Packages.InterfaceDALMERA.ViewerInterface
         public ListButton AddOptionCustom(string icon, string label)
         {
             // All three variants add to Body_Default and differ only in the prefab and icon used.
-            return GetSpawner(ListPanelAreaType.Body_Default).AddButton(icon, label, null, null, 0, 19, false, Navigation.Mode.Automatic, PrefabOptionCustom);
+            return GetSpawner(ListPanelAreaType.Body_Default).AddButton(icon, label, null, null, 0, ListPanelSpawner.DefaultFontSize, false, Navigation.Mode.Automatic, PrefabOptionCustom);
         }
         // NEVER CALL!
         [System.Obsolete("This function is deprecated. Please use the new version of the Spawner instead.")]
         public ListButton AddOptionSingle(string label)
         {
-            return GetSpawner(ListPanelAreaType.Body_Default).AddButton("default", label, null, null, 0, 19, false, Navigation.Mode.Automatic, PrefabOptionSingle);
+            return GetSpawner(ListPanelAreaType.Body_Default).AddButton("default", label, null, null, 0, ListPanelSpawner.DefaultFontSize, false, Navigation.Mode.Automatic, PrefabOptionSingle);
         }
         // NEVER CALL!
         [System.Obsolete("This function is deprecated. Please use the new version of the Spawner instead.")]
         public ListButton AddOptionMultiple(string label)
         {
-            return GetSpawner(ListPanelAreaType.Body_Default).AddButton("default", label, null, null, 0, 19, false, Navigation.Mode.Automatic, PrefabOptionMultiple);
+            return GetSpawner(ListPanelAreaType.Body_Default).AddButton("default", label, null, null, 0, ListPanelSpawner.DefaultFontSize, false, Navigation.Mode.Automatic, PrefabOptionMultiple);
         }
     }
 }
