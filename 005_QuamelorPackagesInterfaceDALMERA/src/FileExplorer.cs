@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
-using StorageCalls = Quamelor.BaseDALMERA.UI.ExplorerCallback;
 
 namespace Quamelor.Packages.InterfaceDALMERA
 {
@@ -55,7 +54,7 @@ namespace Quamelor.Packages.InterfaceDALMERA
         private static FileExplorer _inst;
 
         private List<string> FileTypeFilter = new List<string>();
-        private StorageCalls Callback;
+        private ExplorerCallback Callback;
         private string LastValidPath = "";
         private string ActivePath = "";
         private List<FileExplorerEntry> FolderEntries = new List<FileExplorerEntry>();
@@ -396,7 +395,7 @@ namespace Quamelor.Packages.InterfaceDALMERA
         /// no effect. Filter items are compared with Path.GetExtension, so they need the leading
         /// dot.
         /// </summary>
-        public void Open(ExplorerMode mode, StorageCalls callback, string startPath = "", string[] fileTypeFilter = null, string title = "", bool displayHiddenFiles = false)
+        public void Open(ExplorerMode mode, ExplorerCallback callback, string startPath = "", string[] fileTypeFilter = null, string title = "", bool displayHiddenFiles = false)
         {
             if (NativeFileExplorer.GetHasInstance())
             {
