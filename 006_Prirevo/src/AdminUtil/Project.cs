@@ -14,31 +14,30 @@ namespace Prirevo.AdminUtil
     /// </summary>
     public class Project
     {
-        static private string EscapeJson(string value)
+        /// <summary>
+        /// The value as a quoted JSON string, escaped by the JSON writer; null gives "".
+        /// </summary>
+        static private string JsonString(string value)
         {
-            if (value == null)
-            {
-                return "";
-            }
-            return value.Replace("\\", "\\\\").Replace("\"", "\\\"");
+            return ((JSONNode)(value ?? "")).ToString();
         }
 
         /// <summary>
-        /// Builds the JSON by joining strings, escaping quotes and backslashes in the ID,
-        /// name and tags. The tags array must not be null.
+        /// Builds the JSON by joining strings; the ID, name and tags go through the JSON writer,
+        /// which quotes and escapes them. The tags array must not be null.
         /// </summary>
         static private IEnumerator CreateEditProject(string projectId, string projectName, string[] tags, bool createNew, Delegates.SetString callback = null)
         {
             string FinalData = "";
-            FinalData += "{\"ID\": \"" + EscapeJson(projectId) + "\",";
-            FinalData += "\"Name\": \"" + EscapeJson(projectName) + "\",";
+            FinalData += "{\"ID\": " + JsonString(projectId) + ",";
+            FinalData += "\"Name\": " + JsonString(projectName) + ",";
             FinalData += "\"Tags\": [";
 
             if (tags.Length > 0)
             {
                 for (int i = 0; i < tags.Length; i++)
                 {
-                    FinalData += "\"" + EscapeJson(tags[i]) + "\", ";
+                    FinalData += JsonString(tags[i]) + ", ";
                 }
                 // Removes the trailing ", " after the last tag, e.g. "\"a\", \"b\", " becomes
                 // "\"a\", \"b\"".
