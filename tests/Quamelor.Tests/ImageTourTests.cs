@@ -1,5 +1,6 @@
 using System.Linq;
 using Quamelor.ArchDALMERA.Project;
+using Quamelor.ArchDALMERA.Project.Data;
 using Quamelor.ArchStructureDALMERA;
 using Quamelor.BaseDALMERA.Data;
 using Quamelor.BaseDALMERA.ImageTour;
@@ -41,6 +42,14 @@ namespace Quamelor.Tests
 				Assert.Equal(new[] { "Img0100.png" }, TourImages(project.ImageTourGenerator.GetTour()));
 				Assert.Same(navigator, project.ImageTourNavigation.GetNavigator());
 				Assert.Equal(navigator.GetTourData().Locations.Keys[0], navigator.GetCurrentLocationId());
+
+				// Imported again, the images replace the layers and geometry of the first import.
+				ProjectDatabase database = project.GetProjectDatabase();
+				int layers = database.PlacementLayers.Count;
+				int geometry = database.ImageGeometry.Count;
+				NamedImageImporter.LoadImagesIntoDatabase(instance);
+				Assert.Equal(layers, database.PlacementLayers.Count);
+				Assert.Equal(geometry, database.ImageGeometry.Count);
 			}
 		}
 

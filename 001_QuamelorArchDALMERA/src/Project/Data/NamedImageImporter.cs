@@ -150,7 +150,8 @@ namespace Quamelor.ArchDALMERA.Project.Data
 
 	/// <summary>
 	/// Replaces the image placeable data and image positions with fresh empty containers before
-	/// importing, so earlier image entries are dropped.
+	/// importing, so earlier image entries are dropped, with the geometry and placement layers
+	/// that an earlier import made for them.
 	/// </summary>
 	public static void LoadImagesIntoDatabase(ProjectInstance projectInstance)
 	{
@@ -158,6 +159,8 @@ namespace Quamelor.ArchDALMERA.Project.Data
 		var   pathLocalRoot			= projectInstance.GetPathLocalRoot();
 		ProjectInstanceMetadata		data		= projectInstance.GetProjectData();
 		ProjectDatabase				database	= projectInstance.GetProjectController().GetProjectDatabase();
+		foreach(var imageData in database.ImagePlaceableData.Values)			{ database.ImageGeometry.Remove(imageData.GeometryId); }
+		foreach(var position in database.ImagePositions.ListPositions.Values)	{ database.PlacementLayers.Remove(position.PlacementLayerId); }
 		database.ImagePlaceableData				= new DataAssetOrderedDictionary<PlaceableDataId,ImagePlaceableData>();
 		database.ImagePositions					= ScriptableObject.CreateInstance<PlaceablePositionCollection>();
 
