@@ -486,15 +486,14 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
                 WebRequest.SetRequestHeader("X-Api-Key", MtexApiKeys.MtexturApiKey);
                 yield return WebRequest.SendWebRequest();
 
-                if (WebRequest.isNetworkError)
+                if (WebRequest.isNetworkError || WebRequest.isHttpError)
                 {
                     DBug.Log("Error: " + WebRequest.error, "Quamelor.WebAssetDALMERA.WebMaterials.MtexDownloadFunctions::GetJsonLikeString");
                 }
 
-                // The body is handed on even after a network error, so the caller's callback
-                // always runs. Only network errors are logged here; the HTTP status is not
-                // checked.
-                string jsonLikeString = WebRequest.downloadHandler.text;
+                // A failed request hands on an empty string, which the parsers read as no entries,
+                // so the caller's callback always runs.
+                string jsonLikeString = WebRequest.isNetworkError || WebRequest.isHttpError ? "" : WebRequest.downloadHandler.text;
                 result.Invoke(jsonLikeString);
             }
         }
@@ -512,8 +511,8 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
                 }
 
                 // The entry count comes from the "Total" response header, not from the body. The
-                // value stays a string; callers parse it.
-                string totalEntries = WebRequest.GetResponseHeaders()["Total"];
+                // value stays a string, null without the header or a reply; callers parse it.
+                string totalEntries = WebRequest.GetResponseHeader("Total");
                 result.Invoke(totalEntries);
                 WebRequest.Dispose();
             }

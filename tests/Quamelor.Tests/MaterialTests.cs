@@ -118,6 +118,12 @@ namespace Quamelor.Tests
 				Assert.Contains(System.Uri.EscapeDataString("Lärche natur | Fassade | mtextur ID = 202"), Application.LastOpenedURL);
 
 				Console(app, () => Shows("\"Kalkwerk Nord\""), "click zurück");
+
+				// Without an answer from the material server a list comes empty, and nothing throws.
+				Console(app, () => Shows("\"Beton\""), "click zurück");
+				Backend.PointAt("http://127.0.0.1:9");
+				Console(app, () => Shows("Label  \"zurück\"") && !Shows("\"Kalkwerk Nord\""), "click Hersteller");
+				Assert.False(app.Logged("Exception"));
 			}
 		}
 
