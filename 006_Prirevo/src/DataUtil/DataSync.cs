@@ -28,7 +28,7 @@ namespace Prirevo.DataUtil
 
       public bool GetSyncRequired()
       {
-         return SyncingFiles.Count > 0;
+         return SyncingFiles.Count > 0 || DeletingFiles.Count > 0;
       }
 
       public void SetData(SyncInstructions instructions)
@@ -102,9 +102,15 @@ namespace Prirevo.DataUtil
 
          CallbackValueJSON ServerIndexData = new CallbackValueJSON();
          yield return Core.StartCoroutine(Data.FindFiles(pathServerRelative, recursive, ServerIndexData.Callback));
-         // A failed listing yields an empty index rather than null, so later comparisons and Count
-         // never see null.
+         // A listing without an answer yields an empty index rather than null, so later comparisons
+         // and Count never see null.
          Instructions.ResultingIndex = ServerIndexData.GetData() ?? JSONNode.Empty();
+         // A failed listing is no empty server: nothing is synced or deleted.
+         if (!JSONNode.IsNullOrEmpty(Instructions.ResultingIndex["www.error"]))
+         {
+            callback(Instructions);
+            yield break;
+         }
 
          Data.RemoveExcludedFiles(Instructions.ResultingIndex, recursive, downloadMinimum, excludedDirectories, excludedFiles);
          Instructions.GenerateRequiredActions();
