@@ -72,9 +72,8 @@ public class RegionMap : MonoBehaviour
             // Clicks on map-shape pixels with alpha below 0.1 pass through instead of hitting the
             // button.
             MapButtonShape.alphaHitTestMinimumThreshold = 0.1f;
+            ProjectFocus.Instance.OnFocusProjectDelegate += OnFocusProject;
         }
-
-        ProjectFocus.Instance.OnFocusProjectDelegate += OnFocusProject;
     }
 
     public void SetUp()
