@@ -116,6 +116,7 @@ namespace Quamelor.MilaLin.Lifecycle
 
             // The prefab must carry an ApprovalRequestEntry, otherwise SetUp is called on null.
             entry.SetUp(requestData);
+            Entries.Add(entry);
         }
 
         //Post Stage/OptionSelect
