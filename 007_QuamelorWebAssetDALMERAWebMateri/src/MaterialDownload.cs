@@ -486,14 +486,17 @@ namespace Quamelor.WebAssetDALMERA.WebMaterials
                 WebRequest.SetRequestHeader("X-Api-Key", MtexApiKeys.MtexturApiKey);
                 yield return WebRequest.SendWebRequest();
 
+                // A failed request hands on an empty string, which the parsers read as no entries,
+                // so the caller's callback always runs.
+                string jsonLikeString = "";
                 if (WebRequest.isNetworkError || WebRequest.isHttpError)
                 {
                     DBug.Log("Error: " + WebRequest.error, "Quamelor.WebAssetDALMERA.WebMaterials.MtexDownloadFunctions::GetJsonLikeString");
                 }
-
-                // A failed request hands on an empty string, which the parsers read as no entries,
-                // so the caller's callback always runs.
-                string jsonLikeString = WebRequest.isNetworkError || WebRequest.isHttpError ? "" : WebRequest.downloadHandler.text;
+                else
+                {
+                    jsonLikeString = WebRequest.downloadHandler.text;
+                }
                 result.Invoke(jsonLikeString);
             }
         }
